@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty panel, kept as a frame type.
+/// </summary>
+public class FW_TechnologyFrame : FrameBase
+{
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class House_104 : HouseBase
+{
+    protected override short UnlockLv
+    {
+        get
+        {
+            // Unlocked once the player level reaches 1.
+            return 1;
+        }
+    }
+
+    public void OnButton()
+    {
+        AudioMgr.Instance.PlaySE(SE.Button);
+        UIMgr.Instance.equipHouseWindow.Show();
+    }
+}

@@ -1,0 +1,60 @@
+using Module_Lib;
+using Module_Lib.Define;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LocalData_Shop
+{
+    private static LocalData_Shop _instance;
+    private Dictionary<int, ShopItem> shopItemDict = new Dictionary<int, ShopItem>();
+    private Dictionary<ShopType, Shop> shopDict = new Dictionary<ShopType, Shop>();
+
+    public LocalData_Shop()
+    {
+    }
+
+    public static LocalData_Shop Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new LocalData_Shop();
+            }
+            return _instance;
+        }
+    }
+
+    /// <summary>
+    /// Shop items must be loaded before shops, because each shop resolves its id list against
+    /// shopItemDict and throws on an unknown id.
+    /// </summary>
+    public void Init()
+    {
+        List<ShopItem> list = Tools.ToObject<List<ShopItem>>(Resources.Load<TextAsset>("Json/L_ShopItem").text);
+        for (int i = 0; i < list.Count; i++)
+        {
+            shopItemDict.Add(list[i].shopId, list[i]);
+        }
+        List<Shop> list2 = Tools.ToObject<List<Shop>>(Resources.Load<TextAsset>("Json/L_Shop").text);
+        for (int j = 0; j < list2.Count; j++)
+        {
+            // shopArr holds a JSON array of item ids that is parsed again here.
+            List<int> list3 = Tools.ToObject<List<int>>(list2[j].shopArr);
+            for (int k = 0; k < list3.Count; k++)
+            {
+                list2[j].AddShopItem(shopItemDict[list3[k]]);
+            }
+            shopDict.Add(list2[j].type, list2[j]);
+        }
+    }
+
+    public Shop GetShop(ShopType type)
+    {
+        if (shopDict.ContainsKey(type))
+        {
+            return shopDict[type];
+        }
+        return null;
+    }
+}

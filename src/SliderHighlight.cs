@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class SliderHighlight : MonoBehaviour
+{
+    public Image image;
+    private bool isHighlight;
+    private Color oldColor;
+    public Color highlightColor = Color.white;
+
+    private void Awake()
+    {
+        oldColor = image.color;
+    }
+
+    public void ChangeValue(float value)
+    {
+        if (value >= 1)
+        {
+            isHighlight = true;
+        }
+        else
+        {
+            isHighlight = false;
+            image.color = oldColor;
+        }
+    }
+
+    void Update()
+    {
+        if (isHighlight)
+        {
+            // The tweens only change direction when the colour exactly equals one of the two end
+            // colours. Resetting to oldColor while a tween is still running may not stop that
+            // tween.
+            if (image.color == oldColor)
+            {
+                image.DOColor(highlightColor, 0.3f).SetEase(Ease.Linear);
+            }
+            else if (image.color == highlightColor)
+            {
+                image.DOColor(oldColor, 0.6f).SetEase(Ease.Linear);
+            }
+
+        }
+
+    }
+
+}
