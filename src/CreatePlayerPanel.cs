@@ -1,4 +1,3 @@
-using Cat.MessageCenter;
 using DG.Tweening;
 using ExitGames.Client.Photon;
 using Module_Lib;

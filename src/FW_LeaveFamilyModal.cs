@@ -1,5 +1,4 @@
 using ExitGames.Client.Photon;
-using Photon;
 using System.Collections.Generic;
 using UnityEngine;
 using Module_Lib;

@@ -1,6 +1,5 @@
 using ExitGames.Client.Photon;
 using Module_Lib;
-using Photon;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Module_Lib;
-using Photon;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -199,7 +199,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_GetFriendsList(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			// Both fields are replaced together. Later count updates go through this container, so
 			// it must be set before any add or remove handler runs.
@@ -215,7 +215,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_GetApplyList(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			friendsApplyDict = CmdTools.GetParameters<Dictionary<long, FriendsApply>>(operationResponse.Parameters, ParameterCode.DataList, true);
 		}
@@ -226,7 +226,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_GetBlacklistList(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			friendsBlacklistDict = CmdTools.GetParameters<Dictionary<long, FriendsBlacklist>>(operationResponse.Parameters, ParameterCode.DataList, true);
 		}
@@ -238,7 +238,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_AddBlacklist(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{  //请求成功
 			FriendsBlacklist friendsBlacklist = CmdTools.GetParameters<FriendsBlacklist>(operationResponse.Parameters, ParameterCode.Data);
 			// Dictionary.Add throws if the target is already blacklisted, and in that case the
@@ -256,7 +256,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_RemoveBlacklist(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			long targetId = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.TargetId);
 			// The count drops by one even when targetId was not in the dictionary, so the counter
@@ -271,7 +271,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_Update(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			// A full replacement. Online and offline times set earlier by events are lost unless
 			// the server sends them again.
@@ -285,7 +285,7 @@ public class GameData_Friends : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_RemoveFriendsDialogue(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			long targetId = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.TargetId);
 			friendsChatDict.Remove(targetId);

@@ -56,7 +56,7 @@ public class GameData_Guide : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_GetData(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			Guide = CmdTools.GetParameters<Guide>(operationResponse.Parameters, ParameterCode.Data);
 			// Init runs right after deserialization; the result of Add depends on whatever state
@@ -71,7 +71,7 @@ public class GameData_Guide : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_Complete(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			GuideType type = CmdTools.GetParameters<GuideType>(operationResponse.Parameters, ParameterCode.Type);
 			// This throws if Guide is null, which happens when the completion reply comes before

@@ -274,7 +274,7 @@ public class GameData_Knapsack : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_Expansion(OperationResponse operationResponse)
 	{ //请求成功
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			MainType type = CmdTools.GetParameters<MainType>(operationResponse.Parameters, ParameterCode.Type);
 			if (type == MainType.装备)
@@ -297,7 +297,7 @@ public class GameData_Knapsack : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_EquipStrengthen(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			long id = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.ItemId);
 			Item item = GetItemById(MainType.装备, id);
@@ -312,7 +312,7 @@ public class GameData_Knapsack : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_EquipStrengthenTransfer(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			long id = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.ItemId);
 			long targetId = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.TargetId);
@@ -332,7 +332,7 @@ public class GameData_Knapsack : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_EggRefreshAp(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			long id = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.ItemId);
 			// The new value from the reply replaces DynamicPar_1 as a whole; the client never

@@ -59,7 +59,7 @@ public class GameData_MagicHouse : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_GetMagicArrayData(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			MagicArray = CmdTools.GetParameters<MagicArray>(operationResponse.Parameters, ParameterCode.Data);
 		}
@@ -71,7 +71,7 @@ public class GameData_MagicHouse : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_RecoveryMP(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			// Both the time and the MP come from the server, so this value overwrites any locally
 			// adjusted MP.
@@ -85,7 +85,7 @@ public class GameData_MagicHouse : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_InjectionMP(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			// Each injection moves 1000 from the shared MP into one department's pool. The MP is
 			// subtracted even when the department matches no case.
@@ -118,7 +118,7 @@ public class GameData_MagicHouse : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_CallPet(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == ReturnCode.Success)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			PetDepartment department = CmdTools.GetParameters<PetDepartment>(operationResponse.Parameters, ParameterCode.Type);
 			// The ocean, land and forest summons cost 10000 each, while light and dark cost 20000.

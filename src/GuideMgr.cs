@@ -1,5 +1,4 @@
 using UnityEngine;
-using Define = Module_Lib.Define;
 using System.Collections.Generic;
 
 public class GuideMgr : MonoBehaviour {

@@ -22,6 +22,11 @@ public class ItemSlot : MonoBehaviour
         UpdateUI();
     }
 
+    public void Init(ItemBase itemBase)
+    {
+        Init(itemBase, null);
+    }
+
     public void UpdateUI()
     {
         if (itemBase != null)

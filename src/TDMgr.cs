@@ -2,7 +2,6 @@ using UnityEngine;
 using Module_Lib;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
-using Define = Module_Lib.Define;
 
 public class TDMgr : MonoBehaviour {
     static TDMgr _instance;

@@ -1,0 +1,102 @@
+// Stand-in for the game server: the base data that GameMgr.RequestBaseData asks for after joining.
+using System;
+using System.Collections.Generic;
+using Module_Lib;
+using Module_Lib.Define;
+using Module_Lib.Simple;
+
+namespace GameServerStandIn {
+    public partial class GameServer {
+        void AddBaseDataHandlers() {
+            On(Command.GetWorldCache, s => {
+                s.Put(ParameterCode.DataObject, new List<WorldChat>(), true);
+                return ReturnCode.Succeed;
+            });
+            On(Command.Knapsack_ItemList, s => {
+                s.Put(ParameterCode.Item_1, s.Account.Items);
+                s.Put(ParameterCode.Item_2, s.Account.Equips);
+                s.Put(ParameterCode.Item_3, s.Account.Eggs);
+                s.Push(EventCode.AddItemList, (ParameterCode.ITEM_LIST, s.Account.ItemList, true), (ParameterCode.SHOW_EFFECT, false, false));
+                return ReturnCode.Success;
+            });
+            On(Command.Player_Record, s => {
+                s.Put(ParameterCode.Base, s.Account.Record);
+                return ReturnCode.Success;
+            });
+            // The capacity comes in the reply, the pets themselves by the AddPetList push.
+            On(Command.Pet_List, s => {
+                s.Put(ParameterCode.Count, s.Account.MaxPetCount);
+                s.Push(EventCode.AddPetList, (ParameterCode.PetList, s.Account.Pets, true), (ParameterCode.ReturnCode, false, false));
+                return ReturnCode.Success;
+            });
+            On(Command.Pet_Album, s => {
+                s.Put(ParameterCode.Base, s.Account.PetBook, true);
+                return ReturnCode.Succeed;
+            });
+            On(Command.GetData_Task, s => {
+                Dictionary<TaskType, TaskContainerBase> tasks = new Dictionary<TaskType, TaskContainerBase>();
+                foreach (TaskType type in Enum.GetValues(typeof(TaskType))) tasks[type] = new TaskContainerBase();
+                s.Put(ParameterCode.DataObject, tasks, true);
+                return ReturnCode.Succeed;
+            });
+            On(Command.Friends_GetFriendsList, s => {
+                s.Put(ParameterCode.Data, s.Account.Friends);
+                s.Put(ParameterCode.DataList, new Dictionary<long, Friends>(), true);
+                return ReturnCode.Success;
+            });
+            On(Command.Friends_GetApplyList, s => {
+                s.Put(ParameterCode.DataList, new Dictionary<long, FriendsApply>(), true);
+                return ReturnCode.Success;
+            });
+            On(Command.Friends_GetBlackList, s => {
+                s.Put(ParameterCode.DataList, new Dictionary<long, FriendsBlacklist>(), true);
+                return ReturnCode.Success;
+            });
+            // Each dialogue would come as a GameData_Friends_GetFriendsDialogue push; a new player has none.
+            On(Command.Friends_GetDialogue, s => ReturnCode.Success);
+            On(Command.GetInfo_Wish, s => {
+                s.Put(ParameterCode.DataObject, s.Account.Wish);
+                return ReturnCode.Succeed;
+            });
+            // Not in a family: only the player's own family data is there.
+            On(Command.FamilySearch_ById, s => ReturnCode.FamilyIllegal);
+            On(Command.FamilySearch_WholeData, s => {
+                s.Put(ParameterCode.Main, s.Account.FamilyData, true);
+                return ReturnCode.Successful;
+            });
+            On(Command.FamilySearch_MemberList, s => ReturnCode.FamilyIllegal);
+            On(Command.FamilySearch_ApplyList, s => ReturnCode.FamilyIllegal);
+            On(Command.Family_Chat_GetFamilyCache, s => ReturnCode.FamilyIllegal);
+            On(Command.GetData_Vip, s => {
+                s.Put(ParameterCode.DataObject, s.Account.Vip);
+                return ReturnCode.Succeed;
+            });
+            On(Command.GetMailData, s => {
+                Dictionary<MailType, Dictionary<long, Mail>> mails = new Dictionary<MailType, Dictionary<long, Mail>>();
+                foreach (MailType type in Enum.GetValues(typeof(MailType))) mails[type] = new Dictionary<long, Mail>();
+                s.Put(ParameterCode.MailDict, mails, true);
+                return ReturnCode.Succeed;
+            });
+            On(Command.ActivitySearch_DaySign, s => {
+                s.Put(ParameterCode.Main, s.Account.DaySign);
+                return ReturnCode.Successful;
+            });
+            On(Command.ActivitySearch_ActivityPlayerWholeData, s => {
+                s.Put(ParameterCode.Main, s.Account.Activity);
+                return ReturnCode.Successful;
+            });
+            On(Command.MH_MagicHouseData, s => {
+                s.Put(ParameterCode.Data, s.Account.MagicArray);
+                return ReturnCode.Success;
+            });
+            On(Command.Guide_GetData, s => {
+                s.Put(ParameterCode.Data, s.Account.Guide);
+                return ReturnCode.Success;
+            });
+            On(Command.WorldBoss_GetPlayerData, s => {
+                s.Put(ParameterCode.Base, s.Account.WorldBoss);
+                return ReturnCode.Succeed;
+            });
+        }
+    }
+}
