@@ -21,12 +21,15 @@ namespace Module_Lib {
             return GetParameters<EventCode>(data, ParameterCode.EventCode);
         }
 
-        // json: the value travels as a JSON string; otherwise as is, enums as their underlying integer.
+        // json: the value travels as a JSON string; otherwise as is, enums as their underlying integer,
+        // and lists, which the wire does not carry, as JSON.
         public static void AddParameters(Dictionary<byte, object> data, ParameterCode key, object value, bool json = false) {
             if (json) {
                 data[(byte)key] = Tools.ToJson(value);
             } else if (value is Enum) {
                 data[(byte)key] = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
+            } else if (value is System.Collections.IList && !(value is Array)) {
+                data[(byte)key] = Tools.ToJson(value);
             } else {
                 data[(byte)key] = value;
             }

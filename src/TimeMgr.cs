@@ -36,7 +36,7 @@ public class TimeMgr {
 
     //线程执行的代码
     void ThreadRun() {
-        while (true) {
+        while (thread == Thread.CurrentThread) {
             // Adds one second every sleep, so Sleep overhead makes the clock drift slowly until
             // the next server sync.
             Thread.Sleep(1000);
@@ -46,7 +46,6 @@ public class TimeMgr {
 
     public void Destroy() {
         if (thread != null) {
-            thread.Abort();
             thread = null;
         }
     }

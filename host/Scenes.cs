@@ -1,0 +1,64 @@
+// The start: builds the two scenes the scripts look up, as the Unity scene files would.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host {
+    public static class Scenes {
+        // The game server stand-in's web address ("127.0.0.1:port"); no run uses the addresses written in the code.
+        public static string httpAddress;
+
+        // Where the tables are read and the player's preferences kept.
+        public static void Setup(string prefsPath) {
+            Resources.rootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+            PlayerPrefs.filePath = prefsPath;
+            SceneManager.sceneBuilder = Build;
+        }
+
+        public static void Build(string name) {
+            if (name == "Open") {
+                GameObject canvas = new GameObject("Canvas");
+                canvas.AddComponent<OpenScreenPanel>();
+                return;
+            }
+            // Main: every object is made under inactive roots, then woken in scene order.
+            GameObject mgrs = Root("Mgrs"), logic = Root("Logic"), ui = Root("Canvas");
+            Child(mgrs, "GameMgr").AddComponent<GameMgr>();
+            Child(mgrs, "PhotonEngine").AddComponent<PhotonEngine>();
+            Child(mgrs, "AudioMgr").AddComponent<AudioMgr>();
+            Child(mgrs, "EffectMgr").AddComponent<EffectMgr>();
+            Child(mgrs, "TDMgr").AddComponent<TDMgr>();
+            Child(mgrs, "AdsMgr").AddComponent<AdsMgr>();
+            Child(logic, "Logic_Item").AddComponent<Logic_Item>();
+            Child(logic, "Logic_Knapsack").AddComponent<Logic_Knapsack>();
+            Child(logic, "Logic_Pet").AddComponent<Logic_Pet>();
+            Child(logic, "Logic_PetEquip").AddComponent<Logic_PetEquip>();
+            Child(logic, "Logic_PetSkill").AddComponent<Logic_PetSkill>();
+            Child(logic, "Logic_Player").AddComponent<Logic_Player>();
+            Child(logic, "Logic_Whole").AddComponent<Logic_Whole>();
+            UIMgr uiMgr = ui.AddComponent<UIMgr>();
+            Child(ui, "Prompt").AddComponent<Prompt>();
+            Child(ui, "GuideMgr").AddComponent<GuideMgr>();
+            uiMgr.titlePanel.isLocalServer = true;
+            uiMgr.titlePanel.localHttpServerAddress = httpAddress;
+            mgrs.SetActive(true);
+            logic.SetActive(true);
+            ui.SetActive(true);
+            uiMgr.titlePanel.Show(false);
+            uiMgr.titlePanel.loadFrame.Show();
+        }
+
+        static GameObject Root(string name) {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        static GameObject Child(GameObject parent, string name) {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go;
+        }
+    }
+}
