@@ -14,7 +14,7 @@ using Module_Lib.Simple;
 
 namespace GameServerStandIn {
     // One account: its login and what requests put there (null Player = no character yet).
-    public class Account {
+    public partial class Account {
         public string Username, Password;
         public Player Player;
         public PlayerRecord Record;
@@ -37,7 +37,7 @@ namespace GameServerStandIn {
     }
 
     // What no request makes: other players, families, gift codes.
-    public class Seed {
+    public partial class Seed {
         public List<Account> Accounts = new List<Account>();
     }
 
@@ -95,6 +95,26 @@ namespace GameServerStandIn {
             }
             AddUserHandlers();
             AddBaseDataHandlers();
+            AddPlayerHandlers();
+            AddBagHandlers();
+            AddPetHandlers();
+            AddHouseHandlers();
+            AddPveHandlers();
+            AddFriendsHandlers();
+            AddFamilyHandlers();
+            AddBoardHandlers();
+        }
+
+        // The streams of the accounts that are online, for pushes to other players.
+        readonly Dictionary<Account, NetworkStream> online = new Dictionary<Account, NetworkStream>();
+
+        // Pushes to another player now, if online; pairs are (ParameterCode, value, json flag).
+        public void PushTo(Account target, EventCode code, params (ParameterCode, object, bool)[] parameters) {
+            Session p = new Session();
+            p.Push(code, parameters);
+            if (!online.TryGetValue(target, out NetworkStream stream)) return;
+            lock (stream) Wire.WriteEvent(stream, (byte)code, p.Pushes[0].Item2);
+            Console.WriteLine("[" + target.Username + "] <- " + Name(code));
         }
 
         void On(Command command, Func<Session, ReturnCode> handler) {
@@ -171,16 +191,23 @@ namespace GameServerStandIn {
                     lock (gate) {
                         if (handlers.TryGetValue(command, out handler)) code = handler(s);
                     }
+                    if (s.Account != account) lock (gate) {
+                        if (account != null) online.Remove(account);
+                        if (s.Account != null) online[s.Account] = stream;
+                    }
                     account = s.Account;
                     Console.WriteLine("[" + (account?.Username ?? "-") + "] " + Name(command) + Describe(s.Request) + " -> " + Name(code)
                         + (handler == null ? " (no handler)" : "") + string.Concat(s.Pushes.Select(p => " +" + Name(p.Item1))));
                     CmdTools.AddCommand(s.Reply, command);
-                    Wire.WriteResponse(stream, request.OperationCode, (short)code, null, s.Reply);
-                    foreach ((EventCode e, Dictionary<byte, object> push) in s.Pushes) Wire.WriteEvent(stream, (byte)e, push);
+                    lock (stream) {
+                        Wire.WriteResponse(stream, request.OperationCode, (short)code, null, s.Reply);
+                        foreach ((EventCode e, Dictionary<byte, object> push) in s.Pushes) Wire.WriteEvent(stream, (byte)e, push);
+                    }
                 }
             } catch (Exception e) {
                 if (!(e is IOException || e is ObjectDisposedException || e is SocketException)) Console.WriteLine("[server] " + e);
             }
+            lock (gate) if (account != null) online.Remove(account);
             lock (clients) clients.Remove(c);
             c.Close();
         }
