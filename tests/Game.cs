@@ -17,14 +17,16 @@ namespace Tests {
         static int accounts;
         public GameServer Server { get { return server; } }
 
-        public Game() {
+        // http: another web address for the server list (default: the stand-in's); prefs: the preferences file (default: a new one).
+        public Game(string http = null, string prefs = null) {
             if (server == null) {
                 server = new GameServer(Path.Combine(AppContext.BaseDirectory, "seed.json"), Path.Combine(AppContext.BaseDirectory, "www"));
                 server.Start();
             }
-            Scenes.httpAddress = "127.0.0.1:" + server.HttpPort;
-            Scenes.Setup(Path.GetTempFileName());
+            Scenes.httpAddress = http ?? "127.0.0.1:" + server.HttpPort;
+            Scenes.Setup(prefs ?? NewPrefs());
             Host.Program.prompts.Clear();
+            UserDataMgr.data = null; // a new start reads the preferences file again
             Scenes.Build("Main");
         }
 
@@ -51,6 +53,43 @@ namespace Tests {
         public bool Shows(string text) { return Host.Program.ScreenLines().Any(l => l.Contains(text)); }
         public bool Prompted(string text) { return Host.Program.prompts.Any(p => p.Contains(text)); }
 
+        public static string NewPrefs() { return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"); }
         public static string NewName() { return "t" + DateTime.Now.ToString("HHmmss") + accounts++; }
+
+        public void Boot() {
+            Assert.True(Until(() => UIMgr.Instance.titlePanel.operationFrame.gameObject.activeSelf), "boot: " + Screen);
+        }
+
+        public void Connect() {
+            Boot();
+            Do("click Canvas/titlePanel/operationFrame OnIntoButton");
+            Assert.True(Until(() => UIMgr.Instance.loginPanel.gameObject.activeSelf), "connect: " + Screen);
+        }
+
+        public void Login(string username, string password) {
+            Do("type Canvas/loginPanel/input_Login_Username " + username);
+            Do("type Canvas/loginPanel/input_Login_Password " + password);
+            Do("click Canvas/loginPanel OnLoginButton");
+        }
+
+        // A new account, registered and given a character through the panels, on the main screen; returns its user name.
+        public string EnterGame() {
+            string username = NewName();
+            Connect();
+            Do("click Canvas/loginPanel OnRegisterButton");
+            Do("type Canvas/loginPanel/input_Register_Username " + username);
+            Do("type Canvas/loginPanel/input_Register_Password pass1234");
+            Do("type Canvas/loginPanel/input_Register_ConfirmPassword pass1234");
+            Do("click Canvas/loginPanel OnConfirmRegisterButton");
+            Assert.True(Until(() => Prompted("注册成功")));
+            Login(username, "pass1234");
+            Assert.True(Until(() => UIMgr.Instance.createPlayerPanel.gameObject.activeSelf));
+            Do("click Canvas/createPlayerPanel/playerSlotList0 OnToggle true");
+            Do("click Canvas/createPlayerPanel OnSelectButton");
+            Do("type Canvas/modal_Input/input p" + accounts++);
+            Do("click Canvas/modal_Input OnConfirmButton");
+            Assert.True(Until(() => UIMgr.Instance.gameMainPanel.gameObject.activeSelf), "enter: " + Screen);
+            return username;
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace GameServerStandIn {
     }
 
     public partial class GameServer {
-        public const string Version = "1.2.9";
+        public string Version = "1.2.9";
         public int TcpPort, HttpPort;
         // Gem purchases are answered as unpaid unless a test sets this.
         public bool GemPurchasePaid;

@@ -28,18 +28,17 @@ namespace UnityEngine {
         // Fills each null public field of a game script as a scene would: a string with "", a Component or
         // GameObject with a new child named after the field (none when that script is already on the
         // owner or above it; "...prefab..." fields get a prefab outside the scene; a component with
-        // Show/Hide starts hidden), a required component with the owner's own, Sprite/AudioClip with a blank
+        // Show/Hide starts hidden), a required component with the owner's own (in the class that requires it), Sprite/AudioClip with a blank
         // placeholder, a List or array of those with ListCount elements, other lists empty.
         static void Fill(MonoBehaviour owner) {
             Type type = owner.GetType();
             if (type.Assembly == engine || owner.gameObject.depth >= MaxDepth) return;
-            var required = type.GetCustomAttributes<RequireComponent>(true).Select(r => r.m_Type0).ToList();
             foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.Instance)) {
                 if (f.IsInitOnly || f.IsDefined(typeof(HideInInspector)) || f.GetValue(owner) != null) continue;
                 Type ft = f.FieldType;
                 object v;
                 if (ft == typeof(string)) v = "";
-                else if (required.Contains(ft)) v = owner.gameObject.Get(ft);
+                else if (f.DeclaringType.GetCustomAttributes<RequireComponent>(false).Any(r => r.m_Type0 == ft)) v = owner.gameObject.Get(ft);
                 else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
                     Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
                     var items = new List<object>();
