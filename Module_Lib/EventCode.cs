@@ -5,7 +5,6 @@ namespace Module_Lib {
         Player_AddLv = AddLv,
         AddExp = 2,
         Player_AddExp = AddExp,
-        Family_AddExp = AddExp,
         AddGold = 3,
         AddGem = 4,
         AddPlayerProperty_Gem = AddGem,
@@ -109,6 +108,7 @@ namespace Module_Lib {
         公会_除名 = Expel,
         AddLately = 105,
         Family_Chat = 106,
+        Family_AddExp = 107,
         FamilyChat = Family_Chat
     }
 }

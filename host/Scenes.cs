@@ -1,8 +1,11 @@
 // The start: builds the two scenes the scripts look up, as the Unity scene files would.
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host {
     public static class Scenes {
@@ -14,6 +17,18 @@ namespace Host {
             Resources.rootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
             PlayerPrefs.filePath = prefsPath;
             SceneManager.sceneBuilder = Build;
+            PlayerLoop.designed = Designed;
+        }
+
+        // What the scene files hold beyond the fields: numbers that roll from the text they show start at 0, and a
+        // slot's toggle calls the OnToggle of the script beside it.
+        static void Designed(MonoBehaviour mb) {
+            if (mb is GoldFrame gold) gold.text_jin.text = gold.text_yin.text = gold.text_tong.text = "0";
+            if (mb is Prompt_Gem gem) gem.text_gem.text = "0";
+            if (mb is PIW_BaseFrame pet) foreach (Text t in new[] { pet.text_HP, pet.text_Speed, pet.text_Atk, pet.text_BAtk, pet.text_Def, pet.text_BDef }) t.text = "0";
+            if (mb is PIW_PetRefiningFrame refining) foreach (Text t in refining.leftFrameTextList) t.text = "0";
+            MethodInfo onToggle = mb.GetType().GetMethod("OnToggle", new[] { typeof(bool) });
+            if (onToggle != null) mb.GetComponent<Toggle>().onValueChanged.AddListener(isOn => onToggle.Invoke(mb, new object[] { isOn }));
         }
 
         public static void Build(string name) {
@@ -38,6 +53,9 @@ namespace Host {
             Child(logic, "Logic_Player").AddComponent<Logic_Player>();
             Child(logic, "Logic_Whole").AddComponent<Logic_Whole>();
             UIMgr uiMgr = ui.AddComponent<UIMgr>();
+            // The houses stand on the main screen, each named after its script.
+            foreach (Type house in typeof(HouseBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(HouseBase))))
+                Child(uiMgr.gameMainPanel.gameObject, house.Name).AddComponent(house);
             Child(ui, "Prompt").AddComponent<Prompt>();
             Child(ui, "GuideMgr").AddComponent<GuideMgr>();
             uiMgr.titlePanel.isLocalServer = true;

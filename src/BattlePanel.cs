@@ -97,17 +97,7 @@ public class BattlePanel : PanelBase
         for (int i = 0; i < result.friendsPetList.Count; ++i)
         {
             Simple_Pet simplePet = result.friendsPetList[i];
-            string name = string.Empty;
-            if (result.battleType == BattleType.PvE)
-            {
-                // In PvE, friendly ids encode the monster id times 100, so dividing by 100
-                // recovers the table key.
-                name = LocalData_Monster.Instance.GetMonster((int)simplePet.Id / 100).Name;
-            }
-            else
-            {
-                name = LocalData_Pet.Instance.GetPetName(simplePet.Race, simplePet.Phases);
-            }
+            string name = LocalData_Pet.Instance.GetPetName(simplePet.Race, simplePet.Phases);
             var slot = Instantiate(battlePetSlotPrefab, friendsPetContainer).GetComponent<BattlePetSlot>();
             slot.Init(simplePet, name);
             // Slot keys are pet ids; a duplicate id across both sides makes Add throw.

@@ -68,7 +68,7 @@ public class GameData_Family : GameDataBase
         CmdEvent.Add(Command.GetFamilyCache_Family, CmdCall_GetFamilyCache);
 
         // 服务器主动推送事件
-        Event.Add(EventCode.AddExp, EventCall_AddExp);
+        Event.Add(EventCode.Family_AddExp, EventCall_AddExp);
         Event.Add(EventCode.Dissolution, EventCall_Dissolution);
         Event.Add(EventCode.SetNotice, EventCall_SetNotice);
         Event.Add(EventCode.MemberJoin, EventCall_MemberJoin);

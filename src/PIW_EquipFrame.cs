@@ -128,17 +128,17 @@ public class PIW_EquipFrame : MonoBehaviour
         {
             List<Item> list = null;
             if (slot == itemSlotList[0])
-                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Item, (int)ItemType.Head);
+                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Equip, (int)EquipType.Head);
             else if (slot == itemSlotList[1])
-                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Item, (int)ItemType.Clothes);
+                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Equip, (int)EquipType.Clothes);
             else if (slot == itemSlotList[2])
-                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Item, (int)ItemType.Glove);
+                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Equip, (int)EquipType.Glove);
             else if (slot == itemSlotList[3])
-                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Item, (int)ItemType.Shoes);
+                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Equip, (int)EquipType.Shoes);
             else if (slot == itemSlotList[4])
-                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Item, (int)ItemType.MagicWeapon);
+                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Equip, (int)EquipType.MagicWeapon);
             else if (slot == itemSlotList[5])
-                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Item, (int)ItemType.Alchemy);
+                list = GameData_Knapsack.Instance.GetItemListByType(MainType.Equip, (int)EquipType.Alchemy);
             UIMgr.Instance.modal_SelectItem.Show(list, SelectEquipCall, Modal_SelectItem.OrderType.LvQuality_Descending);
         }
         else

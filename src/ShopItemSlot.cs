@@ -132,9 +132,9 @@ public class ShopItemSlot : MonoBehaviour
         if (shopItem.limitCount == -1)
         {//不限购。
             Item item = ((Item)itemSlot.itemBase).Clone();
-            if (item.Type == MainType.Egg)
+            if (item.Type == MainType.Item)
             {
-                // Eggs start the quantity dialog at 9999. Other items start at 1.
+                // Plain items, the only ones with count controls, get 9999 so the max button stops at what the money buys.
                 item.Count = 9999;
             }
             else

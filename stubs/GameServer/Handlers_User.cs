@@ -65,7 +65,10 @@ namespace GameServerStandIn {
             a.MagicArray ??= new MagicArray();
             a.Guide ??= new Guide();
             a.WorldBoss ??= new WorldBossPlayerData();
+            a.Explore ??= new ExploreInfo();
             a.FamilyData ??= new FamilyPlayerWholeData();
+            if (a.ItemList.Count == 0) AddStarterItems(a);
+            if (a.Pets.Count == 0) AddStarterPets(a);
         }
     }
 }

@@ -17,6 +17,8 @@ namespace UnityEngine {
     /// <summary>Runs frames; used by the host and the tests, not by the game scripts.</summary>
     public static class PlayerLoop {
         public const float step = 1f / 30;
+        /// <summary>Called when the scene data has filled a new script's fields: the host sets what the scene files design there.</summary>
+        public static Action<MonoBehaviour> designed;
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
