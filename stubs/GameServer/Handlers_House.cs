@@ -1,10 +1,238 @@
-// Stand-in for the game server: the Item, MagicHouse and Wish heads (the houses).
+// Stand-in for the game server: the Item, MagicHouse and Wish heads (the houses), and the pub of the PVE head.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Module_Lib;
 using Module_Lib.Define;
+using Module_Lib.Simple;
+using Module_Lib.Whole;
 
 namespace GameServerStandIn {
+    public partial class Account {
+        public PubHouse PubHouse;
+        public DateTime PubHouseDay;
+    }
+
     public partial class GameServer {
+        // Egg item ids (= pet races, L_PetProperty) of each department.
+        static readonly Dictionary<PetDepartment, int[]> eggRaces = new Dictionary<PetDepartment, int[]> {
+            [PetDepartment.Ocean] = new[] { 100001, 200002 }, [PetDepartment.Land] = new[] { 100002 }, [PetDepartment.Forest] = new[] { 100003 },
+            [PetDepartment.Light] = new[] { 100004 }, [PetDepartment.Dark] = new[] { 100005, 200001 } };
+        // The pub's wanted monsters (L_Monster rows 111-113).
+        static readonly (int id, int race, short lv, PetDepartment department, long hp)[] wanted = {
+            (111, 100001, 31, PetDepartment.Ocean, 2060), (112, 100002, 34, PetDepartment.Land, 2240), (113, 100003, 37, PetDepartment.Forest, 2420) };
+        // What a wish brings (item ids), by WishType.
+        static readonly Dictionary<WishType, int[]> wishItems = new Dictionary<WishType, int[]> {
+            [WishType.Ordinary] = new[] { 1001, 1002, 1003 }, [WishType.Senior] = new[] { 1101, 1102, 1103 } };
+        // Item 1301: 10 magic-bead fragments make one bead 2050.
+        const int MagicBead = 2050, FragmentsPerBead = 10, Warrant = 1900010;
+        static readonly Random houseRandom = new Random();
+
         void AddHouseHandlers() {
+            // Pet house: a pet becomes an egg of its race with its aptitudes.
+            On(Command.Pet_Recovery, s => {
+                Pet pet = s.Account.Pets.Find(p => p.Id == s.Get<long>(ParameterCode.ID));
+                s.Account.Pets.Remove(pet);
+                PushNow(s, EventCode.DiscardPetList, (ParameterCode.PetList, new List<long> { pet.Id }, false));
+                Spend(s, Whole_Pet.PetReductionItem.key, Whole_Pet.PetReductionItem.value);
+                Give(s, MainType.Egg, false, new Simple_Item { ItemId = pet.Race, Count = 1,
+                    DynamicPar_1 = Tools.ToJson(new List<short> { pet.Ap_HP, pet.Ap_Speed, pet.Ap_Atk, pet.Ap_BAtk, pet.Ap_Def, pet.Ap_BDef }) });
+                return ReturnCode.Success;
+            });
+            On(Command.Egg_RefreshAp, s => {
+                Simple_Item egg = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
+                Spend(s, Whole_Item.EggRefreshApItem.key, Whole_Item.EggRefreshApItem.value);
+                egg.DynamicPar_1 = Tools.ToJson(Enumerable.Range(0, 6).Select(i => (short)houseRandom.Next(40, 260)).ToList());
+                s.Put(ParameterCode.ItemId, egg.Id);
+                s.Put(ParameterCode.DynamicPar_1, egg.DynamicPar_1);
+                return ReturnCode.Success;
+            });
+            // The next race of the same department: the old egg goes, a new one with its aptitudes comes.
+            On(Command.Egg_RefreshRace, s => {
+                Simple_Item egg = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
+                int[] races = eggRaces.Values.First(r => r.Contains(egg.ItemId));
+                Spend(s, Whole_Item.EggRefreshRaceItem.key, Whole_Item.EggRefreshRaceItem.value);
+                Discard(s, MainType.Egg, egg, 1);
+                Simple_Item newEgg = Give(s, MainType.Egg, false, new Simple_Item {
+                    ItemId = races[(Array.IndexOf(races, egg.ItemId) + 1) % races.Length], Count = 1, DynamicPar_1 = egg.DynamicPar_1 });
+                s.Put(ParameterCode.SystemUnique, newEgg.Id);
+                return ReturnCode.Success;
+            });
+
+            // Equip house.
+            On(Command.Equip_UpLv, s => {
+                Simple_Item equip = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
+                equip.Strengthen++;
+                s.Put(ParameterCode.ItemId, equip.Id);
+                return ReturnCode.Success;
+            });
+            On(Command.Equip_Transfer, s => {
+                Simple_Item from = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
+                Simple_Item to = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.TargetId));
+                to.Strengthen = from.Strengthen;
+                from.Strengthen = 0;
+                s.Put(ParameterCode.ItemId, from.Id);
+                s.Put(ParameterCode.TargetId, to.Id);
+                return ReturnCode.Success;
+            });
+            // The main piece and its two helpers make the next quality (item id + 1), keeping the strengthening.
+            On(Command.Equip_UpQuality, s => {
+                List<Simple_Item> parts = new[] { ParameterCode.MainId, ParameterCode.ID, ParameterCode.TargetId }
+                    .Select(p => s.Account.ItemList.Find(i => i.Id == s.Get<long>(p))).ToList();
+                foreach (Simple_Item part in parts) Discard(s, MainType.Equip, part, 1);
+                Give(s, MainType.Equip, true, new Simple_Item { ItemId = parts[0].ItemId + 1, Count = 1, Strengthen = parts[0].Strengthen });
+                return ReturnCode.Success;
+            });
+            // Magic-bead fragments: FragmentsPerBead of them make one bead each.
+            On(Command.MagicBead_Synthesis, s => {
+                Simple_Item fragment = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
+                int amount = s.Get<int>(ParameterCode.Amount);
+                Discard(s, MainType.Item, fragment, amount * FragmentsPerBead);
+                Give(s, MainType.Equip, true, Enumerable.Range(0, amount).Select(i => new Simple_Item { ItemId = MagicBead, Count = 1 }).ToArray());
+                return ReturnCode.Success;
+            });
+
+            // Pub: the day's three wanted monsters at full HP, made anew each day and at each level.
+            On(Command.PubHouse_GetPanelData, s => {
+                PubHouse p = s.Account.PubHouse;
+                if (p == null || p.PlayerLv != s.Account.Player.Lv || s.Account.PubHouseDay != DateTime.Today) {
+                    p = s.Account.PubHouse = new PubHouse { PlayerLv = s.Account.Player.Lv, Monster1 = wanted[0].id, Monster2 = wanted[1].id,
+                        Monster3 = wanted[2].id, SurplusHP1 = wanted[0].hp, SurplusHP2 = wanted[1].hp, SurplusHP3 = wanted[2].hp };
+                    s.Account.PubHouseDay = DateTime.Today;
+                }
+                s.Put(ParameterCode.Base, p);
+                return ReturnCode.Succeed;
+            });
+            // A fight spends a warrant and beats the monster: the chosen pets against it, one round in which it falls.
+            On(Command.PubHouse_Battle, s => {
+                byte index = s.Get<byte>(ParameterCode.Index);
+                List<long> ids = s.Get<List<long>>(ParameterCode.List);
+                Spend(s, Warrant, 1);
+                SetPub(s.Account.PubHouse, index, 0, false);
+                var m = wanted[index];
+                BattleResult result = new BattleResult { battleType = BattleType.Boss, bg = 1, bgm = 1, winner = Camp.Player,
+                    friendsPetList = s.Account.Pets.Where(p => ids.Contains(p.Id)).Select(p => new Simple_Pet { Id = p.Id, Race = p.Race,
+                        Phases = p.Phases, Lv = p.Lv, Department = p.Department, Evaluate = p.Evaluate, At_HP = p.At_HP, At_MaxHP = p.At_MaxHP }).ToList(),
+                    enemyPetList = { new Simple_Pet { Id = m.id * 100, Race = m.race, Phases = 1, Lv = m.lv, Department = m.department, At_HP = m.hp, At_MaxHP = m.hp } },
+                    roundList = { new BattleRound { operateList = { new BattleRoundOperate { id = m.id * 100, type = BattleOperateType.Die } } } } };
+                s.Put(ParameterCode.BattleResult, result, true);
+                s.Put(ParameterCode.PubHouseSlot, index);
+                s.Put(ParameterCode.Hp, 0L);
+                return ReturnCode.Success;
+            });
+            // The bounty of a beaten monster: L_PubHouseProperty gives 500 + 50 a level, twice that and four times that.
+            On(Command.PubHouse_Receive, s => {
+                byte index = s.Get<byte>(ParameterCode.Index);
+                long gold = (500 + 50 * s.Account.PubHouse.PlayerLv) * (1 << index);
+                SetPub(s.Account.PubHouse, index, 0, true);
+                s.Account.Player.Gold += gold;
+                s.Push(EventCode.AddGold, (ParameterCode.Slot, gold, false), (ParameterCode.ReturnCode, true, false));
+                s.Push(EventCode.AddPlayerProperty);
+                s.Put(ParameterCode.Rank, index);
+                return ReturnCode.Success;
+            });
+
+            // Magic array: mana grows by one a second up to 30000 since the last request.
+            On(Command.MH_MPH, s => {
+                MagicArray a = s.Account.MagicArray;
+                DateTime now = DateTime.Now;
+                a.MP = (int)Math.Min(30000, a.MP + Math.Max(0, (now - a.LastRequestTime).TotalSeconds));
+                a.LastRequestTime = now;
+                s.Put(ParameterCode.Time, now);
+                s.Put(ParameterCode.MP, a.MP);
+                return ReturnCode.Success;
+            });
+            On(Command.MH_MPInjec, s => {
+                PetDepartment department = s.Get<PetDepartment>(ParameterCode.Type);
+                MagicArray a = s.Account.MagicArray;
+                a.MP -= 1000;
+                Vessel(a, department) += 1000;
+                s.Put(ParameterCode.Type, department);
+                return ReturnCode.Success;
+            });
+            // A full vessel (10000, or 20000 for light and dark) becomes an egg of the department's first race.
+            On(Command.MH_SummonedPet, s => {
+                PetDepartment department = s.Get<PetDepartment>(ParameterCode.Type);
+                int cost = department == PetDepartment.Light || department == PetDepartment.Dark ? 20000 : 10000;
+                Vessel(s.Account.MagicArray, department) -= cost;
+                Simple_Item egg = Give(s, MainType.Egg, false, new Simple_Item { ItemId = eggRaces[department][0], Count = 1, DynamicPar_1 = "[100,100,100,100,100,100]" });
+                s.Put(ParameterCode.Type, department);
+                s.Put(ParameterCode.Item, new Item { Id = egg.Id, ItemId = egg.ItemId, Count = 1, DynamicPar_1 = egg.DynamicPar_1 });
+                return ReturnCode.Success;
+            });
+
+            // Wishes: a free one sets the next free time a day on, others spend one token each; each brings one item.
+            On(Command.Vow, s => {
+                WishType type = s.Get<WishType>(ParameterCode.Type);
+                byte count = s.Get<byte>(ParameterCode.Count);
+                Wish w = s.Account.Wish;
+                if (s.Get<bool>(ParameterCode.IsFree)) {
+                    if (type == WishType.Ordinary) w.NextFreeOrdinaryTime = DateTime.Now.AddDays(1);
+                    else w.NextFreeSeniorTime = DateTime.Now.AddDays(1);
+                } else {
+                    Spend(s, type == WishType.Ordinary ? Whole_Wish.OrdinaryConsumeItem.key : Whole_Wish.SeniorConsumeItem.key, count);
+                }
+                int[] pool = wishItems[type];
+                List<Simple_Item> items = Enumerable.Range(0, count).Select(i => new Simple_Item { ItemId = pool[houseRandom.Next(pool.Length)], Count = 1 }).ToList();
+                Give(s, MainType.Item, false, items.Select(i => new Simple_Item { ItemId = i.ItemId, Count = 1 }).ToArray());
+                s.Put(ParameterCode.DataObject, w);
+                s.Put(ParameterCode.ItemList, items);
+                s.Put(ParameterCode.Type, type);
+                s.Put(ParameterCode.ItemCount, count);
+                return ReturnCode.OK;
+            });
+        }
+
+        // Slot 0, 1 or 2 of the pub.
+        static void SetPub(PubHouse p, byte index, long hp, bool received) {
+            if (index == 0) { p.SurplusHP1 = hp; p.RewardReceive1 = received; }
+            if (index == 1) { p.SurplusHP2 = hp; p.RewardReceive2 = received; }
+            if (index == 2) { p.SurplusHP3 = hp; p.RewardReceive3 = received; }
+        }
+
+        // A department's vessel.
+        static ref int Vessel(MagicArray a, PetDepartment department) {
+            switch (department) {
+                case PetDepartment.Ocean: return ref a.OceanMP;
+                case PetDepartment.Land: return ref a.LandMP;
+                case PetDepartment.Forest: return ref a.ForestMP;
+                case PetDepartment.Light: return ref a.LightMP;
+                default: return ref a.DarkMP;
+            }
+        }
+
+        // Pushed ahead of the reply, as the reply's handlers read the bag and the pets.
+        void PushNow(Session s, EventCode code, params (ParameterCode, object, bool)[] parameters) {
+            PushTo(s.Account, code, parameters);
+        }
+
+        // Takes count of a stack by item id.
+        void Spend(Session s, int itemId, int count) {
+            Discard(s, MainType.Item, s.Account.ItemList.Find(i => i.ItemId == itemId), count);
+        }
+
+        void Discard(Session s, MainType type, Simple_Item item, int count) {
+            item.Count -= count;
+            if (item.Count <= 0) s.Account.ItemList.Remove(item);
+            PushNow(s, EventCode.DiscardItemList, (ParameterCode.ITEM_LIST, new List<KeyValue> { new KeyValue(item.Id, count) }, false),
+                (ParameterCode.TYPE, type, false));
+        }
+
+        // Puts items into the bag (stacks of the Item type join the stack of their id) and returns the last one stored.
+        Simple_Item Give(Session s, MainType type, bool notice, params Simple_Item[] items) {
+            Simple_Item stored = null;
+            foreach (Simple_Item item in items) {
+                stored = type == MainType.Item ? s.Account.ItemList.Find(i => i.ItemId == item.ItemId) : null;
+                if (stored != null) {
+                    stored.Count += item.Count;
+                    item.Id = stored.Id;
+                } else {
+                    item.Id = nextId++;
+                    s.Account.ItemList.Add(stored = item);
+                }
+            }
+            PushNow(s, EventCode.AddItemList, (ParameterCode.ITEM_LIST, items.ToList(), true), (ParameterCode.SHOW_EFFECT, notice, false));
+            return stored;
         }
     }
 }
