@@ -21,16 +21,26 @@ namespace Host {
         }
 
         // What the scene files hold beyond the fields: numbers that roll from the text they show start at 0, a slot's
-        // toggle calls the OnToggle of the script beside it, a countdown shows on its own object, the pub has three
+        // toggle calls the OnToggle of the script beside it, a countdown shows on its own object, a sign-in day's mask starts hidden, the pub has three
         // wanted slots, and the house windows open on their first tab.
         static void Designed(MonoBehaviour mb) {
             if (mb is CountDownCtl countDown) countDown.text_ui = countDown.gameObject.AddComponent<Text>();
+            if (mb is SignSlot sign) sign.activeMask.gameObject.SetActive(false);
             if (mb is PubHouseWindow pub) pub.slotList.RemoveRange(3, pub.slotList.Count - 3);
             if (mb is PetHouseWindow petHouse) petHouse.petReductionFrame.Show();
             if (mb is EquipHouseWindow equipHouse) equipHouse.strengthenFrame.Show();
+            // The pet's skill list and its level-up frame are siblings that know each other.
+            if (mb is PIW_SkillFrame skills) {
+                skills.skillUpFrame.transform.SetParent(skills.transform.parent);
+                skills.skillUpFrame.skillFrame = skills;
+                foreach (PIW_PetSkillFrame row in skills.petSkillFrameList) {
+                    row.skillFrame = skills;
+                    row.skillUpFrame = skills.skillUpFrame;
+                }
+            }
             if (mb is GoldFrame gold) gold.text_jin.text = gold.text_yin.text = gold.text_tong.text = "0";
             if (mb is Prompt_Gem gem) gem.text_gem.text = "0";
-            if (mb is PIW_BaseFrame pet) foreach (Text t in new[] { pet.text_HP, pet.text_Speed, pet.text_Atk, pet.text_BAtk, pet.text_Def, pet.text_BDef }) t.text = "0";
+            if (mb is PIW_BaseFrame pet) foreach (Text t in new[] { pet.text_HP, pet.text_Speed, pet.text_Atk, pet.text_BAtk, pet.text_Def, pet.text_BDef, pet.text_soul }) t.text = "0";
             if (mb is PIW_PetRefiningFrame refining) foreach (Text t in refining.leftFrameTextList) t.text = "0";
             MethodInfo onToggle = mb.GetType().GetMethod("OnToggle", new[] { typeof(bool) });
             if (onToggle != null) mb.GetComponent<Toggle>().onValueChanged.AddListener(isOn => onToggle.Invoke(mb, new object[] { isOn }));

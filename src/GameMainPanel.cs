@@ -401,7 +401,7 @@ public class GameMainPanel : PanelBase
     {
         bool active = false;
 
-        List<Mail> mailList = GameData_Mail.Instance.GetMailList(MailType.NotSystem);
+        List<Mail> mailList = GameData_Mail.Instance.GetMailList(MailType.System);
         for (int i = 0; i < mailList.Count; i++)
         {
             if (mailList[i].State == MailState.Unread)

@@ -20,11 +20,13 @@ public class SW_GameFrame : FrameBase
     }
 
     /// <summary>
-    /// Disconnect first so the reloaded main scene starts without the old connection.
+    /// Disconnect first so the reloaded main scene starts without the old connection; the game data
+    /// and handlers are cleared as Modal_Disconnect does, so the next account starts empty.
     /// </summary>
     public void OnSwitchUserButton()
     {
         PhotonEngine.Instance.Disconnect(true);
+        GameMgr.Instance.ClearGameData();
         SceneManager.LoadScene("Main");
     }
 

@@ -14,26 +14,9 @@ namespace Tests {
         static GameData_Knapsack Bag { get { return GameData_Knapsack.Instance; } }
         static PetInfoWindow W { get { return UIMgr.Instance.petInfoWindow; } }
 
-        // A new player on the main screen (starter pets 泡泡鱼, 石甲虫, 叶精灵 at level 1), with what the scene holds:
-        // number labels at "0", the skill rows wired to the skill list and its level-up panel (a sibling of the list).
+        // A new player on the main screen (starter pets 泡泡鱼, 石甲虫, 叶精灵 at level 1).
         static Account Enter(Game g) {
-            Account a = g.Server.Accounts[g.EnterGame()];
-            PetInfoWindow w = W;
-            PIW_BaseFrame b = w.baseFrame;
-            List<Text> labels = new List<Text> { b.text_HP, b.text_Speed, b.text_Atk, b.text_BAtk, b.text_Def, b.text_BDef, b.text_soul };
-            labels.AddRange(w.petRefiningFrame.leftFrameTextList);
-            foreach (GoldFrame f in new[] { b.goldFrame, w.petDecomposeFrame.goldFrame, w.skillFrame.skillUpFrame.goldFrame })
-                labels.AddRange(new[] { f.text_jin, f.text_yin, f.text_tong });
-            labels.ForEach(t => t.text = "0");
-            PIW_SkillFrame list = w.skillFrame;
-            list.skillUpFrame.transform.SetParent(w.transform);
-            list.skillUpFrame.skillFrame = list;
-            list.skillUpFrame.gameObject.SetActive(false);
-            foreach (PIW_PetSkillFrame row in list.petSkillFrameList) {
-                row.skillFrame = list;
-                row.skillUpFrame = list.skillUpFrame;
-            }
-            return a;
+            return g.Server.Accounts[g.EnterGame()];
         }
 
         // Sets a value on the server's pet and the client's copy, as if it had always been so.

@@ -46,7 +46,8 @@ namespace Module_Lib.Define {
 
         public void AddTask(long id, Task task) { TaskDict[id] = task; }
 
-        public void UpdateTask(Task task) { TaskDict[task.Id] = task; }
+        // A task already held takes the new progress in place, so those showing it see the change.
+        public void UpdateTask(Task task) { if (TaskDict.TryGetValue(task.Id, out Task held)) held.FullData(task); else TaskDict[task.Id] = task; }
 
         public List<Task> GetTaskList() { return new List<Task>(TaskDict.Values); }
     }

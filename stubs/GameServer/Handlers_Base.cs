@@ -33,12 +33,6 @@ namespace GameServerStandIn {
                 s.Put(ParameterCode.Base, s.Account.PetBook, true);
                 return ReturnCode.Succeed;
             });
-            On(Command.GetData_Task, s => {
-                Dictionary<TaskType, TaskContainerBase> tasks = new Dictionary<TaskType, TaskContainerBase>();
-                foreach (TaskType type in Enum.GetValues(typeof(TaskType))) tasks[type] = new TaskContainerBase();
-                s.Put(ParameterCode.DataObject, tasks, true);
-                return ReturnCode.Succeed;
-            });
             On(Command.Friends_GetFriendsList, s => {
                 s.Put(ParameterCode.Data, s.Account.Friends);
                 s.Put(ParameterCode.DataList, new Dictionary<long, Friends>(), true);
@@ -58,23 +52,8 @@ namespace GameServerStandIn {
                 s.Put(ParameterCode.DataObject, s.Account.Wish);
                 return ReturnCode.Succeed;
             });
-            // Not in a family: only the player's own family data is there.
-            On(Command.FamilySearch_ById, s => ReturnCode.FamilyIllegal);
-            On(Command.FamilySearch_WholeData, s => {
-                s.Put(ParameterCode.Main, s.Account.FamilyData, true);
-                return ReturnCode.Successful;
-            });
-            On(Command.FamilySearch_MemberList, s => ReturnCode.FamilyIllegal);
-            On(Command.FamilySearch_ApplyList, s => ReturnCode.FamilyIllegal);
-            On(Command.Family_Chat_GetFamilyCache, s => ReturnCode.FamilyIllegal);
             On(Command.GetData_Vip, s => {
                 s.Put(ParameterCode.DataObject, s.Account.Vip);
-                return ReturnCode.Succeed;
-            });
-            On(Command.GetMailData, s => {
-                Dictionary<MailType, Dictionary<long, Mail>> mails = new Dictionary<MailType, Dictionary<long, Mail>>();
-                foreach (MailType type in Enum.GetValues(typeof(MailType))) mails[type] = new Dictionary<long, Mail>();
-                s.Put(ParameterCode.MailDict, mails, true);
                 return ReturnCode.Succeed;
             });
             On(Command.ActivitySearch_DaySign, s => {
@@ -87,10 +66,6 @@ namespace GameServerStandIn {
             });
             On(Command.MH_MagicHouseData, s => {
                 s.Put(ParameterCode.Data, s.Account.MagicArray);
-                return ReturnCode.Success;
-            });
-            On(Command.Guide_GetData, s => {
-                s.Put(ParameterCode.Data, s.Account.Guide);
                 return ReturnCode.Success;
             });
             On(Command.WorldBoss_GetPlayerData, s => {

@@ -64,6 +64,7 @@ namespace GameServerStandIn {
             a.Activity ??= new ActivityPlayerWholeData();
             a.MagicArray ??= new MagicArray();
             a.Guide ??= new Guide();
+            AddBoardDefaults(a);
             a.WorldBoss ??= new WorldBossPlayerData();
             a.Explore ??= new ExploreInfo();
             a.FamilyData ??= new FamilyPlayerWholeData();

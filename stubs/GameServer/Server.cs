@@ -79,6 +79,8 @@ namespace GameServerStandIn {
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 
         readonly string wwwPath;
+        // What no request makes, as the seed file gives it.
+        readonly Seed Seed;
         readonly Dictionary<Command, Func<Session, ReturnCode>> handlers = new Dictionary<Command, Func<Session, ReturnCode>>();
         readonly object gate = new object();
         readonly List<TcpClient> clients = new List<TcpClient>();
@@ -87,7 +89,8 @@ namespace GameServerStandIn {
 
         public GameServer(string seedPath, string wwwPath) {
             this.wwwPath = wwwPath;
-            foreach (Account a in Tools.ToObject<Seed>(File.ReadAllText(seedPath)).Accounts) {
+            Seed = Tools.ToObject<Seed>(File.ReadAllText(seedPath));
+            foreach (Account a in Seed.Accounts) {
                 Accounts[a.Username] = a;
                 if (a.Player == null) continue;
                 FillDefaults(a);
@@ -113,7 +116,11 @@ namespace GameServerStandIn {
             Session p = new Session();
             p.Push(code, parameters);
             if (!online.TryGetValue(target, out NetworkStream stream)) return;
-            lock (stream) Wire.WriteEvent(stream, (byte)code, p.Pushes[0].Item2);
+            try {
+                lock (stream) Wire.WriteEvent(stream, (byte)code, p.Pushes[0].Item2);
+            } catch (Exception e) when (e is IOException || e is ObjectDisposedException) {
+                return; // the player has just gone
+            }
             Console.WriteLine("[" + target.Username + "] <- " + Name(code));
         }
 
@@ -207,7 +214,10 @@ namespace GameServerStandIn {
             } catch (Exception e) {
                 if (!(e is IOException || e is ObjectDisposedException || e is SocketException)) Console.WriteLine("[server] " + e);
             }
-            lock (gate) if (account != null) online.Remove(account);
+            lock (gate) if (account != null) {
+                online.Remove(account);
+                if (account.Player != null) FriendsOffline(account);
+            }
             lock (clients) clients.Remove(c);
             c.Close();
         }

@@ -28,7 +28,7 @@ namespace UnityEngine {
         // Fills each null public field of a game script as a scene would: a string with "", a Component or
         // GameObject with a new child named after the field (none when that script is already on the
         // owner or above it; "...prefab..." fields get a prefab outside the scene; a component with
-        // Show()/Show(x) and Hide starts hidden; a countdown, shown by Show(end, call), stays active), a required component with the owner's own (in the class that requires it), Sprite/AudioClip with a blank
+        // Show/Hide starts hidden), a required component with the owner's own (in the class that requires it), Sprite/AudioClip with a blank
         // placeholder, a List or array of those with ListCount elements, other lists empty.
         static void Fill(MonoBehaviour owner) {
             Type type = owner.GetType();
@@ -63,7 +63,7 @@ namespace UnityEngine {
             var go = new GameObject(name, prefab ? null : owner.transform, !prefab) { autoAdd = true, depth = owner.gameObject.depth + 1 };
             if (t == typeof(GameObject)) return go;
             if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
-            if (!prefab && t.GetMethods().Any(m => m.Name == "Show" && m.GetParameters().Length <= 1) && t.GetMethods().Any(m => m.Name == "Hide")) go.m_Active = false;
+            if (!prefab && t.GetMethods().Any(m => m.Name == "Show") && t.GetMethods().Any(m => m.Name == "Hide")) go.m_Active = false;
             return go.AddComponent(t);
         }
 
