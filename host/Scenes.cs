@@ -21,14 +21,18 @@ namespace Host {
         }
 
         // What the scene files hold beyond the fields: numbers that roll from the text they show start at 0, a slot's
-        // toggle calls the OnToggle of the script beside it, a countdown shows on its own object, a sign-in day's mask starts hidden, the pub has three
-        // wanted slots, and the house windows open on their first tab.
+        // toggle calls the OnToggle of the script beside it, a countdown shows on its own object, a sign-in day's mask
+        // starts hidden, the pub has three wanted slots, the house, chat and family windows open on their first tab,
+        // and the task window's toggle shows the daily tasks.
         static void Designed(MonoBehaviour mb) {
             if (mb is CountDownCtl countDown) countDown.text_ui = countDown.gameObject.AddComponent<Text>();
             if (mb is SignSlot sign) sign.activeMask.gameObject.SetActive(false);
             if (mb is PubHouseWindow pub) pub.slotList.RemoveRange(3, pub.slotList.Count - 3);
             if (mb is PetHouseWindow petHouse) petHouse.petReductionFrame.Show();
             if (mb is EquipHouseWindow equipHouse) equipHouse.strengthenFrame.Show();
+            if (mb is ChatWindow chat) chat.friendsChatFrame.Show();
+            if (mb is FamilyWindow family) family.familyFrame.Show();
+            if (mb is TaskWindow task) task.toggle.onValueChanged.AddListener(task.OnDayToggle);
             // The pet's skill list and its level-up frame are siblings that know each other.
             if (mb is PIW_SkillFrame skills) {
                 skills.skillUpFrame.transform.SetParent(skills.transform.parent);

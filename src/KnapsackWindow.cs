@@ -122,7 +122,8 @@ public class KnapsackWindow : WindowBase
         }
         else if (curToggle == toggle_equip)
         {
-            // The sort is stable, so equipment is ordered by level, then by quality within a level.
+            // The second OrderByDescending is a new primary sort, so equipment ends up ordered by
+            // level only and the quality order is not kept as a tie-break.
             List<Item> itemList = GameData_Knapsack.Instance.GetEquipList().OrderByDescending(x => x.Quality).OrderByDescending(x => x.Lv).ToList();
             CreateItemList(itemList);
         }

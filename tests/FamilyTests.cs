@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using ExitGames.Client.Photon;
 using GameServerStandIn;
 using Module_Lib;
 using Module_Lib.Define;
@@ -16,34 +14,6 @@ namespace Tests {
         static GameData_Family Data { get { return GameData_Family.Instance; } }
         static FamilyWindow W { get { return UIMgr.Instance.familyWindow; } }
         static int families;
-
-        // Another player at the server level: a plain wire client with its own account and character.
-        class Other : IDisposable {
-            readonly TcpClient client;
-            readonly NetworkStream stream;
-            public readonly string Name = Game.NewName();
-            public readonly Account Account;
-            public long Id { get { return Account.Player.Id; } }
-
-            public Other(Game g) {
-                client = new TcpClient("127.0.0.1", g.Server.TcpPort);
-                stream = client.GetStream();
-                Ask(Command.Register, (ParameterCode.Username, Name, true), (ParameterCode.Password, "pass1234", true));
-                Ask(Command.Login, (ParameterCode.Username, Name, true), (ParameterCode.Password, "pass1234", true));
-                Ask(Command.CreatePlayer, (ParameterCode.Name, Name, false), (ParameterCode.Index, 1, false));
-                Account = g.Server.Accounts[Name];
-            }
-
-            public ReturnCode Ask(Command command, params (ParameterCode, object, bool)[] parameters) {
-                Dictionary<byte, object> data = new Dictionary<byte, object>();
-                CmdTools.AddCommand(data, command);
-                foreach ((ParameterCode key, object value, bool json) in parameters) CmdTools.AddParameters(data, key, value, json);
-                Wire.WriteRequest(stream, 0, data);
-                while (true) if (Wire.Read(stream) is OperationResponse r) return (ReturnCode)r.ReturnCode;
-            }
-
-            public void Dispose() { client.Close(); }
-        }
 
         static (string, string) NewFamily() { char c = (char)('A' + families++); return ("Fam" + c, c.ToString()); }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using ExitGames.Client.Photon;
 using GameServerStandIn;
 using Module_Lib;
 using Module_Lib.Define;
@@ -15,44 +13,15 @@ namespace Tests {
         const string Window = "Canvas/friendsWindow", Add = Window + "/addFriendsFrame", Chat = "Canvas/chatWindow/friendsChatFrame",
             Said = Chat + "/friendsChatSlotContainer/friendsChatSlotPrefab(Clone)/text_content: ";
 
-        // Another player at the server level: a plain wire client with its own account and character.
-        class Other : IDisposable {
-            readonly TcpClient client;
-            readonly NetworkStream stream;
-            public readonly string Name = Game.NewName();
-            public readonly Account Account;
-            public long Id { get { return Account.Player.Id; } }
-
-            public Other(Game g) {
-                client = new TcpClient("127.0.0.1", g.Server.TcpPort);
-                stream = client.GetStream();
-                Ask(Command.Register, (ParameterCode.Username, Name, true), (ParameterCode.Password, "pass1234", true));
-                Ask(Command.Login, (ParameterCode.Username, Name, true), (ParameterCode.Password, "pass1234", true));
-                Ask(Command.CreatePlayer, (ParameterCode.Name, Name, false), (ParameterCode.Index, 1, false));
-                Account = g.Server.Accounts[Name];
-            }
-
-            public ReturnCode Ask(Command command, params (ParameterCode, object, bool)[] parameters) {
-                Dictionary<byte, object> data = new Dictionary<byte, object>();
-                CmdTools.AddCommand(data, command);
-                foreach ((ParameterCode key, object value, bool json) in parameters) CmdTools.AddParameters(data, key, value, json);
-                Wire.WriteRequest(stream, 0, data);
-                while (true) if (Wire.Read(stream) is OperationResponse r) return (ReturnCode)r.ReturnCode;
-            }
-
-            public ReturnCode Ask(Command command, long id) { return Ask(command, (ParameterCode.ID, id, false)); }
-            public ReturnCode Say(Account to, string text) { return Ask(Command.Friends_Chat, (ParameterCode.ID, to.Player.Id, false), (ParameterCode.Text, text, false)); }
-
-            public void Dispose() { client.Close(); }
-        }
-
         static string Prompts { get { return string.Join(" | ", Host.Program.prompts); } }
+
+        static void Open(Game g) { g.Do("click Canvas/gameMainPanel OnFriendsButton"); }
 
         static Account Enter(Game g) { return g.Server.Accounts[g.EnterGame()]; }
 
-        static T Slot<T>(Func<T, bool> match) where T : UnityEngine.MonoBehaviour {
-            return UnityEngine.Object.FindObjectsOfType<T>().First(match);
-        }
+        static FriendsSlot Row(string name) { return UnityEngine.Object.FindObjectsOfType<FriendsSlot>().First(s => s.text_name.text == name); }
+        static FriendsApplySlot Asker(string name) { return UnityEngine.Object.FindObjectsOfType<FriendsApplySlot>().First(s => s.text_name.text == name); }
+        static FriendsDialogueSlot Dialogue(string name) { return UnityEngine.Object.FindObjectsOfType<FriendsDialogueSlot>().First(s => s.text_name.text == name); }
 
         static bool Active(RedPoint p) { return p.gameObject.activeSelf; }
 
@@ -62,21 +31,21 @@ namespace Tests {
             Assert.True(g.Until(() => GameData_Friends.Instance.GetFriendsApplyList().Count > 0));
             g.Do("click " + Window + " OnApplyButton");
             Assert.True(g.Until(() => g.Shows(o.Name)), g.Screen);
-            Slot<FriendsApplySlot>(s => s.text_name.text == o.Name).OnAcceptButton();
+            Asker(o.Name).OnAcceptButton();
             Assert.True(g.Until(() => g.Prompted("添加好友 <color=#ff0>" + o.Name)));
             g.Do("click " + Window + "/applyFrame OnCloseButton");
         }
 
         // From the friends list to a dialogue with the friend.
         static void OpenChat(Game g, Other o) {
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             Assert.True(g.Until(() => g.Shows(o.Name)), g.Screen);
-            Slot<FriendsSlot>(s => s.text_name.text == o.Name).OnButton();
+            Row(o.Name).OnButton();
             g.Do("click Canvas/modal_FriendsOperate OnChatButton");
             Assert.True(g.Until(() => UIMgr.Instance.chatWindow.gameObject.activeSelf && g.Shows(Chat + "/friendsDialogueSlotContainer")), g.Screen);
         }
 
-        // A friend who comes online (the list and a notice) and one who has been away two hours.
+        // A friend who comes online then leaves (the list and notices) and one who has been away two hours.
         [Fact]
         public void ListShowsOnlineAndOfflineFriends() {
             using Game g = new Game();
@@ -89,12 +58,15 @@ namespace Tests {
                 a.FriendIds.Add(f.Player.Id);
                 f.FriendIds.Add(a.Player.Id);
             }
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             Assert.True(g.Until(() => g.Shows(on.Name) && g.Shows(off.Player.Name)), g.Screen);
             on.Ask(Command.Friends_GetFriendsList);
             Assert.True(g.Until(() => g.Prompted("你的好友 <color=#0f0>" + on.Name + "</color> 上线了")));
-            Assert.Equal("<color=#0f0>在线</color>", Slot<FriendsSlot>(s => s.text_name.text == on.Name).text_OfflineTime.text);
-            Assert.Equal("<color=#d2d2d2>2小时前</color>", Slot<FriendsSlot>(s => s.text_name.text == off.Player.Name).text_OfflineTime.text);
+            Assert.Equal("<color=#0f0>在线</color>", Row(on.Name).text_OfflineTime.text);
+            Assert.Equal("<color=#d2d2d2>2小时前</color>", Row(off.Player.Name).text_OfflineTime.text);
+            on.Dispose();
+            Assert.True(g.Until(() => g.Prompted("你的好友 <color=#0f0>" + on.Name + "</color> 下线了")));
+            Assert.EndsWith("秒前</color>", Row(on.Name).text_OfflineTime.text);
         }
 
         // Two requests: the red points; one withdrawn at the server cannot be accepted, the other is refused.
@@ -106,14 +78,14 @@ namespace Tests {
             Assert.Equal(ReturnCode.Success, o.Ask(Command.Friends_Apply, a.Player.Id));
             Assert.Equal(ReturnCode.Success, gone.Ask(Command.Friends_Apply, a.Player.Id));
             Assert.True(g.Until(() => Active(UIMgr.Instance.gameMainPanel.redPoint_Friends)));
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             Assert.True(g.Until(() => Active(UIMgr.Instance.friendsWindow.redPoint_Apply)));
             g.Do("click " + Window + " OnApplyButton");
             Assert.True(g.Until(() => g.Shows(o.Name) && g.Shows(gone.Name)), g.Screen);
             a.ApplyIds.Remove(gone.Id);
-            Slot<FriendsApplySlot>(s => s.text_name.text == gone.Name).OnAcceptButton();
+            Asker(gone.Name).OnAcceptButton();
             Assert.True(g.Until(() => g.Prompted("不存在该好友申请")));
-            Slot<FriendsApplySlot>(s => s.text_name.text == o.Name).OnRefuseButton();
+            Asker(o.Name).OnRefuseButton();
             Assert.True(g.Until(() => !g.Shows(o.Name)), g.Screen);
             Assert.Empty(a.ApplyIds);
             Assert.Empty(a.FriendIds);
@@ -126,7 +98,7 @@ namespace Tests {
         public void LookUpChecksTheId(string id, string message) {
             using Game g = new Game();
             Account a = Enter(g);
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             g.Do("click " + Window + " OnAddButton");
             g.Do("type " + Add + "/input_id " + (id == "self" ? a.Player.Id.ToString() : id));
             g.Do("click " + Add + " OnQueryButton");
@@ -148,7 +120,7 @@ namespace Tests {
             if (before == "mine") a.BlacklistIds.Add(o.Id);
             if (before == "theirs") o.Account.BlacklistIds.Add(a.Player.Id);
             if (before == "friends") a.FriendIds.Add(o.Id);
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             g.Do("click " + Window + " OnAddButton");
             g.Do("type " + Add + "/input_id " + o.Id);
             g.Do("click " + Add + " OnQueryButton");
@@ -164,7 +136,7 @@ namespace Tests {
             using Game g = new Game();
             Account a = Enter(g);
             using Other o = new Other(g);
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             for (int i = 0; i < 2; i++) {
                 g.Do("click " + Window + " OnAddButton");
                 g.Do("type " + Add + "/input_id " + o.Id);
@@ -177,7 +149,7 @@ namespace Tests {
             g.Do("click " + Window + "/addFriendsFrame OnCloseButton");
             g.Do("click " + Window + " OnBlacklistButton");
             Assert.True(g.Until(() => g.Shows("黑名单列表 <color=#0f0>(1/30)") && g.Shows(o.Name)), g.Screen);
-            Slot<FriendsBlacklistSlot>(s => s.text_name.text == o.Name).OnRemoveButton();
+            UnityEngine.Object.FindObjectsOfType<FriendsBlacklistSlot>().First(s => s.text_name.text == o.Name).OnRemoveButton();
             Assert.True(g.Until(() => g.Prompted("移除成功") && g.Shows("黑名单列表 <color=#0f0>(0/30)")), g.Screen);
             Assert.Empty(a.BlacklistIds);
         }
@@ -188,17 +160,17 @@ namespace Tests {
             using Game g = new Game();
             Account a = Enter(g);
             using Other o = new Other(g);
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             Befriend(g, a, o);
             Assert.True(g.Until(() => g.Shows("好友列表 <color=#0f0>(1/50)")), g.Screen);
-            Slot<FriendsSlot>(s => s.text_name.text == o.Name).OnButton();
+            Row(o.Name).OnButton();
             g.Do("click Canvas/modal_FriendsOperate OnBlacklistButton");
             Assert.True(g.Shows("是否要将 <color=#ff0>" + o.Name + "</color> 加入黑名单？"), g.Screen);
             g.Do("click Canvas/modal_FriendsOperate/addBlacklistConfirmFrame OnConfirmButton");
             Assert.True(g.Until(() => g.Prompted("添加成功")));
             Assert.Contains(o.Id, a.BlacklistIds);
             Assert.True(g.Until(() => !UIMgr.Instance.modal_FriendsOperate.gameObject.activeSelf));
-            Slot<FriendsSlot>(s => s.text_name.text == o.Name).OnButton();
+            Row(o.Name).OnButton();
             g.Do("click Canvas/modal_FriendsOperate OnRemoveButton");
             g.Do("click Canvas/modal_FriendsOperate/removeConfirmFrame OnConfirmButton");
             Assert.True(g.Until(() => g.Prompted("删除好友 <color=#ff0>" + o.Name) && g.Shows("好友列表 <color=#0f0>(0/50)")), g.Screen);
@@ -212,7 +184,7 @@ namespace Tests {
             using Game g = new Game();
             Account a = Enter(g);
             using Other o = new Other(g), o2 = new Other(g);
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             Befriend(g, a, o);
             OpenChat(g, o);
             Assert.True(a.Dialogues.ContainsKey(o.Id));
@@ -229,15 +201,15 @@ namespace Tests {
             o2.Account.FriendIds.Add(a.Player.Id);
             Assert.Equal(ReturnCode.Success, o2.Say(a, "在吗"));
             Assert.True(g.Until(() => Active(UIMgr.Instance.gameMainPanel.redPoint_Chat) && g.Shows(o2.Name)), g.Screen);
-            FriendsDialogueSlot slot = Slot<FriendsDialogueSlot>(s => s.text_name.text == o2.Name);
+            FriendsDialogueSlot slot = Dialogue(o2.Name);
             Assert.True(Active(slot.redPoint));
             Assert.False(g.Shows(Said + "在吗"));
             slot.OnToggle(true);
             Assert.True(g.Until(() => a.Dialogues[o2.Id].Unread == 0 && !Active(UIMgr.Instance.gameMainPanel.redPoint_Chat)
                 && g.Shows(Said + "在吗")), g.Screen);
-            Assert.False(Active(Slot<FriendsDialogueSlot>(s => s.text_name.text == o2.Name).redPoint));
+            Assert.False(Active(Dialogue(o2.Name).redPoint));
 
-            Slot<FriendsDialogueSlot>(s => s.text_name.text == o.Name).OnCloseButton();
+            Dialogue(o.Name).OnCloseButton();
             Assert.True(g.Until(() => !a.Dialogues.ContainsKey(o.Id) && !g.Shows("text_name: " + o.Name)), g.Screen);
             Assert.True(o.Account.Dialogues.ContainsKey(a.Player.Id));
         }
@@ -245,21 +217,21 @@ namespace Tests {
         // The chat rule and a dialogue with someone who is no longer a friend.
         [Theory]
         [InlineData("", "消息长度需要在1~30个字符间")]
-        [InlineData("一二三四五六七八九十一二三四五六七八九十一二三四五六七八九十一", "消息长度需要在1~30个字符间")]
+        [InlineData("31", "消息长度需要在1~30个字符间")]
         [InlineData("a<b", "消息内容含有特殊字符")]
         [InlineData("removed", "不是你的好友，请先加对方为好友")]
         public void PrivateChatChecksText(string text, string message) {
             using Game g = new Game();
             Account a = Enter(g);
             using Other o = new Other(g);
-            g.Do("click Canvas/gameMainPanel OnFriendsButton");
+            Open(g);
             Befriend(g, a, o);
             OpenChat(g, o);
             if (text == "removed") {
                 Assert.Equal(ReturnCode.Success, o.Ask(Command.Friends_RemoveFriends, a.Player.Id));
                 Assert.True(g.Until(() => GameData_Friends.Instance.GetFriends(o.Id) == null));
             }
-            g.Do("type " + Chat + "/input_content " + (text == "removed" ? "你好" : text));
+            g.Do("type " + Chat + "/input_content " + (text == "removed" ? "你好" : text == "31" ? new string('字', 31) : text));
             g.Do("click " + Chat + " OnSendButton");
             Assert.True(g.Until(() => g.Prompted(message)), Prompts);
             Assert.Empty(a.Dialogues[o.Id].FriendsChatList);

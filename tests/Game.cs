@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using ExitGames.Client.Photon;
 using GameServerStandIn;
 using Host;
+using Module_Lib;
 using UnityEngine;
 using Xunit;
 
@@ -91,5 +94,36 @@ namespace Tests {
             Assert.True(Until(() => UIMgr.Instance.gameMainPanel.gameObject.activeSelf), "enter: " + Screen);
             return username;
         }
+    }
+
+    // Another player at the server level: a plain wire client with its own account and character.
+    public class Other : IDisposable {
+        readonly TcpClient client;
+        readonly NetworkStream stream;
+        public readonly string Name = Game.NewName();
+        public readonly Account Account;
+        public long Id { get { return Account.Player.Id; } }
+
+        public Other(Game g) {
+            client = new TcpClient("127.0.0.1", g.Server.TcpPort);
+            stream = client.GetStream();
+            Ask(Command.Register, (ParameterCode.Username, Name, true), (ParameterCode.Password, "pass1234", true));
+            Ask(Command.Login, (ParameterCode.Username, Name, true), (ParameterCode.Password, "pass1234", true));
+            Ask(Command.CreatePlayer, (ParameterCode.Name, Name, false), (ParameterCode.Index, 1, false));
+            Account = g.Server.Accounts[Name];
+        }
+
+        public ReturnCode Ask(Command command, params (ParameterCode, object, bool)[] parameters) {
+            Dictionary<byte, object> data = new Dictionary<byte, object>();
+            CmdTools.AddCommand(data, command);
+            foreach ((ParameterCode key, object value, bool json) in parameters) CmdTools.AddParameters(data, key, value, json);
+            Wire.WriteRequest(stream, 0, data);
+            while (true) if (Wire.Read(stream) is OperationResponse r) return (ReturnCode)r.ReturnCode;
+        }
+
+        public ReturnCode Ask(Command command, long id) { return Ask(command, (ParameterCode.ID, id, false)); }
+        public ReturnCode Say(Account to, string text) { return Ask(Command.Friends_Chat, (ParameterCode.ID, to.Player.Id, false), (ParameterCode.Text, text, false)); }
+
+        public void Dispose() { client.Close(); }
     }
 }

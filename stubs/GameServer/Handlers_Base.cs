@@ -8,10 +8,6 @@ using Module_Lib.Simple;
 namespace GameServerStandIn {
     public partial class GameServer {
         void AddBaseDataHandlers() {
-            On(Command.GetWorldCache, s => {
-                s.Put(ParameterCode.DataObject, new List<WorldChat>(), true);
-                return ReturnCode.Succeed;
-            });
             On(Command.Knapsack_ItemList, s => {
                 s.Put(ParameterCode.Item_1, s.Account.Items);
                 s.Put(ParameterCode.Item_2, s.Account.Equips);
@@ -33,21 +29,6 @@ namespace GameServerStandIn {
                 s.Put(ParameterCode.Base, s.Account.PetBook, true);
                 return ReturnCode.Succeed;
             });
-            On(Command.Friends_GetFriendsList, s => {
-                s.Put(ParameterCode.Data, s.Account.Friends);
-                s.Put(ParameterCode.DataList, new Dictionary<long, Friends>(), true);
-                return ReturnCode.Success;
-            });
-            On(Command.Friends_GetApplyList, s => {
-                s.Put(ParameterCode.DataList, new Dictionary<long, FriendsApply>(), true);
-                return ReturnCode.Success;
-            });
-            On(Command.Friends_GetBlackList, s => {
-                s.Put(ParameterCode.DataList, new Dictionary<long, FriendsBlacklist>(), true);
-                return ReturnCode.Success;
-            });
-            // Each dialogue would come as a GameData_Friends_GetFriendsDialogue push; a new player has none.
-            On(Command.Friends_GetDialogue, s => ReturnCode.Success);
             On(Command.GetInfo_Wish, s => {
                 s.Put(ParameterCode.DataObject, s.Account.Wish);
                 return ReturnCode.Succeed;
