@@ -95,6 +95,7 @@ namespace Tests {
 
         [Theory]
         [InlineData(1001, 3, "初级魂魄", 30, 0)]
+        [InlineData(1202, 1, "高级许愿币", 0, 5)]
         public void SellsForGoldOrGems(int itemId, int count, string name, long gold, long gem) {
             using Game g = new Game();
             Account a = Enter(g);
