@@ -178,8 +178,10 @@ public class PlayerTests {
         Assert.True(UIMgr.Instance.modal_ItemTips.gameObject.activeSelf);
         g.Do("click Canvas/modal_ItemTips OnHideButton");
 
+        int souls = GameData_Knapsack.Instance.GetItemByItemId(MainType.Item, 1001).Count;
         g.Do("click Canvas/signWindow/container/signSlotPrefab(Clone) OnButton");
         Assert.True(g.Until(() => g.Prompted("签到成功")));
+        Assert.True(g.Until(() => GameData_Knapsack.Instance.GetItemByItemId(MainType.Item, 1001).Count == souls + 5));
         Assert.True(g.Until(() => g.Shows("已累计签到 <color=#0f0>1</color> 天")));
         Assert.False(UIMgr.Instance.signWindow.signSlotPrefab.GetComponent<SignSlot>().activeMask.gameObject.activeSelf);
         Assert.True(UIMgr.Instance.signWindow.countDown.text_ui.gameObject.activeInHierarchy);

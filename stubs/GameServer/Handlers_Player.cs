@@ -54,7 +54,9 @@ namespace GameServerStandIn {
                 a.Password = pwd;
                 return ReturnCode.Success;
             });
+            // The day's items of the sign-in table, then the next day.
             On(Command.Activity_DaySign, s => {
+                Give(s, KeyValue.ToList(PetTable<DaySignProperty>("L_DaySignProperty").First(r => r.day == s.Account.DaySign.Days % 30).itemArr));
                 s.Account.DaySign.Days++;
                 s.Account.DaySign.LastTime = DateTime.Now;
                 s.Put(ParameterCode.Main, s.Account.DaySign);
