@@ -108,7 +108,7 @@ public class BattlePanel : PanelBase
         {
             Simple_Pet simplePet = result.enemyPetList[i];
             string name = string.Empty;
-            // Boss battles also use monster names for enemies, but not for friends.
+            // PvE and boss battles name enemies from the monster table.
             if (result.battleType == BattleType.PvE || result.battleType == BattleType.Boss)
             {
                 name = LocalData_Monster.Instance.GetMonster((int)simplePet.Id / 100).Name;

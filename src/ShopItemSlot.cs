@@ -134,7 +134,8 @@ public class ShopItemSlot : MonoBehaviour
             Item item = ((Item)itemSlot.itemBase).Clone();
             if (item.Type == MainType.Item)
             {
-                // Plain items, the only ones with count controls, get 9999 so the max button stops at what the money buys.
+                // Plain items, the only ones with count controls, get 9999 so the max button stops at
+                // what the money buys.
                 item.Count = 9999;
             }
             else

@@ -10,25 +10,9 @@ using Xunit;
 namespace Tests {
     // The houses: pet house, equip house, pub, magic array, magic-bead fragments and wishes.
     public class HouseTests {
-        static readonly Type[] houses = { typeof(House_100), typeof(House_101), typeof(House_102), typeof(House_104), typeof(House_105),
-            typeof(House_106), typeof(House_107), typeof(House_108), typeof(House_110) };
-
-        // A new player at this level on the main screen, with what the scene holds: the buildings, three wanted slots,
-        // the free-wish countdowns' texts on their own objects, and each house window on its first tab.
+        // A new player at this level on the main screen.
         static Account Enter(Game g, short lv) {
             Account a = g.Server.Accounts[g.EnterGame()];
-            UIMgr ui = UIMgr.Instance;
-            Transform main = ui.gameMainPanel.transform;
-            foreach (Type t in houses.Where(t => !Enumerable.Range(0, main.childCount).Any(i => main.GetChild(i).gameObject.name == t.Name))) {
-                GameObject go = new GameObject(t.Name);
-                go.transform.SetParent(main);
-                go.AddComponent(t);
-            }
-            ui.pubHouseWindow.slotList.RemoveRange(3, ui.pubHouseWindow.slotList.Count - 3);
-            foreach (CountDownCtl c in new[] { ui.wishWindow.time_FreeOrdinary, ui.wishWindow.time_FreeSenior })
-                c.text_ui = c.GetComponent<UnityEngine.UI.Text>();
-            ui.petHouseWindow.petReductionFrame.Show();
-            ui.equipHouseWindow.strengthenFrame.Show();
             Level(g, a, lv);
             return a;
         }
@@ -88,7 +72,7 @@ namespace Tests {
             Assert.True(locked("House_100") && locked("House_108"));
             Assert.False(locked("House_102") || locked("House_104") || locked("House_105") || locked("House_106"));
             Level(g, a, 30);
-            Assert.False(locked("House_108"));
+            Assert.True(g.Until(() => !locked("House_108")));
             Assert.True(locked("House_101"));
         }
 

@@ -19,7 +19,7 @@ namespace GameServerStandIn {
         static Dictionary<int, ShopItem> shopTable;
 
         static Item ItemOf(int itemId) {
-            itemTable ??= PetTable<Item>("L_Item").ToDictionary(i => i.ItemId);
+            itemTable ??= Table<Item>("L_Item").ToDictionary(i => i.ItemId);
             return itemTable[itemId];
         }
 
@@ -93,7 +93,7 @@ namespace GameServerStandIn {
             // Pays price x count, puts count x the entry's count of the item in the bag and counts it against the daily limit.
             On(Command.Shop_Buy, s => {
                 s.Put(ParameterCode.Type, ShopType.Market);
-                shopTable ??= PetTable<ShopItem>("L_ShopItem").ToDictionary(i => i.shopId);
+                shopTable ??= Table<ShopItem>("L_ShopItem").ToDictionary(i => i.shopId);
                 shopTable.TryGetValue(s.Get<int>(ParameterCode.ID), out ShopItem shop);
                 int count = s.Get<int>(ParameterCode.Count);
                 ShopData_Market market = MarketOf(s.Account);
@@ -148,9 +148,9 @@ namespace GameServerStandIn {
             Account a = s.Account;
             Item t = ItemOf(egg.ItemId);
             List<short> ap = Tools.ToObject<List<short>>(string.IsNullOrEmpty(egg.DynamicPar_1) ? t.DynamicPar_1 : egg.DynamicPar_1);
-            PetProperty race = PetTable<PetProperty>("L_PetProperty").Find(r => r.Race == egg.ItemId);
-            List<PetActiveSkill> actives = PetTable<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
-            List<PetPassiveSkill> passives = PetTable<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
+            PetProperty race = Table<PetProperty>("L_PetProperty").Find(r => r.Race == egg.ItemId);
+            List<PetActiveSkill> actives = Table<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
+            List<PetPassiveSkill> passives = Table<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
             long id = nextId++;
             Pet pet = new Pet { Id = id, Race = race.Race, Department = race.Department, Gender = (byte)(race.GenderRange == 0 ? 1 : race.GenderRange),
                 Ap_HP = ap[0], Ap_Speed = ap[1], Ap_Atk = ap[2], Ap_BAtk = ap[3], Ap_Def = ap[4], Ap_BDef = ap[5],

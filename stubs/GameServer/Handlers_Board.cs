@@ -131,14 +131,14 @@ namespace GameServerStandIn {
         }
 
         static Task FullTask(Simple_Task simple) {
-            Task task = PetTable<Task>("L_Task").First(t => t.TaskId == simple.TaskId);
+            Task task = Table<Task>("L_Task").First(t => t.TaskId == simple.TaskId);
             task.FullData(new Task(simple));
             return task;
         }
 
         // Each task of the table, the first daily one finished; a welcome mail with a gift and a notice.
         static void AddBoardDefaults(Account a) {
-            a.Tasks ??= PetTable<Task>("L_Task").Select(t => new Simple_Task { Id = a.Player.Id * 1000 + t.TaskId, TaskId = t.TaskId,
+            a.Tasks ??= Table<Task>("L_Task").Select(t => new Simple_Task { Id = a.Player.Id * 1000 + t.TaskId, TaskId = t.TaskId,
                 State = t.TaskId == 102 ? TaskState.Finish : TaskState.Accepted, FinishCount = t.TaskId == 102 ? t.NeedCount : t.NeedCount / 2 }).ToList();
             a.Mails ??= new List<Mail> {
                 new Mail { Id = a.Player.Id * 100 + 1, Type = MailType.System, SubType = MailSubType.Sys_Login, State = MailState.Unread,

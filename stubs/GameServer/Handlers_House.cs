@@ -120,10 +120,11 @@ namespace GameServerStandIn {
                 s.Put(ParameterCode.Hp, 0L);
                 return ReturnCode.Success;
             });
-            // The bounty of a beaten monster: L_PubHouseProperty gives 500 + 50 a level, twice that and four times that.
+            // The bounty of a beaten monster, as L_PubHouseProperty gives it for the player's level and the slot.
             On(Command.PubHouse_Receive, s => {
                 byte index = s.Get<byte>(ParameterCode.Index);
-                long gold = (500 + 50 * s.Account.PubHouse.PlayerLv) * (1 << index);
+                PubHouseProperty bounty = Table<PubHouseProperty>("L_PubHouseProperty").First(p => p.PlayerLv == s.Account.PubHouse.PlayerLv);
+                long gold = new[] { bounty.RewardGold1, bounty.RewardGold2, bounty.RewardGold3 }[index];
                 SetPub(s.Account.PubHouse, index, 0, true);
                 s.Account.Player.Gold += gold;
                 s.Push(EventCode.AddGold, (ParameterCode.Slot, gold, false), (ParameterCode.ReturnCode, true, false));

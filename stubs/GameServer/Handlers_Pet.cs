@@ -19,7 +19,7 @@ namespace GameServerStandIn {
             // The level goes up by one for the gold and souls of its row in L_PetUpLv.
             On(Command.Pet_UpLevel, s => {
                 Pet pet = PetOf(s);
-                KeyValue cost = PetTable<KeyValue>("L_PetUpLv")[pet.Lv - 1];
+                KeyValue cost = Table<KeyValue>("L_PetUpLv")[pet.Lv - 1];
                 PetPay(s, cost.key);
                 PetDiscard(s, MainType.Item, s.Account.ItemList.Find(i => i.ItemId == Whole_Pet.GetPetUpLvSoulItemID(pet.Lv)), cost.value);
                 pet.UpLv();
@@ -30,7 +30,7 @@ namespace GameServerStandIn {
             // The skill's next row (SkillId + 1) for the gold of its level in L_PetSkillUpLvGold.
             On(Command.Pet_UpSkillLevel, s => {
                 PetSkill skill = PetSkills(PetOf(s)).First(k => k.Id == s.Get<long>(ParameterCode.TargetId));
-                PetPay(s, PetTable<KeyValue>("L_PetSkillUpLvGold").First(k => k.key == skill.Lv).value);
+                PetPay(s, Table<KeyValue>("L_PetSkillUpLvGold").First(k => k.key == skill.Lv).value);
                 skill.SkillId++;
                 skill.Lv++;
                 return ReturnCode.Ok;
@@ -57,7 +57,7 @@ namespace GameServerStandIn {
                 Pet pet = PetOf(s);
                 s.Account.Pets.Remove(pet);
                 PushTo(s.Account, EventCode.DiscardPetList, (ParameterCode.PetList, new List<long> { pet.Id }, false));
-                long gold = PetTable<KeyValue>("L_PetDecomposeCompensate").FirstOrDefault(k => k.key == pet.Lv)?.value ?? 0;
+                long gold = Table<KeyValue>("L_PetDecomposeCompensate").FirstOrDefault(k => k.key == pet.Lv)?.value ?? 0;
                 if (pet.Lv >= 5 && gold > 0) PetPay(s, -gold, true);
                 return ReturnCode.Ok;
             });
@@ -66,7 +66,7 @@ namespace GameServerStandIn {
                 Pet pet = PetOf(s);
                 Simple_Item item = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.TargetId));
                 PetEquip equip = new PetEquip { Id = item.Id, ItemId = item.ItemId, Count = 1, Strengthen = item.Strengthen, DynamicPar_1 = item.DynamicPar_1,
-                    SubType = PetTable<Item>("L_Item").First(i => i.ItemId == item.ItemId).SubType };
+                    SubType = Table<Item>("L_Item").First(i => i.ItemId == item.ItemId).SubType };
                 PetDiscard(s, MainType.Equip, item, 1);
                 PetUnEquip(s, pet, (EquipType)equip.SubType);
                 pet.Equip(equip);
@@ -111,18 +111,13 @@ namespace GameServerStandIn {
             s.Push(EventCode.AddItemList, (ParameterCode.ITEM_LIST, new List<Simple_Item> { item }, true), (ParameterCode.SHOW_EFFECT, false, false));
         }
 
-        // The game's own tables, as the client reads them (Resources/Json beside the program).
-        static List<T> PetTable<T>(string name) {
-            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", name + ".json")).ToObject<List<T>>();
-        }
-
         // A character's first pets, in the book: the first race of three departments, the first of them at the
         // player's level, each with the first two active and passive skills of level 1.
         static void AddStarterPets(Account a) {
-            List<PetActiveSkill> actives = PetTable<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
-            List<PetPassiveSkill> passives = PetTable<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
+            List<PetActiveSkill> actives = Table<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
+            List<PetPassiveSkill> passives = Table<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
             int n = 0;
-            foreach (PetProperty race in PetTable<PetProperty>("L_PetProperty").Where(p => p.Race < 200000).GroupBy(p => p.Department).Select(g => g.First()).Take(3)) {
+            foreach (PetProperty race in Table<PetProperty>("L_PetProperty").Where(p => p.Race < 200000).GroupBy(p => p.Department).Select(g => g.First()).Take(3)) {
                 short ap = (short)(90 + 30 * n);
                 long id = a.Player.Id * 100 + ++n;
                 Pet pet = new Pet { Id = id, Race = race.Race, Department = race.Department, Lv = n == 1 ? a.Player.Lv : (short)1, Gender = (byte)(n % 2 + 1),

@@ -38,7 +38,7 @@ namespace GameServerStandIn {
             // The client has checked the experience; the level goes up by one for that level's experience, as the client applies UpLv.
             On(Command.Player_LvUp, s => {
                 Player p = s.Account.Player;
-                p.Exp -= PetTable<KeyValue>("L_PlayerUpLvExp").First(r => r.key == p.Lv).value;
+                p.Exp -= Table<KeyValue>("L_PlayerUpLvExp").First(r => r.key == p.Lv).value;
                 p.Lv++;
                 s.Push(EventCode.UpLv);
                 return ReturnCode.Success;
@@ -56,7 +56,7 @@ namespace GameServerStandIn {
             });
             // The day's items of the sign-in table, then the next day.
             On(Command.Activity_DaySign, s => {
-                Give(s, KeyValue.ToList(PetTable<DaySignProperty>("L_DaySignProperty").First(r => r.day == s.Account.DaySign.Days % 30).itemArr));
+                Give(s, KeyValue.ToList(Table<DaySignProperty>("L_DaySignProperty").First(r => r.day == s.Account.DaySign.Days % 30).itemArr));
                 s.Account.DaySign.Days++;
                 s.Account.DaySign.LastTime = DateTime.Now;
                 s.Put(ParameterCode.Main, s.Account.DaySign);
@@ -93,7 +93,7 @@ namespace GameServerStandIn {
                 AddGem(s, count);
                 Vip vip = s.Account.Vip;
                 vip.Exp += count;
-                List<VipProperty> upExp = PetTable<VipProperty>("L_VipProperty");
+                List<VipProperty> upExp = Table<VipProperty>("L_VipProperty");
                 for (int up; (up = upExp.First(r => r.lv == vip.Lv).upExp) != 0 && vip.Exp >= up; vip.Lv++) vip.Exp -= up;
                 s.Put(ParameterCode.GemCount, count);
                 s.Push(EventCode.Vip_AddExp, (ParameterCode.Value, count, false));

@@ -117,11 +117,6 @@ namespace GameServerStandIn {
             });
         }
 
-        // The client's own tables (Resources/Json), which the game's server shares.
-        static List<T> Table<T>(string name) {
-            return Tools.ToObject<List<T>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", name + ".json")));
-        }
-
         // The account's explore progress with the idle income since the last look added, up to eight hours' worth.
         ExploreInfo Idle(Account a) {
             DateTime now = DateTime.Now;

@@ -124,6 +124,11 @@ namespace GameServerStandIn {
             Console.WriteLine("[" + target.Username + "] <- " + Name(code));
         }
 
+        // The game's own tables, as the client reads them (Resources/Json beside the program).
+        static List<T> Table<T>(string name) {
+            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", name + ".json")).ToObject<List<T>>();
+        }
+
         void On(Command command, Func<Session, ReturnCode> handler) {
             handlers[command] = handler;
         }

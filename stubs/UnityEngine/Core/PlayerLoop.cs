@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
@@ -62,14 +61,6 @@ namespace UnityEngine {
                 pendingScene = null;
                 foreach (var go in roots.ToArray()) if (!go.dontDestroy) DestroyNow(go);
                 SceneManagement.SceneManager.sceneBuilder?.Invoke(scene);
-            }
-        }
-
-        /// <summary>Runs frames until this much simulated time has passed (1 ms real pause a frame, for network replies).</summary>
-        public static void Run(float seconds) {
-            for (int n = (int)Math.Round(seconds / step); n > 0 && !Application.isQuitting; n--) {
-                Frame();
-                Thread.Sleep(1);
             }
         }
 
@@ -212,7 +203,6 @@ namespace UnityEngine {
         volatile bool done;
         public string text { get; private set; } = "";
         public string error { get; private set; }
-        public bool isDone { get { return done; } }
         internal override bool keepWaiting { get { return !done; } }
 
         public WWW(string url) {

@@ -20,7 +20,7 @@ namespace UnityEngine.UI {
                 bool was = m_IsOn;
                 if (was == value) return;
                 m_IsOn = value;
-                if (m_Group != null && gameObject.activeInHierarchy && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))) {
+                if (m_Group != null && gameObject.activeInHierarchy && (m_IsOn || !m_Group.AnyTogglesOn())) {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
                 }
@@ -41,7 +41,6 @@ namespace UnityEngine.UI {
     }
 
     public class ToggleGroup : MonoBehaviour {
-        public bool allowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
         // Only toggles that are alive and active take part, as in Unity.
