@@ -1,4 +1,5 @@
 using ExitGames.Client.Photon;
+using Photon;
 using System.Collections.Generic;
 using UnityEngine;
 using Module_Lib;

@@ -1,5 +1,6 @@
 using ExitGames.Client.Photon;
 using Module_Lib;
+using Photon;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

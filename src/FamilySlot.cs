@@ -1,4 +1,5 @@
 using Module_Lib;
+using Photon;
 using UnityEngine;
 using UnityEngine.UI;
 

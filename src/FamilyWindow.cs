@@ -1,6 +1,7 @@
 using DG.Tweening;
 using ExitGames.Client.Photon;
 using Module_Lib;
+using Photon;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
