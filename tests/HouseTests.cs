@@ -69,8 +69,8 @@ namespace Tests {
             using var g = new Game();
             Account a = Enter(g, 12);
             Func<string, bool> locked = h => GameObject.Find("Canvas/gameMainPanel/" + h).GetComponent<HouseBase>().go_lock.activeSelf;
+            Assert.True(g.Until(() => !(locked("House_102") || locked("House_104") || locked("House_105") || locked("House_106"))));
             Assert.True(locked("House_100") && locked("House_108"));
-            Assert.False(locked("House_102") || locked("House_104") || locked("House_105") || locked("House_106"));
             Level(g, a, 30);
             Assert.True(g.Until(() => !locked("House_108")));
             Assert.True(locked("House_101"));

@@ -18,9 +18,10 @@ namespace GameServerStandIn {
         static Dictionary<int, Item> itemTable;
         static Dictionary<int, ShopItem> shopTable;
 
+        // The item's row in L_Item (null for an id not there, e.g. past the top quality).
         static Item ItemOf(int itemId) {
             itemTable ??= Table<Item>("L_Item").ToDictionary(i => i.ItemId);
-            return itemTable[itemId];
+            return itemTable.GetValueOrDefault(itemId);
         }
 
         void AddBagHandlers() {
@@ -36,7 +37,7 @@ namespace GameServerStandIn {
                 else if (t.SubType == (int)ItemType.EggKnapsackAdd) s.Account.Eggs.MaxCount += (short)(5 * count);
                 else if (t.SubType == (int)ItemType.HeroCountAdd) s.Account.MaxPetCount += (short)count;
                 else return ReturnCode.UnsatisfiedCondition;
-                PetDiscard(s, t.Type, item, count);
+                Discard(s, t.Type, item, count);
                 return ReturnCode.Success;
             });
             On(Command.Knapsack_Sell, s => {
@@ -44,7 +45,7 @@ namespace GameServerStandIn {
                 int count = s.Get<int>(ParameterCode.Count);
                 if (item == null || count < 1 || item.Count < count) return ReturnCode.UnsatisfiedCondition;
                 Item t = ItemOf(item.ItemId);
-                PetDiscard(s, t.Type, item, count);
+                Discard(s, t.Type, item, count);
                 Earn(s, t.SellType, t.SellPrice * count);
                 s.Put(ParameterCode.ItemId, item.ItemId);
                 s.Put(ParameterCode.Count, count);
@@ -61,9 +62,7 @@ namespace GameServerStandIn {
                     Item t = ItemOf(item.ItemId);
                     if (t.SellType == CurrencyType.Gold) gold += t.SellPrice * count;
                     if (t.SellType == CurrencyType.Gem) gem += t.SellPrice * count;
-                    item.Count -= count;
-                    if (item.Count <= 0) s.Account.ItemList.Remove(item);
-                    sold.Add(new KeyValue(item.Id, count));
+                    sold.Add(Take(s.Account, item, count));
                 }
                 s.Push(EventCode.DiscardItemList, (ParameterCode.ITEM_LIST, sold, false), (ParameterCode.TYPE, (int)type, false));
                 Earn(s, CurrencyType.Gold, gold);
@@ -103,7 +102,7 @@ namespace GameServerStandIn {
                     || (shop.currencyType == CurrencyType.Gold ? p.Gold : p.Gem) < cost) return ReturnCode.UnsatisfiedCondition;
                 market.AddBuyShopCount(shop.shopId, count);
                 Earn(s, shop.currencyType, -cost);
-                AddItems(s, shop.itemId, shop.count * count);
+                AddItems(s, false, false, new Simple_Item { ItemId = shop.itemId, Count = shop.count * count });
                 s.Put(ParameterCode.ID, shop.shopId);
                 s.Put(ParameterCode.ItemCount, count);
                 s.Put(ParameterCode.SystemSite_2, shop.currencyType);
@@ -119,28 +118,48 @@ namespace GameServerStandIn {
             return a.Market;
         }
 
-        // Gold or gems come (or, negative, go), then the totals are redrawn.
-        static void Earn(Session s, CurrencyType type, long amount) {
+        // Gold or gems come (or, negative, go), then the totals are redrawn; notice shows the gain, now tells it before the reply.
+        void Earn(Session s, CurrencyType type, long amount, bool notice = false, bool now = false) {
             if (amount == 0) return;
             if (type == CurrencyType.Gold) s.Account.Player.Gold += amount;
             else s.Account.Player.Gem += amount;
-            s.Push(type == CurrencyType.Gold ? EventCode.AddGold : EventCode.AddGem, (ParameterCode.Slot, amount, false), (ParameterCode.ReturnCode, false, false));
-            s.Push(EventCode.AddPlayerProperty);
+            Push(s, now, type == CurrencyType.Gold ? EventCode.AddGold : EventCode.AddGem, (ParameterCode.Slot, amount, false), (ParameterCode.ReturnCode, notice, false));
+            Push(s, now, EventCode.AddPlayerProperty);
         }
 
-        // Plain items stack on their kind; each piece of equipment and each egg takes a slot of its own.
-        void AddItems(Session s, int itemId, int count) {
-            bool stacks = ItemOf(itemId).Type == MainType.Item;
-            Simple_Item stack = stacks ? s.Account.ItemList.Find(i => i.ItemId == itemId) : null;
+        // Plain items stack on their kind; each piece of equipment and each egg takes a slot of its own. The AddItemList push
+        // (notice shows the items, now tells them before the reply) lists each addition; returns the last bag entry filled.
+        Simple_Item AddItems(Session s, bool notice, bool now, params Simple_Item[] items) {
             List<Simple_Item> added = new List<Simple_Item>();
-            if (stack != null) {
-                stack.Count += count;
-                added.Add(new Simple_Item { Id = stack.Id, ItemId = itemId, Count = count });
-            } else {
-                for (int n = 0; n < (stacks ? 1 : count); n++) added.Add(new Simple_Item { Id = nextId++, ItemId = itemId, Count = stacks ? count : 1 });
-                s.Account.ItemList.AddRange(added);
+            Simple_Item stored = null;
+            foreach (Simple_Item item in items) {
+                bool stacks = ItemOf(item.ItemId)?.Type == MainType.Item;
+                for (int n = 0; n < (stacks ? 1 : item.Count); n++) {
+                    Simple_Item one = new Simple_Item { ItemId = item.ItemId, Count = stacks ? item.Count : 1, Strengthen = item.Strengthen, DynamicPar_1 = item.DynamicPar_1 };
+                    stored = stacks ? s.Account.ItemList.Find(i => i.ItemId == item.ItemId) : null;
+                    if (stored == null) s.Account.ItemList.Add(stored = new Simple_Item { Id = nextId++, ItemId = item.ItemId, Strengthen = item.Strengthen, DynamicPar_1 = item.DynamicPar_1 });
+                    stored.Count += one.Count;
+                    one.Id = stored.Id;
+                    added.Add(one);
+                }
             }
-            s.Push(EventCode.AddItemList, (ParameterCode.ITEM_LIST, added, true), (ParameterCode.SHOW_EFFECT, false, false));
+            if (added.Count > 0) Push(s, now, EventCode.AddItemList, (ParameterCode.ITEM_LIST, added, true), (ParameterCode.SHOW_EFFECT, notice, false));
+            return stored;
+        }
+
+        Simple_Item AddItems(Session s, bool notice, bool now, List<KeyValue> items) {
+            return AddItems(s, notice, now, items.Select(kv => new Simple_Item { ItemId = kv.key, Count = kv.value }).ToArray());
+        }
+
+        // Takes count of a bag entry; returns the (id, count) the DiscardItemList push lists.
+        static KeyValue Take(Account a, Simple_Item item, int count) {
+            item.Count -= count;
+            if (item.Count <= 0) a.ItemList.Remove(item);
+            return new KeyValue(item.Id, count);
+        }
+
+        void Discard(Session s, MainType type, Simple_Item item, int count, bool now = false) {
+            Push(s, now, EventCode.DiscardItemList, (ParameterCode.ITEM_LIST, new List<KeyValue> { Take(s.Account, item, count) }, false), (ParameterCode.TYPE, type, false));
         }
 
         // The egg's race becomes a level 1 pet with its aptitudes and the first skills, and enters the book.
@@ -149,18 +168,7 @@ namespace GameServerStandIn {
             Item t = ItemOf(egg.ItemId);
             List<short> ap = Tools.ToObject<List<short>>(string.IsNullOrEmpty(egg.DynamicPar_1) ? t.DynamicPar_1 : egg.DynamicPar_1);
             PetProperty race = Table<PetProperty>("L_PetProperty").Find(r => r.Race == egg.ItemId);
-            List<PetActiveSkill> actives = Table<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
-            List<PetPassiveSkill> passives = Table<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
-            long id = nextId++;
-            Pet pet = new Pet { Id = id, Race = race.Race, Department = race.Department, Gender = (byte)(race.GenderRange == 0 ? 1 : race.GenderRange),
-                Ap_HP = ap[0], Ap_Speed = ap[1], Ap_Atk = ap[2], Ap_BAtk = ap[3], Ap_Def = ap[4], Ap_BDef = ap[5],
-                At_HP = 100 * ap[0], At_MaxHP = 100 * ap[0], At_Speed = ap[1], At_Atk = 2 * ap[2], At_BAtk = 2 * ap[3], At_Def = ap[4], At_BDef = ap[5], At_Hit = 0.9f, At_Crit = 0.05f,
-                Skill_1 = actives[0].Clone(), Skill_2 = actives[1].Clone(), Skill_3 = passives[0].Clone(), Skill_4 = passives[1].Clone() };
-            PetSkill[] skills = PetSkills(pet);
-            for (int i = 0; i < skills.Length; i++) {
-                skills[i].Id = id * 10 + i + 1;
-                skills[i].IsUnLock = pet.Lv >= skills[i].UnlockLv;
-            }
+            Pet pet = NewPet(nextId++, race, 1, (byte)(race.GenderRange == 0 ? 1 : race.GenderRange), ap);
             a.Pets.Add(pet);
             s.Push(EventCode.AddPetList, (ParameterCode.PetList, new List<Pet> { pet }, true), (ParameterCode.ReturnCode, true, false));
             if (a.PetBook.Contains(race.Race)) return;

@@ -61,7 +61,7 @@ namespace GameServerStandIn {
                 Player p = s.Account.Player;
                 Family f = s.Account.Family = new Family { Id = nextId++, Name = name, Tag = tag, Owner = p.Id, CreateTime = DateTime.Now };
                 Enter(s.Account, f, FamilyPosition.Chief, new FamilyLately { type = FamilyLatelyType.Create, operate = p.Name });
-                SpendGem(s, FamilyCreateCost);
+                Earn(s, CurrencyType.Gem, -FamilyCreateCost);
                 s.Put(ParameterCode.Main, Send(f));
                 s.Put(ParameterCode.List, MembersOf(f).Select(Member).ToList(), true);
                 return ReturnCode.Success;
@@ -83,7 +83,7 @@ namespace GameServerStandIn {
                 if (Families().Any(x => x.Name == name)) return ReturnCode.FamilyNameExist;
                 f.Name = name;
                 foreach (Account a in MembersOf(f)) a.Player.FamilyName = name;
-                SpendGem(s, FamilyRenameCost);
+                Earn(s, CurrencyType.Gem, -FamilyRenameCost);
                 PushFamily(f, EventCode.Family_SetName, (ParameterCode.Content, name, false));
                 return ReturnCode.Success;
             });
@@ -92,7 +92,7 @@ namespace GameServerStandIn {
                 if (me.Position != FamilyPosition.Chief) return ReturnCode.FamilyOperateNoAuthority;
                 if (Families().Any(x => x.Tag == tag)) return ReturnCode.FamilyNameExist;
                 f.Tag = tag;
-                SpendGem(s, FamilyRenameCost);
+                Earn(s, CurrencyType.Gem, -FamilyRenameCost);
                 PushFamily(f, EventCode.Family_SetTag, (ParameterCode.Content, tag, false));
                 return ReturnCode.Success;
             });
@@ -266,12 +266,6 @@ namespace GameServerStandIn {
             a.FamilyMember.Position += step;
             PushFamily(f, step > 0 ? EventCode.Family_UpPosition : EventCode.Family_DownPosition, (ParameterCode.Id, a.Player.Id, false));
             return ReturnCode.Success;
-        }
-
-        static void SpendGem(Session s, long gem) {
-            s.Account.Player.Gem -= gem;
-            s.Push(EventCode.AddGem, (ParameterCode.Slot, -gem, false), (ParameterCode.ReturnCode, false, false));
-            s.Push(EventCode.AddPlayerProperty);
         }
     }
 }

@@ -29,13 +29,14 @@ namespace GameServerStandIn {
         static readonly Random houseRandom = new Random();
 
         void AddHouseHandlers() {
+            // Bag and pet changes are told ahead of the reply, as the reply's handlers read the bag and the pets.
             // Pet house: a pet becomes an egg of its race with its aptitudes.
             On(Command.Pet_Recovery, s => {
                 Pet pet = s.Account.Pets.Find(p => p.Id == s.Get<long>(ParameterCode.ID));
                 s.Account.Pets.Remove(pet);
-                PushNow(s, EventCode.DiscardPetList, (ParameterCode.PetList, new List<long> { pet.Id }, false));
+                PushTo(s.Account, EventCode.DiscardPetList, (ParameterCode.PetList, new List<long> { pet.Id }, false));
                 Spend(s, Whole_Pet.PetReductionItem.key, Whole_Pet.PetReductionItem.value);
-                Give(s, MainType.Egg, false, new Simple_Item { ItemId = pet.Race, Count = 1,
+                AddItems(s, false, true, new Simple_Item { ItemId = pet.Race, Count = 1,
                     DynamicPar_1 = Tools.ToJson(new List<short> { pet.Ap_HP, pet.Ap_Speed, pet.Ap_Atk, pet.Ap_BAtk, pet.Ap_Def, pet.Ap_BDef }) });
                 return ReturnCode.Success;
             });
@@ -52,8 +53,8 @@ namespace GameServerStandIn {
                 Simple_Item egg = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
                 int[] races = eggRaces.Values.First(r => r.Contains(egg.ItemId));
                 Spend(s, Whole_Item.EggRefreshRaceItem.key, Whole_Item.EggRefreshRaceItem.value);
-                Discard(s, MainType.Egg, egg, 1);
-                Simple_Item newEgg = Give(s, MainType.Egg, false, new Simple_Item {
+                Discard(s, MainType.Egg, egg, 1, true);
+                Simple_Item newEgg = AddItems(s, false, true, new Simple_Item {
                     ItemId = races[(Array.IndexOf(races, egg.ItemId) + 1) % races.Length], Count = 1, DynamicPar_1 = egg.DynamicPar_1 });
                 s.Put(ParameterCode.SystemUnique, newEgg.Id);
                 return ReturnCode.Success;
@@ -79,16 +80,16 @@ namespace GameServerStandIn {
             On(Command.Equip_UpQuality, s => {
                 List<Simple_Item> parts = new[] { ParameterCode.MainId, ParameterCode.ID, ParameterCode.TargetId }
                     .Select(p => s.Account.ItemList.Find(i => i.Id == s.Get<long>(p))).ToList();
-                foreach (Simple_Item part in parts) Discard(s, MainType.Equip, part, 1);
-                Give(s, MainType.Equip, true, new Simple_Item { ItemId = parts[0].ItemId + 1, Count = 1, Strengthen = parts[0].Strengthen });
+                foreach (Simple_Item part in parts) Discard(s, MainType.Equip, part, 1, true);
+                AddItems(s, true, true, new Simple_Item { ItemId = parts[0].ItemId + 1, Count = 1, Strengthen = parts[0].Strengthen });
                 return ReturnCode.Success;
             });
             // Magic-bead fragments: FragmentsPerBead of them make one bead each.
             On(Command.MagicBead_Synthesis, s => {
                 Simple_Item fragment = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.ID));
                 int amount = s.Get<int>(ParameterCode.Amount);
-                Discard(s, MainType.Item, fragment, amount * FragmentsPerBead);
-                Give(s, MainType.Equip, true, Enumerable.Range(0, amount).Select(i => new Simple_Item { ItemId = MagicBead, Count = 1 }).ToArray());
+                Discard(s, MainType.Item, fragment, amount * FragmentsPerBead, true);
+                AddItems(s, true, true, new Simple_Item { ItemId = MagicBead, Count = amount });
                 return ReturnCode.Success;
             });
 
@@ -126,9 +127,7 @@ namespace GameServerStandIn {
                 PubHouseProperty bounty = Table<PubHouseProperty>("L_PubHouseProperty").First(p => p.PlayerLv == s.Account.PubHouse.PlayerLv);
                 long gold = new[] { bounty.RewardGold1, bounty.RewardGold2, bounty.RewardGold3 }[index];
                 SetPub(s.Account.PubHouse, index, 0, true);
-                s.Account.Player.Gold += gold;
-                s.Push(EventCode.AddGold, (ParameterCode.Slot, gold, false), (ParameterCode.ReturnCode, true, false));
-                s.Push(EventCode.AddPlayerProperty);
+                Earn(s, CurrencyType.Gold, gold, true);
                 s.Put(ParameterCode.Rank, index);
                 return ReturnCode.Success;
             });
@@ -156,7 +155,7 @@ namespace GameServerStandIn {
                 PetDepartment department = s.Get<PetDepartment>(ParameterCode.Type);
                 int cost = department == PetDepartment.Light || department == PetDepartment.Dark ? 20000 : 10000;
                 Vessel(s.Account.MagicArray, department) -= cost;
-                Simple_Item egg = Give(s, MainType.Egg, false, new Simple_Item { ItemId = eggRaces[department][0], Count = 1, DynamicPar_1 = "[100,100,100,100,100,100]" });
+                Simple_Item egg = AddItems(s, false, true, new Simple_Item { ItemId = eggRaces[department][0], Count = 1, DynamicPar_1 = "[100,100,100,100,100,100]" });
                 s.Put(ParameterCode.Type, department);
                 s.Put(ParameterCode.Item, new Item { Id = egg.Id, ItemId = egg.ItemId, Count = 1, DynamicPar_1 = egg.DynamicPar_1 });
                 return ReturnCode.Success;
@@ -175,7 +174,7 @@ namespace GameServerStandIn {
                 }
                 int[] pool = wishItems[type];
                 List<Simple_Item> items = Enumerable.Range(0, count).Select(i => new Simple_Item { ItemId = pool[houseRandom.Next(pool.Length)], Count = 1 }).ToList();
-                Give(s, MainType.Item, false, items.Select(i => new Simple_Item { ItemId = i.ItemId, Count = 1 }).ToArray());
+                AddItems(s, false, true, items.ToArray());
                 s.Put(ParameterCode.DataObject, w);
                 s.Put(ParameterCode.ItemList, items);
                 s.Put(ParameterCode.Type, type);
@@ -202,38 +201,9 @@ namespace GameServerStandIn {
             }
         }
 
-        // Pushed ahead of the reply, as the reply's handlers read the bag and the pets.
-        void PushNow(Session s, EventCode code, params (ParameterCode, object, bool)[] parameters) {
-            PushTo(s.Account, code, parameters);
-        }
-
         // Takes count of a stack by item id.
         void Spend(Session s, int itemId, int count) {
-            Discard(s, MainType.Item, s.Account.ItemList.Find(i => i.ItemId == itemId), count);
-        }
-
-        void Discard(Session s, MainType type, Simple_Item item, int count) {
-            item.Count -= count;
-            if (item.Count <= 0) s.Account.ItemList.Remove(item);
-            PushNow(s, EventCode.DiscardItemList, (ParameterCode.ITEM_LIST, new List<KeyValue> { new KeyValue(item.Id, count) }, false),
-                (ParameterCode.TYPE, type, false));
-        }
-
-        // Puts items into the bag (stacks of the Item type join the stack of their id) and returns the last one stored.
-        Simple_Item Give(Session s, MainType type, bool notice, params Simple_Item[] items) {
-            Simple_Item stored = null;
-            foreach (Simple_Item item in items) {
-                stored = type == MainType.Item ? s.Account.ItemList.Find(i => i.ItemId == item.ItemId) : null;
-                if (stored != null) {
-                    stored.Count += item.Count;
-                    item.Id = stored.Id;
-                } else {
-                    item.Id = nextId++;
-                    s.Account.ItemList.Add(stored = item);
-                }
-            }
-            PushNow(s, EventCode.AddItemList, (ParameterCode.ITEM_LIST, items.ToList(), true), (ParameterCode.SHOW_EFFECT, notice, false));
-            return stored;
+            Discard(s, MainType.Item, s.Account.ItemList.Find(i => i.ItemId == itemId), count, true);
         }
     }
 }

@@ -16,12 +16,13 @@ namespace GameServerStandIn {
         static readonly Random petRandom = new Random();
 
         void AddPetHandlers() {
+            // Gold is told before the reply, so the reply's handler sees the new amount.
             // The level goes up by one for the gold and souls of its row in L_PetUpLv.
             On(Command.Pet_UpLevel, s => {
                 Pet pet = PetOf(s);
                 KeyValue cost = Table<KeyValue>("L_PetUpLv")[pet.Lv - 1];
-                PetPay(s, cost.key);
-                PetDiscard(s, MainType.Item, s.Account.ItemList.Find(i => i.ItemId == Whole_Pet.GetPetUpLvSoulItemID(pet.Lv)), cost.value);
+                Earn(s, CurrencyType.Gold, -cost.key, false, true);
+                Discard(s, MainType.Item, s.Account.ItemList.Find(i => i.ItemId == Whole_Pet.GetPetUpLvSoulItemID(pet.Lv)), cost.value);
                 pet.UpLv();
                 foreach (PetSkill skill in PetSkills(pet)) skill.IsUnLock |= pet.Lv >= skill.UnlockLv;
                 s.Push(EventCode.PetUpLv, (ParameterCode.Id, pet.Id, false));
@@ -30,7 +31,7 @@ namespace GameServerStandIn {
             // The skill's next row (SkillId + 1) for the gold of its level in L_PetSkillUpLvGold.
             On(Command.Pet_UpSkillLevel, s => {
                 PetSkill skill = PetSkills(PetOf(s)).First(k => k.Id == s.Get<long>(ParameterCode.TargetId));
-                PetPay(s, Table<KeyValue>("L_PetSkillUpLvGold").First(k => k.key == skill.Lv).value);
+                Earn(s, CurrencyType.Gold, -Table<KeyValue>("L_PetSkillUpLvGold").First(k => k.key == skill.Lv).value, false, true);
                 skill.SkillId++;
                 skill.Lv++;
                 return ReturnCode.Ok;
@@ -43,7 +44,7 @@ namespace GameServerStandIn {
                 short ap = (short)PetAps[index].GetValue(pet);
                 short up = (short)petRandom.Next(1, egg.DynamicPar_1.ToObject<List<short>>()[index] - ap + 1);
                 PetAps[index].SetValue(pet, (short)(ap + up));
-                PetDiscard(s, MainType.Egg, egg, 1);
+                Discard(s, MainType.Egg, egg, 1);
                 s.Put(ParameterCode.ItemIndex, index);
                 s.Put(ParameterCode.ApNum, up);
                 return ReturnCode.Ok;
@@ -58,7 +59,7 @@ namespace GameServerStandIn {
                 s.Account.Pets.Remove(pet);
                 PushTo(s.Account, EventCode.DiscardPetList, (ParameterCode.PetList, new List<long> { pet.Id }, false));
                 long gold = Table<KeyValue>("L_PetDecomposeCompensate").FirstOrDefault(k => k.key == pet.Lv)?.value ?? 0;
-                if (pet.Lv >= 5 && gold > 0) PetPay(s, -gold, true);
+                if (pet.Lv >= 5 && gold > 0) Earn(s, CurrencyType.Gold, gold, true, true);
                 return ReturnCode.Ok;
             });
             // The equipment leaves the bag for the slot of its SubType; what was there goes back to the bag.
@@ -66,8 +67,8 @@ namespace GameServerStandIn {
                 Pet pet = PetOf(s);
                 Simple_Item item = s.Account.ItemList.Find(i => i.Id == s.Get<long>(ParameterCode.TargetId));
                 PetEquip equip = new PetEquip { Id = item.Id, ItemId = item.ItemId, Count = 1, Strengthen = item.Strengthen, DynamicPar_1 = item.DynamicPar_1,
-                    SubType = Table<Item>("L_Item").First(i => i.ItemId == item.ItemId).SubType };
-                PetDiscard(s, MainType.Equip, item, 1);
+                    SubType = ItemOf(item.ItemId).SubType };
+                Discard(s, MainType.Equip, item, 1);
                 PetUnEquip(s, pet, (EquipType)equip.SubType);
                 pet.Equip(equip);
                 s.Put(ParameterCode.PetEquip, equip);
@@ -89,19 +90,6 @@ namespace GameServerStandIn {
             return new PetSkill[] { pet.Skill_1, pet.Skill_2, pet.Skill_3, pet.Skill_4 };
         }
 
-        // Gold goes (or, negative, comes); told before the reply, so the reply's handler sees the new amount, then the main screen redraws.
-        void PetPay(Session s, long gold, bool notice = false) {
-            s.Account.Player.Gold -= gold;
-            PushTo(s.Account, EventCode.AddGold, (ParameterCode.Slot, -gold, false), (ParameterCode.ReturnCode, notice, false));
-            PushTo(s.Account, EventCode.AddPlayerProperty);
-        }
-
-        static void PetDiscard(Session s, MainType type, Simple_Item item, int count) {
-            item.Count -= count;
-            if (item.Count <= 0) s.Account.ItemList.Remove(item);
-            s.Push(EventCode.DiscardItemList, (ParameterCode.ITEM_LIST, new List<KeyValue> { new KeyValue(item.Id, count) }, false), (ParameterCode.TYPE, (int)type, false));
-        }
-
         static void PetUnEquip(Session s, Pet pet, EquipType type) {
             PetEquip equip = pet.GetEquip(type);
             if (equip == null) return;
@@ -114,23 +102,29 @@ namespace GameServerStandIn {
         // A character's first pets, in the book: the first race of three departments, the first of them at the
         // player's level, each with the first two active and passive skills of level 1.
         static void AddStarterPets(Account a) {
-            List<PetActiveSkill> actives = Table<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
-            List<PetPassiveSkill> passives = Table<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
             int n = 0;
             foreach (PetProperty race in Table<PetProperty>("L_PetProperty").Where(p => p.Race < 200000).GroupBy(p => p.Department).Select(g => g.First()).Take(3)) {
-                short ap = (short)(90 + 30 * n);
-                long id = a.Player.Id * 100 + ++n;
-                Pet pet = new Pet { Id = id, Race = race.Race, Department = race.Department, Lv = n == 1 ? a.Player.Lv : (short)1, Gender = (byte)(n % 2 + 1),
-                    Ap_HP = ap, Ap_Speed = ap, Ap_Atk = ap, Ap_BAtk = ap, Ap_Def = ap, Ap_BDef = ap,
-                    At_HP = 100 * ap, At_MaxHP = 100 * ap, At_Speed = ap, At_Atk = 2 * ap, At_BAtk = 2 * ap, At_Def = ap, At_BDef = ap, At_Hit = 0.9f, At_Crit = 0.05f,
-                    Skill_1 = actives[0].Clone(), Skill_2 = actives[1].Clone(), Skill_3 = passives[0].Clone(), Skill_4 = passives[1].Clone() };
-                foreach (PetSkill skill in PetSkills(pet)) {
-                    skill.Id = id * 10 + Array.IndexOf(PetSkills(pet), skill) + 1;
-                    skill.IsUnLock = pet.Lv >= skill.UnlockLv;
-                }
-                a.Pets.Add(pet);
+                short ap = (short)(90 + 30 * n++);
+                a.Pets.Add(NewPet(a.Player.Id * 100 + n, race, n == 1 ? a.Player.Lv : (short)1, (byte)(n % 2 + 1), Enumerable.Repeat(ap, 6).ToList()));
                 a.PetBook.Add(race.Race);
             }
+        }
+
+        // A pet of the race at level lv with the six aptitudes (its attributes follow from them) and the first two active and
+        // passive skills of level 1, those of its level unlocked.
+        static Pet NewPet(long id, PetProperty race, short lv, byte gender, IList<short> ap) {
+            List<PetActiveSkill> actives = Table<PetActiveSkill>("L_PetActiveSkill").Where(k => k.Lv == 1).ToList();
+            List<PetPassiveSkill> passives = Table<PetPassiveSkill>("L_PetPassiveSkill").Where(k => k.Lv == 1).ToList();
+            Pet pet = new Pet { Id = id, Race = race.Race, Department = race.Department, Lv = lv, Gender = gender,
+                Ap_HP = ap[0], Ap_Speed = ap[1], Ap_Atk = ap[2], Ap_BAtk = ap[3], Ap_Def = ap[4], Ap_BDef = ap[5],
+                At_HP = 100 * ap[0], At_MaxHP = 100 * ap[0], At_Speed = ap[1], At_Atk = 2 * ap[2], At_BAtk = 2 * ap[3], At_Def = ap[4], At_BDef = ap[5], At_Hit = 0.9f, At_Crit = 0.05f,
+                Skill_1 = actives[0].Clone(), Skill_2 = actives[1].Clone(), Skill_3 = passives[0].Clone(), Skill_4 = passives[1].Clone() };
+            PetSkill[] skills = PetSkills(pet);
+            for (int i = 0; i < skills.Length; i++) {
+                skills[i].Id = id * 10 + i + 1;
+                skills[i].IsUnLock = pet.Lv >= skills[i].UnlockLv;
+            }
+            return pet;
         }
     }
 }

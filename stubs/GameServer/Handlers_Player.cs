@@ -23,18 +23,6 @@ namespace GameServerStandIn {
         static readonly TimeSpan OnlineRewardWait = TimeSpan.FromMinutes(10);
 
         void AddPlayerHandlers() {
-            // Items go into the account and reach the client by the AddItemList push.
-            void Give(Session s, List<KeyValue> list) {
-                List<Simple_Item> items = list.Select(kv => new Simple_Item { Id = nextId++, ItemId = kv.key, Count = kv.value }).ToList();
-                s.Account.ItemList.AddRange(items);
-                s.Push(EventCode.AddItemList, (ParameterCode.ITEM_LIST, items, true), (ParameterCode.SHOW_EFFECT, true, false));
-            }
-            void AddGem(Session s, long gem) {
-                s.Account.Player.Gem += gem;
-                s.Push(EventCode.AddGem, (ParameterCode.Slot, gem, false), (ParameterCode.ReturnCode, false, false));
-                s.Push(EventCode.AddPlayerProperty);
-            }
-
             // The client has checked the experience; the level goes up by one for that level's experience, as the client applies UpLv.
             On(Command.Player_LvUp, s => {
                 Player p = s.Account.Player;
@@ -56,7 +44,7 @@ namespace GameServerStandIn {
             });
             // The day's items of the sign-in table, then the next day.
             On(Command.Activity_DaySign, s => {
-                Give(s, KeyValue.ToList(Table<DaySignProperty>("L_DaySignProperty").First(r => r.day == s.Account.DaySign.Days % 30).itemArr));
+                AddItems(s, true, false, KeyValue.ToList(Table<DaySignProperty>("L_DaySignProperty").First(r => r.day == s.Account.DaySign.Days % 30).itemArr));
                 s.Account.DaySign.Days++;
                 s.Account.DaySign.LastTime = DateTime.Now;
                 s.Put(ParameterCode.Main, s.Account.DaySign);
@@ -69,13 +57,13 @@ namespace GameServerStandIn {
                 a.OnlineRewardCount++;
                 a.NextOnlineRewardTime = DateTime.Now + OnlineRewardWait;
                 s.Put(ParameterCode.Time, a.NextOnlineRewardTime);
-                Give(s, new List<KeyValue> { item });
+                AddItems(s, true, false, new List<KeyValue> { item });
                 return ReturnCode.Success;
             });
             // The client shows the ad's own reward message; the gems come without a notice.
             On(Command.Activity_PlayAdverts, s => {
                 s.Account.Activity.DayAdsCount++;
-                AddGem(s, 20);
+                Earn(s, CurrencyType.Gem, 20);
                 return ReturnCode.Success;
             });
             On(Command.Activity_SerialNumber, s => {
@@ -83,14 +71,14 @@ namespace GameServerStandIn {
                 if (code == null) return ReturnCode.SerialNumber_NotFound;
                 if (code.UsedBy != null) return ReturnCode.SerialNumber_Already;
                 code.UsedBy = s.Account.Username;
-                Give(s, KeyValue.ToList(code.Items));
+                AddItems(s, true, false, KeyValue.ToList(code.Items));
                 return ReturnCode.Success;
             });
             // Unpaid unless a test says otherwise; a paid purchase adds the gems and as much VIP experience.
             On(Command.BuyGemstone, s => {
                 if (!GemPurchasePaid) return ReturnCode.UnsatisfiedCondition;
                 int count = s.Get<int>(ParameterCode.Count);
-                AddGem(s, count);
+                Earn(s, CurrencyType.Gem, count);
                 Vip vip = s.Account.Vip;
                 vip.Exp += count;
                 List<VipProperty> upExp = Table<VipProperty>("L_VipProperty");

@@ -186,14 +186,7 @@ namespace GameServerStandIn {
                 player.Gold += gold;
                 s.Push(EventCode.AddGold, (ParameterCode.Slot, gold, false), (ParameterCode.ReturnCode, true, false));
             }
-            List<Simple_Item> added = new List<Simple_Item>();
-            foreach (KeyValue kv in KeyValue.ToList(items)) {
-                Simple_Item item = s.Account.ItemList.Find(i => i.ItemId == kv.key);
-                if (item == null) s.Account.ItemList.Add(item = new Simple_Item { Id = nextId++, ItemId = kv.key });
-                item.Count += kv.value;
-                added.Add(new Simple_Item { Id = item.Id, ItemId = kv.key, Count = kv.value });
-            }
-            if (added.Count > 0) s.Push(EventCode.AddItemList, (ParameterCode.ITEM_LIST, added, true), (ParameterCode.SHOW_EFFECT, true, false));
+            AddItems(s, true, false, KeyValue.ToList(items));
         }
     }
 }

@@ -124,6 +124,12 @@ namespace GameServerStandIn {
             Console.WriteLine("[" + target.Username + "] <- " + Name(code));
         }
 
+        // A push to the session's player: now (ahead of the reply) or queued after the reply.
+        void Push(Session s, bool now, EventCode code, params (ParameterCode, object, bool)[] parameters) {
+            if (now) PushTo(s.Account, code, parameters);
+            else s.Push(code, parameters);
+        }
+
         // The game's own tables, as the client reads them (Resources/Json beside the program).
         static List<T> Table<T>(string name) {
             return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", name + ".json")).ToObject<List<T>>();
