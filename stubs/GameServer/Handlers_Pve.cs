@@ -182,10 +182,7 @@ namespace GameServerStandIn {
                 player.Exp += exp;
                 s.Push(EventCode.AddExp, (ParameterCode.Slot, exp, false), (ParameterCode.ReturnCode, true, false));
             }
-            if (gold > 0) {
-                player.Gold += gold;
-                s.Push(EventCode.AddGold, (ParameterCode.Slot, gold, false), (ParameterCode.ReturnCode, true, false));
-            }
+            Earn(s, CurrencyType.Gold, gold, true);
             AddItems(s, true, false, KeyValue.ToList(items));
         }
     }
