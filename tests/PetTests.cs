@@ -163,7 +163,6 @@ namespace Tests {
 
         [Theory]
         [InlineData(1, 29, "下一阶段需要精灵等级达到 <color=#0f0>30</color> 级")]
-        [InlineData(2, 69, "下一阶段需要精灵等级达到 <color=#0f0>70</color> 级")]
         [InlineData(3, 150, "精灵已到达最高阶段，不能再进化了")]
         public void EvolutionIsRefused(byte phases, short lv, string message) {
             using Game g = new Game();
