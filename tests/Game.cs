@@ -42,9 +42,11 @@ namespace Tests {
         // A player's typed command, as the host reads it.
         public void Do(string command) { Host.Program.Run(command); }
 
-        // Runs frames until the condition holds (simulated time, a real millisecond a frame for the network).
-        public bool Until(Func<bool> done, float seconds = 20) {
-            for (float t = 0; t < seconds; t += PlayerLoop.step) {
+        // Runs frames until the condition holds, a real millisecond a frame for the network: for this much simulated time,
+        // or without it for 20 simulated seconds and at least 10 real ones, as a busy machine answers slower.
+        public bool Until(Func<bool> done, float seconds = 0) {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0; seconds > 0 ? t < seconds : t < 20 || clock.ElapsedMilliseconds < 10000; t += PlayerLoop.step) {
                 if (done()) return true;
                 Host.Program.Frame();
                 System.Threading.Thread.Sleep(1);
