@@ -183,7 +183,7 @@ namespace GameServerStandIn {
                 }
                 string path = Uri.UnescapeDataString(head.Split(' ')[1]);
                 string file = Path.Combine(wwwPath, Path.GetFileName(path));
-                bool found = path.StartsWith("/TrainerStory/") && File.Exists(file);
+                bool found = File.Exists(file);
                 string body = found ? File.ReadAllText(file).Replace("{TCP}", TcpPort.ToString()) : "not found";
                 byte[] data = Encoding.UTF8.GetBytes(body);
                 string status = found ? "200 OK" : "404 Not Found";
