@@ -20,6 +20,7 @@ public class FW_SetFrame : FrameBase
     {
         CmdEvent.Add(Command.Family_SetName, CmdCall_SetName);
         CmdEvent.Add(Command.Family_SetTag, CmdCall_SetTag);
+        UpdateUI();
     }
 
     private void OnDisable()

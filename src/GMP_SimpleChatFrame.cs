@@ -57,12 +57,15 @@ public class GMP_SimpleChatFrame : MonoBehaviour
             yield return new WaitForSeconds(2.5f);
         }
         
-        // Fades out only once the queue is empty; a message arriving during this 0.5 s joins the
-        // list but starts no new Handler, since coroutine is still set.
+        // Fades out only once the queue is empty; a message arriving during this 0.5 s is shown by
+        // a new Handler, and the frame stays on.
         cg.DOFade(0f, 0.5f);
         yield return new WaitForSeconds(0.5f);
-        gameObject.SetActive(false);
         coroutine = null;
+        if (list.Count > 0)
+            coroutine = StartCoroutine(Handler());
+        else
+            gameObject.SetActive(false);
     }
 
     private class SimpleChat

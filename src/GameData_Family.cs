@@ -209,6 +209,7 @@ public class GameData_Family : GameDataBase
             this.family.InitLately();
             List<FamilyMember> list = CmdTools.GetParameters<List<FamilyMember>>(operationResponse.Parameters, ParameterCode.List, true);
             family.InitFamilyMember(list);
+            GameData_Player.Instance.Player.SetFamily(family);
         }
     }
 

@@ -112,6 +112,10 @@ namespace Tests {
             Account a = Enter(g, gem: 1100);
             Family f = Create(g, a);
             Assert.True(g.Until(() => GameData_Player.Instance.Player.Gem == 600));
+            g.Do("click Canvas/gameMainPanel OnPlayerButton");
+            g.Do("click Canvas/playerWindow OnPlayerToggle true");
+            Assert.True(g.Until(() => g.Shows("playerFrame/text_family: " + f.Name)), g.Screen);
+            g.Do("click Canvas/playerWindow OnCloseButton");
             Assert.True(g.Shows("成员 <color=#0f0>1/20</color>") && g.Shows("0/1000") && g.Shows(a.Player.Name));
 
             g.Do("click " + Page + " OnSignButton");
@@ -127,6 +131,7 @@ namespace Tests {
 
             string set = Page + "/setFrame";
             g.Do("click " + Page + " OnSetButton");
+            Assert.True(g.Shows(set + "/label1: 修改家族名字消耗 <color=#0f0>300</color> 钻石") && g.Shows(set + "/label2: 修改家族简称消耗 <color=#0f0>300</color> 钻石"), g.Screen);
             g.Do("type " + set + "/input_name " + f.Name);
             g.Do("click " + set + " OnSetNameButton");
             g.Do("type " + set + "/input_name 星辰");

@@ -251,5 +251,18 @@ namespace Tests {
             Assert.True(g.Until(() => !UIMgr.Instance.simpleChatFrame.gameObject.activeSelf, 5));
             Assert.Contains(GameData_World.Instance.GetWorldChatList(), c => c.Content == text);
         }
+
+        // A second line 2.6 s after the first comes during the banner's fade-out and still shows.
+        [Fact]
+        public void BannerShowsALineThatComesDuringTheFadeOut() {
+            using Game g = new Game();
+            Enter(g);
+            string banner = "simpleChatFrame/text_content: <color=#0f0>[世界]系统：</color>";
+            g.Server.SystemChat("第一条");
+            Assert.True(g.Until(() => g.Shows(banner + "第一条")), g.Screen);
+            g.Until(() => false, 2.6f);
+            g.Server.SystemChat("第二条");
+            Assert.True(g.Until(() => g.Shows(banner + "第二条")), g.Screen);
+        }
     }
 }

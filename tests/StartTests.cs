@@ -66,6 +66,7 @@ namespace Tests {
                     g.Boot();
                     g.Do("click Canvas/titlePanel/operationFrame OnIntoButton");
                     Assert.True(g.Until(() => UIMgr.Instance.titlePanel.downloadFrame.gameObject.activeSelf));
+                    Assert.False(g.Until(() => g.Prompted("连接服务器失败！"), 1));
                 } finally {
                     g.Server.Version = "1.2.9";
                 }

@@ -80,19 +80,19 @@ namespace ExitGames.Client.Photon {
             Drop();
         }
 
-        // Reports StatusCode.Disconnect once, whether the connection failed, dropped or was closed here.
-        void Drop() {
+        // Reports StatusCode.Disconnect once when the connection failed or dropped; a Disconnect() asked here reports nothing.
+        void Drop(bool report = true) {
             lock (incoming) {
                 if (dropped) return;
                 dropped = true;
                 connected = false;
-                incoming.Enqueue(() => listener.OnStatusChanged(StatusCode.Disconnect));
+                if (report) incoming.Enqueue(() => listener.OnStatusChanged(StatusCode.Disconnect));
             }
             client.Close();
         }
 
         public void Disconnect() {
-            if (client != null) Drop();
+            if (client != null) Drop(false);
         }
 
         // Queues a request; it goes out on the next Service(). Fails when not connected or a value cannot be sent.
