@@ -77,9 +77,10 @@ namespace Host {
                     case "click": Click(Find(w[1]), w[2]); break;
                     case "toggle": Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on"; break;
                     case "wait":
+                        // A step of real time a frame as well: the web files and the server's replies take real time.
                         for (float t = 0; t < float.Parse(w[1], CultureInfo.InvariantCulture); t += PlayerLoop.step) {
                             Frame();
-                            Thread.Sleep(1);
+                            Thread.Sleep((int)(PlayerLoop.step * 1000));
                         }
                         break;
                     case "screen": ScreenLines(w.Length > 1 ? Find(w[1]).transform : null).ForEach(Console.WriteLine); break;

@@ -24,6 +24,8 @@ namespace Host {
         // toggle calls the OnToggle of the script beside it, a countdown shows on its own object, a sign-in day's mask
         // starts hidden, the pub has three wanted slots, the house, chat and family windows open on their first tab,
         // and the task window's toggle shows the daily tasks.
+        // Also a script's input field calls its OnInputChange, and the settings window's title label, in Chinese in the
+        // scene, has its English word for the language switch.
         static void Designed(MonoBehaviour mb) {
             if (mb is CountDownCtl countDown) countDown.text_ui = countDown.gameObject.AddComponent<Text>();
             if (mb is SignSlot sign) sign.activeMask.gameObject.SetActive(false);
@@ -33,6 +35,11 @@ namespace Host {
             if (mb is ChatWindow chat) chat.friendsChatFrame.Show();
             if (mb is FamilyWindow family) family.familyFrame.Show();
             if (mb is TaskWindow task) task.toggle.onValueChanged.AddListener(task.OnDayToggle);
+            if (mb is SetWindow set) {
+                Text title = Child(set.gameObject, "text_title").AddComponent<Text>();
+                title.text = "设置";
+                title.gameObject.AddComponent<TextLanguage>().english = "Settings";
+            }
             // The pet's skill list and its level-up frame are siblings that know each other.
             if (mb is PIW_SkillFrame skills) {
                 skills.skillUpFrame.transform.SetParent(skills.transform.parent);
@@ -48,6 +55,8 @@ namespace Host {
             if (mb is PIW_PetRefiningFrame refining) foreach (Text t in refining.leftFrameTextList) t.text = "0";
             MethodInfo onToggle = mb.GetType().GetMethod("OnToggle", new[] { typeof(bool) });
             if (onToggle != null) mb.GetComponent<Toggle>().onValueChanged.AddListener(isOn => onToggle.Invoke(mb, new object[] { isOn }));
+            MethodInfo onInput = mb.GetType().GetMethod("OnInputChange", new[] { typeof(string) });
+            if (onInput != null) mb.GetType().GetFields().Select(f => f.GetValue(mb)).OfType<InputField>().Single().onValueChanged.AddListener(text => onInput.Invoke(mb, new object[] { text }));
         }
 
         public static void Build(string name) {

@@ -111,6 +111,18 @@ namespace Tests {
         }
 
         [Fact]
+        public void SellsATypedCount() {
+            using Game g = new Game();
+            Account a = Enter(g);
+            Tips(g, 1001);
+            g.Do("click Canvas/modal_ItemTips OnSellButton");
+            g.Do("type Canvas/modal_ItemOperation/input_count 5");
+            g.Do("click Canvas/modal_ItemOperation OnConfirmButton");
+            Assert.True(g.Until(() => g.Prompted("出售了 <color=#0f0>5</color> 个")), g.Screen);
+            Assert.Equal(15, Held(a, 1001).Count);
+        }
+
+        [Fact]
         public void BatchSellsThePickedItems() {
             using Game g = new Game();
             Account a = Enter(g);

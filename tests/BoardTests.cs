@@ -57,6 +57,25 @@ namespace Tests {
             Assert.False(a.Ranks.ContainsKey("FamilyLv"));
         }
 
+        // boarduser joins the gold board; baguser, who never did, is not on it.
+        [Fact]
+        public void AnotherSeedPlayersPlaceIsNotTheOwn() {
+            foreach (var (user, password) in new[] { ("boarduser", "seed1234"), ("baguser", "bag1234") }) {
+                using Game g = new Game();
+                g.Connect();
+                g.Login(user, password);
+                Assert.True(g.Until(() => UIMgr.Instance.gameMainPanel.gameObject.activeSelf), g.Screen);
+                g.Do("click Canvas/gameMainPanel OnRankingButton");
+                g.Do("click Canvas/rankingWindow OnGoldToggle true");
+                Assert.True(g.Until(() => g.Shows("流云")), g.Screen);
+                if (user == "baguser") Assert.Equal("未入榜", UIMgr.Instance.rankingWindow.goldFrame.text_index.text);
+                else {
+                    g.Do("click Canvas/rankingWindow/goldFrame OnApplyButton");
+                    Assert.True(g.Until(() => g.Prompted("申请成功")));
+                }
+            }
+        }
+
         [Fact]
         public void TasksShowByTypeAndAFinishedOneGivesItsReward() {
             using Game g = new Game();

@@ -84,11 +84,6 @@ namespace Tests {
             Assert.True(g.Shows("text_se: 50%") && g.Shows("text_bgm: 25%"));
             Assert.Equal((0.5f, 0.25f), (AudioMgr.Instance.VolumeSEME, AudioMgr.Instance.VolumeBGM));
 
-            // A label as the scene has them: its scene text is the Chinese one.
-            GameObject label = new GameObject("text_title");
-            label.transform.SetParent(UIMgr.Instance.setWindow.transform);
-            label.AddComponent<Text>().text = "设置";
-            label.AddComponent<TextLanguage>().english = "Settings";
             g.Do("click Canvas/setWindow OnGameToggle true");
             g.Do("click Canvas/setWindow/gameFrame OnLanguageButton");
             g.Do("click Canvas/setWindow/gameFrame/setLanguageModal OnEnglishToggle true");

@@ -65,14 +65,17 @@ namespace UnityEngine.UI {
         public enum ContentType { Standard }
         public ContentType contentType = ContentType.Standard;
         public int characterLimit;
+        public UnityEvent<string> onValueChanged = new UnityEvent<string>();
         private string m_Text = "";
 
-        /// <summary>Text longer than characterLimit (when above 0) is cut to it, as typing would be.</summary>
+        /// <summary>Text longer than characterLimit (when above 0) is cut to it, as typing would be; a change fires onValueChanged.</summary>
         public string text {
             get { return m_Text; }
             set {
+                string was = m_Text;
                 m_Text = value ?? "";
                 if (characterLimit > 0 && m_Text.Length > characterLimit) m_Text = m_Text.Substring(0, characterLimit);
+                if (m_Text != was) onValueChanged.Invoke(m_Text);
             }
         }
     }
