@@ -202,13 +202,34 @@ namespace Tests {
         }
 
         [Fact]
+        public void AWeakTeamLosesToAWantedMonsterThatKeepsItsHP() {
+            using var g = new Game();
+            Account a = Enter(g, 30);
+            a.Pets.ForEach(p => { p.At_MaxHP = 10; p.At_Speed = p.At_Atk = p.At_BAtk = p.At_Def = p.At_BDef = 0; });
+            const string w = "Canvas/pubHouseWindow";
+            g.Do("click Canvas/gameMainPanel/House_108 OnButton");
+            Assert.True(g.Until(() => g.Shows("叶精灵")));
+            Give(g, a, 1900010);
+            g.Do("click " + w + "/slotList0 OnBattleButton");
+            PickPet(g, "Canvas/modal_GotoWar/petSlotList0", 100001);
+            g.Do("click Canvas/modal_GotoWar OnGotoWarButton");
+            Modal_BattleResult r = UIMgr.Instance.modal_BattleResult;
+            Assert.True(g.Until(() => r.gameObject.activeSelf && r.rect_failFrame.activeSelf, 30), g.Screen);
+            Assert.DoesNotContain(a.ItemList, i => i.ItemId == 1900010);
+            Assert.Equal(2060, a.PubHouse.SurplusHP1);
+            Assert.Equal(2060, GameData_PVE.Instance.PubHouse.SurplusHP1);
+            WantedSlot slot = GameObject.Find(w + "/slotList0").GetComponent<WantedSlot>();
+            Assert.True(slot.btn_battle.activeSelf && !slot.btn_receive.activeSelf && slot.slider_hp.value == 1);
+        }
+
+        [Fact]
         public void ManaIsInjectedAndAFullVesselSummonsAnEgg() {
             using var g = new Game();
             Account a = Enter(g, 10);
             const string w = "Canvas/magicArrayWindow";
-            a.MagicArray.LastRequestTime = DateTime.Now.AddMinutes(1);
             g.Do("click Canvas/gameMainPanel/House_102 OnButton");
             Wait(g);
+            Assert.InRange(GameData_MagicHouse.Instance.MagicArray.MP, 0, 60);
             g.Do("click " + w + " OnBottleButton");
             Prompt(g, "点魔力才可注入");
             a.MagicArray.MP = 5000;

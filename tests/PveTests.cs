@@ -102,23 +102,23 @@ namespace Tests {
         }
 
         [Fact]
-        public void StoredLootIsShownAndClaimedOnceItIsThere() {
+        public void TheSeedAccountsStoredLootIsClaimedOnce() {
             using Game g = new Game();
-            Account a = Enter(g);
+            g.Connect();
+            g.Login("seeduser", "seed1234");
+            Assert.True(g.Until(() => UIMgr.Instance.gameMainPanel.gameObject.activeSelf));
+            Account a = g.Server.Accounts["seeduser"];
+            int count = a.ItemList.Find(i => i.ItemId == 1001).Count;
             OpenExplore(g);
-            g.Do("click Canvas/exploreWindow OnSpoilsButton");
-            g.Until(() => false, 0.5f);
-            g.Do("click Canvas/exploreWindow/receiveFrame OnCliamButton");
-            Assert.True(g.Until(() => g.Prompted("没有可领取的战利品")));
-            g.Do("click Canvas/exploreWindow/receiveFrame OnCancelButton");
-            a.Explore.WR_Item = "1001:2";
-            int count = a.ItemList.Find(i => i.ItemId == 1001)?.Count ?? 0;
             g.Do("click Canvas/exploreWindow OnSpoilsButton");
             Assert.True(g.Until(() => UIMgr.Instance.exploreWindow.receiveFrame.container.childCount == 1));
             g.Do("click Canvas/exploreWindow/receiveFrame OnCliamButton");
             Assert.True(g.Until(() => !UIMgr.Instance.exploreWindow.receiveFrame.gameObject.activeSelf));
-            Assert.Equal(count + 2, a.ItemList.Find(i => i.ItemId == 1001).Count);
-            Assert.Equal("", a.Explore.WR_Item);
+            Assert.Equal(count + 1, a.ItemList.Find(i => i.ItemId == 1001).Count);
+            g.Do("click Canvas/exploreWindow OnSpoilsButton");
+            g.Until(() => false, 0.5f);
+            g.Do("click Canvas/exploreWindow/receiveFrame OnCliamButton");
+            Assert.True(g.Until(() => g.Prompted("没有可领取的战利品")));
         }
 
         [Fact]

@@ -19,8 +19,7 @@ namespace GameServerStandIn {
             [PetDepartment.Ocean] = new[] { 100001, 200002 }, [PetDepartment.Land] = new[] { 100002 }, [PetDepartment.Forest] = new[] { 100003 },
             [PetDepartment.Light] = new[] { 100004 }, [PetDepartment.Dark] = new[] { 100005, 200001 } };
         // The pub's wanted monsters (L_Monster rows 111-113).
-        static readonly (int id, int race, short lv, PetDepartment department, long hp)[] wanted = {
-            (111, 100001, 31, PetDepartment.Ocean, 2060), (112, 100002, 34, PetDepartment.Land, 2240), (113, 100003, 37, PetDepartment.Forest, 2420) };
+        static readonly int[] wanted = { 111, 112, 113 };
         // What a wish brings (item ids), by WishType.
         static readonly Dictionary<WishType, int[]> wishItems = new Dictionary<WishType, int[]> {
             [WishType.Ordinary] = new[] { 1001, 1002, 1003 }, [WishType.Senior] = new[] { 1101, 1102, 1103 } };
@@ -97,28 +96,27 @@ namespace GameServerStandIn {
             On(Command.PubHouse_GetPanelData, s => {
                 PubHouse p = s.Account.PubHouse;
                 if (p == null || p.PlayerLv != s.Account.Player.Lv || s.Account.PubHouseDay != DateTime.Today) {
-                    p = s.Account.PubHouse = new PubHouse { PlayerLv = s.Account.Player.Lv, Monster1 = wanted[0].id, Monster2 = wanted[1].id,
-                        Monster3 = wanted[2].id, SurplusHP1 = wanted[0].hp, SurplusHP2 = wanted[1].hp, SurplusHP3 = wanted[2].hp };
+                    p = s.Account.PubHouse = new PubHouse { PlayerLv = s.Account.Player.Lv, Monster1 = wanted[0], Monster2 = wanted[1],
+                        Monster3 = wanted[2], SurplusHP1 = monsters[wanted[0]].At_MaxHP, SurplusHP2 = monsters[wanted[1]].At_MaxHP, SurplusHP3 = monsters[wanted[2]].At_MaxHP };
                     s.Account.PubHouseDay = DateTime.Today;
                 }
                 s.Put(ParameterCode.Base, p);
                 return ReturnCode.Succeed;
             });
-            // A fight spends a warrant and beats the monster: the chosen pets against it, one round in which it falls.
+            // A fight spends a warrant; the stronger side (battle power) wins, as in explore: a win leaves the monster no HP, a loss
+            // the HP it had.
             On(Command.PubHouse_Battle, s => {
                 byte index = s.Get<byte>(ParameterCode.Index);
-                List<long> ids = s.Get<List<long>>(ParameterCode.List);
+                PubHouse p = s.Account.PubHouse;
+                Pet monster = monsters[wanted[index]];
+                long hp = new[] { p.SurplusHP1, p.SurplusHP2, p.SurplusHP3 }[index];
                 Spend(s, Warrant, 1);
-                SetPub(s.Account.PubHouse, index, 0, false);
-                var m = wanted[index];
-                BattleResult result = new BattleResult { battleType = BattleType.Boss, bg = 1, bgm = 1, winner = Camp.Player,
-                    friendsPetList = s.Account.Pets.Where(p => ids.Contains(p.Id)).Select(p => new Simple_Pet { Id = p.Id, Race = p.Race,
-                        Phases = p.Phases, Lv = p.Lv, Department = p.Department, Evaluate = p.Evaluate, At_HP = p.At_HP, At_MaxHP = p.At_MaxHP }).ToList(),
-                    enemyPetList = { new Simple_Pet { Id = m.id * 100, Race = m.race, Phases = 1, Lv = m.lv, Department = m.department, At_HP = m.hp, At_MaxHP = m.hp } },
-                    roundList = { new BattleRound { operateList = { new BattleRoundOperate { id = m.id * 100, type = BattleOperateType.Die } } } } };
+                BattleResult result = new BattleResult { battleType = BattleType.Boss, bg = 1, bgm = 1 };
+                if (Fight(result, Team(s), new List<(Simple_Pet, Pet)> { (Fighter(monster, monster.Id * 100, hp), monster) })) hp = 0;
+                SetPub(p, index, hp, false);
                 s.Put(ParameterCode.BattleResult, result, true);
                 s.Put(ParameterCode.PubHouseSlot, index);
-                s.Put(ParameterCode.Hp, 0L);
+                s.Put(ParameterCode.Hp, hp);
                 return ReturnCode.Success;
             });
             // The bounty of a beaten monster, as L_PubHouseProperty gives it for the player's level and the slot.

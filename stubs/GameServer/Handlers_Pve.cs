@@ -43,15 +43,9 @@ namespace GameServerStandIn {
             On(Command.Explore_Exploration, s => {
                 ExploreInfo info = Idle(s.Account);
                 if (!stages.TryGetValue(info.Checkpoint + 1, out Explore stage)) return ReturnCode.UnsatisfiedCondition;
-                List<(Simple_Pet, Pet)> team = Team(s);
-                List<(Simple_Pet, Pet)> foes = Tools.ToObject<List<int>>(stage.MonsterArr)
-                    .Select((id, i) => (Fighter(monsters[id], id * 100L + i, monsters[id].At_MaxHP), monsters[id])).ToList();
-                bool won = team.Sum(f => Whole_Pet.ComputeBattlePower(f.Item2)) >= foes.Sum(f => Whole_Pet.ComputeBattlePower(f.Item2));
-                BattleResult result = new BattleResult { battleType = BattleType.PvE, bg = stage.BattleBG, bgm = BattleBgm, winner = won ? Camp.Player : 0,
-                    friendsPetList = team.Select(f => f.Item1).ToList(), enemyPetList = foes.Select(f => f.Item1).ToList() };
-                // Each blow takes half a foe's health, so every loser falls at its second blow.
-                Strike(result, won ? team : foes, (won ? foes : team).Select(f => f.Item1).ToList(), (p, f) => (f.At_MaxHP + 1) / 2, int.MaxValue);
-                if (won) {
+                BattleResult result = new BattleResult { battleType = BattleType.PvE, bg = stage.BattleBG, bgm = BattleBgm };
+                if (Fight(result, Team(s), Tools.ToObject<List<int>>(stage.MonsterArr)
+                    .Select((id, i) => (Fighter(monsters[id], id * 100L + i, monsters[id].At_MaxHP), monsters[id])).ToList())) {
                     info.Checkpoint++;
                     result.win_exp = (long)(stage.Idle_Exp * 3600);
                     result.win_gold = (long)(stage.Idle_Gold * 3600);
@@ -142,6 +136,17 @@ namespace GameServerStandIn {
         static List<(Simple_Pet, Pet)> Team(Session s) {
             List<long> ids = s.Get<List<long>>(ParameterCode.List);
             return s.Account.Pets.Where(p => ids.Contains(p.Id)).Select(p => (Fighter(p, p.Id, p.At_MaxHP), p)).ToList();
+        }
+
+        // The stronger side (battle power) wins: each blow of its pets takes half a foe's health, so every loser falls at its
+        // second blow. Returns whether the player's side won.
+        bool Fight(BattleResult result, List<(Simple_Pet, Pet)> team, List<(Simple_Pet, Pet)> foes) {
+            bool won = team.Sum(f => Whole_Pet.ComputeBattlePower(f.Item2)) >= foes.Sum(f => Whole_Pet.ComputeBattlePower(f.Item2));
+            result.winner = won ? Camp.Player : 0;
+            result.friendsPetList = team.Select(f => f.Item1).ToList();
+            result.enemyPetList = foes.Select(f => f.Item1).ToList();
+            Strike(result, won ? team : foes, (won ? foes : team).Select(f => f.Item1).ToList(), (p, f) => (f.At_MaxHP + 1) / 2, int.MaxValue);
+            return won;
         }
 
         static Simple_Pet Fighter(Pet p, long id, long hp) {

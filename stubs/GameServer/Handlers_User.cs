@@ -62,7 +62,7 @@ namespace GameServerStandIn {
             a.Vip ??= new Vip();
             a.DaySign ??= new DaySign();
             a.Activity ??= new ActivityPlayerWholeData();
-            a.MagicArray ??= new MagicArray();
+            a.MagicArray ??= new MagicArray { LastRequestTime = DateTime.Now };
             a.Guide ??= new Guide();
             AddBoardDefaults(a);
             a.WorldBoss ??= new WorldBossPlayerData();
