@@ -7,7 +7,6 @@ namespace Module_Lib {
         Player_AddExp = AddExp,
         AddGold = 3,
         AddGem = 4,
-        AddPlayerProperty_Gem = AddGem,
         SubPlayerProperty_Gem = 5,
         AddPhy = 6,
         Player_AddPhy = AddPhy,
@@ -30,6 +29,7 @@ namespace Module_Lib {
         升级 = UpLv,
         AddPlayerProperty = 16,
         角色属性改变 = AddPlayerProperty,
+        AddPlayerProperty_Gem = AddPlayerProperty,
         好友属性改变 = 17,
 
         AddItemList = 21,

@@ -141,6 +141,10 @@ public class ExploreWindow : WindowBase
         }
 
         UpdateRedPoint();
+        if (updateMapPetSlot)
+        {
+            UpdateMapPetSlot();
+        }
         // Restarts the one-second tick so fresh server values are not incremented right away.
         idle_time_count = 0;
     }

@@ -50,6 +50,7 @@ public class GameMainPanel : PanelBase
         Event.Add(EventCode.角色属性改变, EventCall_AddPlayerProperty);
         Event.Add(EventCode.好友属性改变, EventCall_AddPlayerProperty);
         Event.Add(EventCode.好友申请_推送, EventCall_FriendsApply);
+        Event.Add(EventCode.FriendsRemoveApply, EventCall_FriendsApply);
         Event.Add(EventCode.添加好友_推送, EventCall_FriendsApply);
         Event.Add(EventCode.好友聊天, EventCall_FriendsChat);
 
@@ -93,6 +94,7 @@ public class GameMainPanel : PanelBase
         Event.Remove(EventCode.角色属性改变, EventCall_AddPlayerProperty);
         Event.Remove(EventCode.好友属性改变, EventCall_AddPlayerProperty);
         Event.Remove(EventCode.好友申请_推送, EventCall_FriendsApply);
+        Event.Remove(EventCode.FriendsRemoveApply, EventCall_FriendsApply);
         Event.Remove(EventCode.添加好友_推送, EventCall_FriendsApply);
         Event.Remove(EventCode.好友聊天, EventCall_FriendsChat);
 

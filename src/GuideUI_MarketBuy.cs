@@ -51,10 +51,11 @@ public class GuideUI_MarketBuy : GuideUIBase
 	}
 
 	/// <summary>
-	/// Closing the market moves on to the player level-up guide without hiding this overlay here.
+	/// Closing the market hides this overlay and moves on to the player level-up guide.
 	/// </summary>
 	public void OnClick_Close()
 	{
+		Hide();
 		GuideMgr.Instance.Show(GuideType.G050_PlayerUpLv);
 	}
 }

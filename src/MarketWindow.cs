@@ -306,7 +306,7 @@ public class MarketWindow : WindowBase
 
     private void EventCall_AddPlayerProperty(EventData evnetData)
     {
-        // Both gem gain and gem loss events arrive here and roll the displayed totals.
+        // Every gold or gem change arrives here and rolls the displayed totals.
         UpdateGoldGem(true);
     }
     #endregion

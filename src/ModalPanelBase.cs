@@ -13,14 +13,14 @@ public abstract class ModalPanelBase : MonoBehaviour
 
 	public virtual float Show()
 	{
+		// Finishing any running fade first lets a pending fade-out deactivate the panel now, so a
+		// Show right after a Hide opens it again instead of being undone by the late callback.
+		tweener.Kill(true);
 		// Showing an active panel does nothing and returns 0, so no fade restarts.
 		if (base.gameObject.activeSelf)
 		{
 			return 0f;
 		}
-		// Finishing any running fade first stops a late fade-out callback from deactivating the
-		// panel just shown.
-		tweener.Kill(true);
 		cg.alpha = 0f;
 		tweener = cg.DOFade(1f, fadeTime);
 		base.gameObject.SetActive(true);

@@ -178,6 +178,7 @@ namespace Tests {
             g.Do("click Canvas/modal_ItemOperation OnConfirmButton");
             Assert.True(g.Until(() => g.Prompted("购买道具成功")), g.Screen);
             Assert.Equal((20 + 499, 20L), (Held(a, 1001).Count, a.Player.Gold));
+            Assert.True(g.Until(() => UIMgr.Instance.marketWindow.goldFrame.text_yin.text + "/" + UIMgr.Instance.marketWindow.goldFrame.text_tong.text == "0/20"), g.Screen);
             // Limited 资质药剂 (5 a day) for gems.
             g.Do("click " + Market + "/shopItemSlot4 OnBuyButton");
             g.Do("click Canvas/modal_ShopBuy OnConfirmButton");

@@ -181,6 +181,7 @@ namespace Tests {
             Assert.True(g.Until(() => m.guideUI_MarketBuy.gameObject.activeSelf));
             g.Do("click Canvas/GuideMgr/guideUI_MarketBuy OnClick_ConfirmBuy");
             g.Do("click Canvas/GuideMgr/guideUI_MarketBuy OnClick_Close");
+            Assert.True(g.Until(() => !m.guideUI_MarketBuy.gameObject.activeSelf && m.guideUI_PlayerUpLv.gameObject.activeSelf));
             g.Do("click Canvas/GuideMgr/guideUI_PlayerUpLv OnClick_UpLv");
             g.Do("click Canvas/GuideMgr/guideUI_PlayerUpLv OnClick_Close");
             g.Do("click Canvas/gameMainPanel OnPetButton");

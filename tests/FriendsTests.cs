@@ -91,6 +91,21 @@ namespace Tests {
             Assert.Empty(a.FriendIds);
         }
 
+        [Fact]
+        public void RefusingTheLastRequestPutsOutTheMainRedPoint() {
+            using Game g = new Game();
+            Account a = Enter(g);
+            using Other o = new Other(g);
+            Assert.Equal(ReturnCode.Success, o.Ask(Command.Friends_Apply, a.Player.Id));
+            Assert.True(g.Until(() => Active(UIMgr.Instance.gameMainPanel.redPoint_Friends)));
+            Open(g);
+            g.Do("click " + Window + " OnApplyButton");
+            Assert.True(g.Until(() => g.Shows(o.Name)), g.Screen);
+            Asker(o.Name).OnRefuseButton();
+            g.Do("click " + Window + " OnCloseButton");
+            Assert.True(g.Until(() => !Active(UIMgr.Instance.gameMainPanel.redPoint_Friends)));
+        }
+
         [Theory]
         [InlineData("", "输入要查找的玩家ID")]
         [InlineData("self", "不能输入自己的ID")]

@@ -22,6 +22,12 @@ namespace Tests {
             Assert.True(g.Until(() => UIMgr.Instance.exploreWindow.ExploreInfo != null));
         }
 
+        // The names of the enemies the explore map shows.
+        static string Enemies() {
+            Transform c = UIMgr.Instance.exploreWindow.mapPetSlotContainer;
+            return string.Join(" ", Enumerable.Range(0, c.childCount).Select(i => c.GetChild(i).GetComponent<MapPetSlot>().Pet?.Name));
+        }
+
         // Picks the first pet of the list into the first slot and goes to war.
         static void GotoWar(Game g) {
             g.Do("click Canvas/modal_GotoWar/petSlotList0 OnButton");
@@ -40,6 +46,7 @@ namespace Tests {
             Assert.True(g.Shows("未通过任何关卡"));
             Assert.True(g.Shows("角色 <color=#0f0>1级</color> 可挑战下一关卡"));
             Assert.True(g.Shows("泡泡鱼"));
+            Assert.Equal("泡泡鱼", Enemies());
             g.Do("click Canvas/exploreWindow OnBattleButton");
             g.Do("click Canvas/modal_GotoWar OnGotoWarButton");
             Assert.True(g.Until(() => g.Prompted("至少需要选择1个精灵出战")));
@@ -53,6 +60,7 @@ namespace Tests {
             g.Do("click Canvas/modal_BattleResult OnConfirmButton");
             Assert.True(g.Until(() => g.Shows("已通过 <color=#0f0>关卡1</color>")));
             Assert.True(g.Shows("角色 <color=#0f0>4级</color> 可挑战下一关卡"));
+            Assert.True(g.Until(() => Enemies() == "石甲虫 石甲虫"), Enemies());
             Assert.Equal(1, a.Explore.Checkpoint);
             Assert.Equal(1800, a.Player.Exp);
             Assert.Contains(a.ItemList, i => i.ItemId == 1001);

@@ -134,7 +134,8 @@ namespace Tests {
             g.Do("type Canvas/modal_Input/input 阿");
             g.Do("click Canvas/modal_Input OnConfirmButton");
             Assert.True(g.Until(() => g.Prompted("输入的角色名长度需要在2~6个字符之间")));
-            Assert.True(g.Until(() => UIMgr.Instance.modal_Input.gameObject.activeSelf));
+            g.Until(() => false, 1);
+            Assert.True(UIMgr.Instance.modal_Input.gameObject.activeSelf);
             g.Do("type Canvas/modal_Input/input 阿星");
             g.Do("click Canvas/modal_Input OnConfirmButton");
             Assert.True(g.Until(() => g.Prompted("该角色名已被占用了！")));
