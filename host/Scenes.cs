@@ -1,5 +1,6 @@
 // The start: builds the two scenes the scripts look up, as the Unity scene files would.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,20 +23,35 @@ namespace Host {
 
         // What the scene files hold beyond the fields: numbers that roll from the text they show start at 0, a slot's
         // toggle calls the OnToggle of the script beside it, a countdown shows on its own object, a sign-in day's mask
-        // starts hidden, the pub has three wanted slots, the house, chat and family windows open on their first tab,
-        // and the task window's toggle shows the daily tasks.
-        // Also a script's input field calls its OnInputChange, and the settings window's title label, in Chinese in the
-        // scene, has its English word for the language switch.
+        // starts hidden, the pub has three wanted slots, the house, chat, family, player, settings, ranking and pet info
+        // windows open on their first tab, the task window's toggle shows the daily tasks, the character panel has a slot
+        // (with its index) and a head for each of the eight characters (LocalData_Player), the explore map has a page of
+        // seven stages, the pet lists' department toggles start on and redraw their list, a battle result's win and
+        // fail frames start hidden, a script's input field calls its OnInputChange, and the settings window's title
+        // label, in Chinese in the scene, has its English word for the language switch.
         static void Designed(MonoBehaviour mb) {
             if (mb is CountDownCtl countDown) countDown.text_ui = countDown.gameObject.AddComponent<Text>();
             if (mb is SignSlot sign) sign.activeMask.gameObject.SetActive(false);
-            if (mb is PubHouseWindow pub) pub.slotList.RemoveRange(3, pub.slotList.Count - 3);
+            if (mb is PubHouseWindow pub) Keep(pub.slotList, 3);
             if (mb is PetHouseWindow petHouse) petHouse.petReductionFrame.Show();
             if (mb is EquipHouseWindow equipHouse) equipHouse.strengthenFrame.Show();
             if (mb is ChatWindow chat) chat.friendsChatFrame.Show();
             if (mb is FamilyWindow family) family.familyFrame.Show();
             if (mb is TaskWindow task) task.toggle.onValueChanged.AddListener(task.OnDayToggle);
+            if (mb is PlayerWindow player) player.playerFrame.Show();
+            if (mb is RankingWindow ranking) ranking.playerLvFrame.Show();
+            if (mb is PetInfoWindow petInfo) petInfo.baseFrame.Show();
+            if (mb is CreatePlayerPanel create) {
+                Keep(create.playerSlotList, 8);
+                Keep(create.maxHeadList, 8);
+                for (int i = 0; i < 8; i++) create.playerSlotList[i].index = i;
+            }
+            if (mb is ExploreWindow explore) Keep(explore.exploreIconSlot, 7);
+            if (mb is PetWindow pets) Departments(pets.OnToggle, pets.toggle_Ocean, pets.toggle_Land, pets.toggle_Forest, pets.toggle_Light, pets.toggle_Dark);
+            if (mb is Modal_SelectPet select) Departments(select.OnToggle, select.toggle_Ocean, select.toggle_Land, select.toggle_Forest, select.toggle_Light, select.toggle_Dark);
+            if (mb is Modal_BattleResult battleResult) foreach (GameObject frame in new[] { battleResult.rect_winFrame, battleResult.rect_failFrame }) frame.SetActive(false);
             if (mb is SetWindow set) {
+                set.gameFrame.Show();
                 Text title = Child(set.gameObject, "text_title").AddComponent<Text>();
                 title.text = "设置";
                 title.gameObject.AddComponent<TextLanguage>().english = "Settings";
@@ -57,6 +73,20 @@ namespace Host {
             if (onToggle != null) mb.GetComponent<Toggle>().onValueChanged.AddListener(isOn => onToggle.Invoke(mb, new object[] { isOn }));
             MethodInfo onInput = mb.GetType().GetMethod("OnInputChange", new[] { typeof(string) });
             if (onInput != null) mb.GetType().GetFields().Select(f => f.GetValue(mb)).OfType<InputField>().Single().onValueChanged.AddListener(text => onInput.Invoke(mb, new object[] { text }));
+        }
+
+        // A list of the scene that holds fewer than the stand-in makes: the rest are not there.
+        static void Keep<T>(List<T> list, int count) where T : Component {
+            foreach (T extra in list.Skip(count)) UnityEngine.Object.Destroy(extra.gameObject);
+            list.RemoveRange(count, list.Count - count);
+        }
+
+        // A department toggle that starts on and redraws its list when turned.
+        static void Departments(Action redraw, params Toggle[] toggles) {
+            foreach (Toggle toggle in toggles) {
+                toggle.isOn = true;
+                toggle.onValueChanged.AddListener(isOn => redraw());
+            }
         }
 
         public static void Build(string name) {

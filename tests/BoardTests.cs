@@ -185,8 +185,6 @@ namespace Tests {
             g.Do("click Canvas/GuideMgr/guideUI_PlayerUpLv OnClick_UpLv");
             g.Do("click Canvas/GuideMgr/guideUI_PlayerUpLv OnClick_Close");
             g.Do("click Canvas/gameMainPanel OnPetButton");
-            foreach (string t in new[] { "Ocean", "Land", "Forest", "Light", "Dark" }) g.Do("toggle Canvas/petWindow/toggle_" + t + " on");
-            g.Do("click Canvas/petWindow OnToggle");
             Assert.True(g.Until(() => UIMgr.Instance.petWindow.GetPetSlot(0) != null));
             g.Do("click Canvas/GuideMgr/guideUI_PetUpLv OnClick_SelectPetSlot");
             Assert.True(g.Until(() => UIMgr.Instance.petInfoWindow.gameObject.activeSelf));

@@ -52,28 +52,23 @@ namespace Tests {
 
         static void Wait(Game g) { g.Until(() => false, 0.5f); }
 
-        static void OpenPets(Game g, params string[] departments) {
-            g.Do("click Canvas/gameMainPanel OnPetButton");
-            foreach (string d in departments) g.Do("toggle Canvas/petWindow/toggle_" + d + " on");
-            g.Do("click Canvas/petWindow OnToggle");
-        }
-
         // Opens the details of the pet of that race (all departments listed) on the given tab.
         static void Open(Game g, int race, string tab = "Base") {
-            OpenPets(g, "Ocean", "Land", "Forest", "Light", "Dark");
+            g.Do("click Canvas/gameMainPanel OnPetButton");
             int i = GameData_Pet.Instance.GetPetList().OrderByDescending(p => p.BattlePower).ToList().FindIndex(p => p.Race == race);
             g.Do("click Canvas/petWindow/petSlotContainer/petSlotPrefab(Clone)#" + i + " OnButton");
-            g.Do("click " + Info + " OnEquipToggle true");
-            g.Do("click " + Info + " On" + tab + "Toggle true");
+            if (tab != "Base") g.Do("click " + Info + " On" + tab + "Toggle true");
             Wait(g);
         }
 
         [Fact]
-        public void PetListShowsTheChosenDepartmentsByBattlePowerWithTheCount() {
+        public void PetListShowsEveryDepartmentOnOpeningThenTheChosenOnesByBattlePowerWithTheCount() {
             using Game g = new Game();
             Enter(g);
-            OpenPets(g, "Ocean", "Land");
+            g.Do("click Canvas/gameMainPanel OnPetButton");
             Assert.True(g.Until(() => g.Shows("3/50")));
+            Assert.Equal(3, Slots());
+            g.Do("toggle Canvas/petWindow/toggle_Forest off");
             Assert.Equal(2, Slots());
             g.Do("click Canvas/petWindow/petSlotContainer/petSlotPrefab(Clone) OnButton");
             Assert.True(g.Until(() => g.Shows("石甲虫")), g.Screen);

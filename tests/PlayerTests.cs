@@ -52,6 +52,18 @@ namespace Tests {
         }
 
         [Fact]
+        public void ThePlayerSettingsAndRankingWindowsOpenOnTheirFirstTab() {
+            using var g = new Game();
+            g.EnterGame();
+            g.Do("click Canvas/gameMainPanel OnPlayerButton");
+            Assert.True(g.Until(() => g.Shows("playerFrame/text_lv: 1")), g.Screen);
+            g.Do("click Canvas/gameMainPanel OnSetButton");
+            Assert.True(UIMgr.Instance.setWindow.gameFrame.gameObject.activeInHierarchy);
+            g.Do("click Canvas/gameMainPanel OnRankingButton");
+            Assert.True(g.Until(() => g.Shows("playerLvFrame/container/slotPrefab(Clone)/text_name: 林泉")), g.Screen);
+        }
+
+        [Fact]
         public void LevelUpNeedsTheExperienceAndStopsAtTheTopLevel() {
             using var g = new Game();
             Account a = g.Server.Accounts[g.EnterGame()];

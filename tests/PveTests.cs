@@ -31,8 +31,6 @@ namespace Tests {
         // Picks the first pet of the list into the first slot and goes to war.
         static void GotoWar(Game g) {
             g.Do("click Canvas/modal_GotoWar/petSlotList0 OnButton");
-            foreach (string t in new[] { "Ocean", "Land", "Forest", "Light", "Dark" }) g.Do("toggle Canvas/modal_SelectPet/toggle_" + t + " on");
-            g.Do("click Canvas/modal_SelectPet OnToggle");
             g.Until(() => false, 0.1f);
             g.Do("click Canvas/modal_SelectPet/petSlotContainer/minPetSlotPrefab(Clone)#1 OnButton");
             g.Do("click Canvas/modal_GotoWar OnGotoWarButton");
@@ -64,6 +62,26 @@ namespace Tests {
             Assert.Equal(1, a.Explore.Checkpoint);
             Assert.Equal(1800, a.Player.Exp);
             Assert.Contains(a.ItemList, i => i.ItemId == 1001);
+        }
+
+        [Fact]
+        public void AfterStageSevenTheMapShowsStagesEightToFourteenAndStageEightIsFought() {
+            using Game g = new Game();
+            Account a = Enter(g, x => {
+                x.Explore.Checkpoint = 6;
+                x.Player.Lv = GameData_Player.Instance.Player.Lv = 40;
+                x.Pets.ForEach(p => p.At_Atk = 1000);
+            });
+            OpenExplore(g);
+            g.Do("click Canvas/exploreWindow OnBattleButton");
+            GotoWar(g);
+            Assert.True(g.Until(() => UIMgr.Instance.modal_BattleResult.rect_winFrame.activeInHierarchy, 30), g.Screen);
+            g.Do("click Canvas/modal_BattleResult OnConfirmButton");
+            Assert.True(g.Until(() => !UIMgr.Instance.battlePanel.gameObject.activeSelf && g.Shows("辉翼鹰(BOSS)")), g.Screen);
+            Assert.False(g.Shows("岩甲兽(BOSS)"));
+            g.Do("click Canvas/exploreWindow OnBattleButton");
+            GotoWar(g);
+            Assert.True(g.Until(() => a.Explore.Checkpoint == 8), g.Screen);
         }
 
         [Fact]

@@ -143,6 +143,22 @@ namespace Tests {
         }
 
         [Fact]
+        public void TheSixthSlotCreatesTheSixthCharacter() {
+            using Game g = new Game();
+            string user = Game.NewName();
+            g.Server.Accounts[user] = new GameServerStandIn.Account { Username = user, Password = "pass1234" };
+            g.Connect();
+            g.Login(user, "pass1234");
+            Assert.True(g.Until(() => UIMgr.Instance.createPlayerPanel.gameObject.activeSelf));
+            g.Do("toggle Canvas/createPlayerPanel/playerSlotList5 on");
+            Assert.True(g.Until(() => g.Shows("伊卡西斯")), g.Screen);
+            g.Do("click Canvas/createPlayerPanel OnSelectButton");
+            g.Do("type Canvas/modal_Input/input 伊卡西斯");
+            g.Do("click Canvas/modal_Input OnConfirmButton");
+            Assert.True(g.Until(() => g.Server.Accounts[user].Player?.Skin == 5));
+        }
+
+        [Fact]
         public void EnteringTheGameBringsTheBaseDataToTheMainScreen() {
             using Game g = new Game();
             string user = g.EnterGame();
