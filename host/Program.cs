@@ -128,13 +128,15 @@ namespace Host {
             throw new Exception("no " + m[0] + " on " + go.name);
         }
 
-        // The active texts and input fields, one a line, with the object that holds them.
+        // The active texts, input fields and bars, one a line, with the object that holds them.
         public static List<string> ScreenLines(Transform under = null) {
             var lines = new List<string>();
             foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
                 if ((under == null || Under(text.transform, under)) && !string.IsNullOrEmpty(text.text)) lines.Add("  " + PathOf(text.transform) + ": " + text.text.Replace("\n", " / "));
             foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>())
                 if (under == null || Under(f.transform, under)) lines.Add("  " + PathOf(f.transform) + " [" + f.text + "]");
+            foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+                if (under == null || Under(s.transform, under)) lines.Add("  " + PathOf(s.transform) + " (" + s.value.ToString("0.##", CultureInfo.InvariantCulture) + ")");
             return lines;
         }
 
