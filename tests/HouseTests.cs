@@ -57,9 +57,6 @@ namespace Tests {
         static void PickPet(Game g, string slot, int race) {
             g.Do("click " + slot + " OnButton");
             Wait(g, 0.2f);
-            foreach (string d in new[] { "Ocean", "Land", "Forest", "Light", "Dark" }) g.Do("toggle Canvas/modal_SelectPet/toggle_" + d + " on");
-            g.Do("click Canvas/modal_SelectPet OnToggle");
-            Wait(g, 0.2f);
             Slots<MinPetSlot>(UIMgr.Instance.modal_SelectPet.petSlotContainer).First(x => x.Pet != null && x.Pet.Race == race).OnButton();
             Wait(g, 0.2f);
         }
