@@ -156,6 +156,8 @@ public class AudioMgr : MonoBehaviour {
         yield return request;
         AudioClip clip = request.asset as AudioClip;
         bgmClipDict[index] = clip;
+        if (index != (int)(source == bgmSource ? ThisBGM : ThisCopyBGM))
+            yield break;
         source.clip = clip;
         source.Play();
     }

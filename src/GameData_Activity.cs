@@ -64,9 +64,11 @@ public class GameData_Activity : GameDataBase
     /// <param name="operationResponse"></param>
     private void CmdCall_GetData_DaySign(OperationResponse operationResponse)
     {
-        // The sign-in data is replaced whatever the return code, so a failed reply can set it to
-        // whatever the parameter reads as.
-        this.DaySign = CmdTools.GetParameters<DaySign>(operationResponse.Parameters, ParameterCode.Main);
+        // The sign-in data is only replaced on success, so a failed reply keeps the data held.
+        if (operationResponse.ReturnCode == (byte)ReturnCode.Successful)
+        {
+            this.DaySign = CmdTools.GetParameters<DaySign>(operationResponse.Parameters, ParameterCode.Main);
+        }
     }
 
     /// <summary>
@@ -89,9 +91,11 @@ public class GameData_Activity : GameDataBase
     /// <param name="operationResponse"></param>
     private void CmdCall_GetData_ActivityPlayerWholeData(OperationResponse operationResponse)
     {
-        // The whole-data object is replaced whatever the return code, as with the sign-in data
-        // above.
-        this.ActivityPlayerWholeData = CmdTools.GetParameters<ActivityPlayerWholeData>(operationResponse.Parameters, ParameterCode.Main);
+        // The whole-data object is only replaced on success, as with the sign-in data above.
+        if (operationResponse.ReturnCode == (byte)ReturnCode.Successful)
+        {
+            this.ActivityPlayerWholeData = CmdTools.GetParameters<ActivityPlayerWholeData>(operationResponse.Parameters, ParameterCode.Main);
+        }
     }
 
     /// <summary>

@@ -256,16 +256,18 @@ public class GameData_Knapsack : GameDataBase
 	/// <param name="operationResponse"></param>
 	private void CmdCall_RequestItemList(OperationResponse operationResponse)
 	{
-		// Unlike the other handlers, this does not check ReturnCode. The three bags are read from
-		// separate parameters.
-		knapsackItem = CmdTools.GetParameters<Knapsack_Item>(operationResponse.Parameters, ParameterCode.Item_1);
-		knapsackEquip = CmdTools.GetParameters<Knapsack_Equip>(operationResponse.Parameters, ParameterCode.Item_2);
-		knapsackEgg = CmdTools.GetParameters<Knapsack_Egg>(operationResponse.Parameters, ParameterCode.Item_3);
-		// Count is reset to 0 rather than taken from the reply. GetEquipKnapsackSurplusCount and
-		// GetEggKnapsackSurplusCount therefore report MaxCount until Count is updated.
-		knapsackItem.Count = 0;
-		knapsackEquip.Count = 0;
-		knapsackEgg.Count = 0;
+		// The three bags are read from separate parameters.
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
+		{
+			knapsackItem = CmdTools.GetParameters<Knapsack_Item>(operationResponse.Parameters, ParameterCode.Item_1);
+			knapsackEquip = CmdTools.GetParameters<Knapsack_Equip>(operationResponse.Parameters, ParameterCode.Item_2);
+			knapsackEgg = CmdTools.GetParameters<Knapsack_Egg>(operationResponse.Parameters, ParameterCode.Item_3);
+			// Count is reset to 0 rather than taken from the reply. GetEquipKnapsackSurplusCount and
+			// GetEggKnapsackSurplusCount therefore report MaxCount until Count is updated.
+			knapsackItem.Count = 0;
+			knapsackEquip.Count = 0;
+			knapsackEgg.Count = 0;
+		}
 	}
 
 	/// <summary>

@@ -50,10 +50,10 @@ public class GameData_Mail : GameDataBase {
 
     private void CmdCall_GetData(OperationResponse operationResponse) {
         if (operationResponse.ReturnCode == (short)ReturnCode.Succeed) {
-            // The whole id map is replaced, but the lists are only appended to. A second
-            // successful load therefore duplicates every mail in the lists unless ClearData ran
-            // first.
+            // The whole id map is replaced, and the lists are built again from it, so a second
+            // load holds the same Mail objects as the map.
             mailDict = operationResponse.Parameters.GetParameters<Dictionary<MailType, Dictionary<long, Mail>>>(ParameterCode.MailDict, true);
+            mailDictList.Clear();
             foreach (var type in mailDict) {
                 var mailType = type.Key;
                 var tmpDict = type.Value;

@@ -53,8 +53,9 @@ public class GameData_Player : GameDataBase {
     }
 
     private void CmdCall_GetPlayerRecord(OperationResponse operationResponse) {
-        // The return code is not checked. A failed reply stores whatever the Base parameter gives.
-        PlayerRecord = operationResponse.Parameters.GetParameters<PlayerRecord>(ParameterCode.Base);
+        if (operationResponse.ReturnCode == (short)ReturnCode.Succeed) {
+            PlayerRecord = operationResponse.Parameters.GetParameters<PlayerRecord>(ParameterCode.Base);
+        }
     }
 
     private void EventCall_AddLv(EventData eventData) {

@@ -16,6 +16,7 @@ public static class PlayerDataMgr {
     public static void Load()
     {
         string key = GameData_Player.Instance.Player.Id.ToString();
+        data = null;
         if (PlayerPrefs.HasKey(key))
         {
             try

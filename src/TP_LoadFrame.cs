@@ -52,7 +52,7 @@ public class TP_LoadFrame : FrameBase
 
         // 服务器列表
         {
-            WWW www = new WWW("http://" + httpServerAddress + "/TrainerStory/ServerList.txt");
+            using WWW www = new WWW("http://" + httpServerAddress + "/TrainerStory/ServerList.txt");
             yield return www;
 
             if (www.error != null)
@@ -67,7 +67,7 @@ public class TP_LoadFrame : FrameBase
 
         // 公告
         {
-            WWW www = new WWW("http://" + httpServerAddress + "/TrainerStory/Notice.txt");
+            using WWW www = new WWW("http://" + httpServerAddress + "/TrainerStory/Notice.txt");
             yield return www;
 
             if (www.error != null)
@@ -81,7 +81,7 @@ public class TP_LoadFrame : FrameBase
 
         // 下载链接
         {
-            WWW www = new WWW("http://" + httpServerAddress + "/TrainerStory/DownloadURL.txt");
+            using WWW www = new WWW("http://" + httpServerAddress + "/TrainerStory/DownloadURL.txt");
             yield return www;
 
             if (www.error != null)

@@ -107,7 +107,7 @@ public class TP_SelectServerFrame : FrameBase
         if (serverCount > 0)
         {
             // (serverList.Count - 1) / 50 为area数量，需要补1位最近服务器按钮
-            for (int i = 0; i < (serverCount - 1) / 50 + 1; i++)
+            for (int i = 0; i < (serverCount - 1) / 50 + 2; i++)
             {
                 toggleList[i].gameObject.SetActive(true);
             }

@@ -51,13 +51,13 @@ public class TimeMgr {
     }
 
     void Update() {
-        // Written from the worker thread and read from the main thread without a lock.
-        ServerTime = ServerTime.AddSeconds(1);
+        // Written from the worker thread and from the server's reply, one at a time.
+        lock (this) ServerTime = ServerTime.AddSeconds(1);
     }
 
     //获取服务器时间
     void CmdCall_GetServerTime(OperationResponse operationResponse) {
-        ServerTime = CmdTools.GetParameters<DateTime>(operationResponse.Parameters, ParameterCode.TimeDateTime);
+        lock (this) ServerTime = CmdTools.GetParameters<DateTime>(operationResponse.Parameters, ParameterCode.TimeDateTime);
     }
 
     void ClearData(object data) {

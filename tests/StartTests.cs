@@ -46,6 +46,7 @@ namespace Tests {
             Assert.True(g.Shows("本地一区"));
             g.Do("click Canvas/titlePanel/operationFrame/curSelectServerSlot OnButton");
             Assert.True(g.Until(() => UIMgr.Instance.titlePanel.selectServerFrame.gameObject.activeSelf));
+            Assert.True(UIMgr.Instance.titlePanel.selectServerFrame.toggleList[1].gameObject.activeSelf); // the first area's toggle
             g.Do("click Canvas/titlePanel/selectServerFrame OnArea1Toggle true");
             g.Do("click Canvas/titlePanel/selectServerFrame/container/slotPrefab(Clone) OnButton");
             Assert.True(g.Until(() => !UIMgr.Instance.titlePanel.selectServerFrame.gameObject.activeSelf));

@@ -198,7 +198,7 @@ namespace UnityEngine {
     }
 
     /// <summary>A real HTTP GET on a background task; a coroutine yielding it resumes when it is done.</summary>
-    public class WWW : YieldInstruction {
+    public class WWW : YieldInstruction, IDisposable {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         volatile bool done;
         public string text { get; private set; } = "";
@@ -217,5 +217,7 @@ namespace UnityEngine {
                 done = true;
             });
         }
+
+        public void Dispose() { }
     }
 }
