@@ -68,15 +68,24 @@ public class EHW_UpQualityFrame : FrameBase
 
 	void SelectAuxiliaryItemSlot1Call(ItemSlot slot)
 	{
+		// The auxiliary pieces must match the main one, so it has to be chosen first.
+		if(this.itemSlot.itemBase == null)
+		{
+			Prompt.Instance.ShowMessage("请先选择装备");
+			return;
+		}
 		List<Module_Lib.Define.Item> list = GetEquipList();
-		// Reads the main slot's item with no null check, so the auxiliary slots assume a main item
-		// has been chosen first.
 		list = list.FindAll(x => { return x.Quality == this.itemSlot.itemBase.Quality && x.Lv == this.itemSlot.itemBase.Lv; } );
 		UIMgr.Instance.modal_SelectItem.Show(list, SelectAuxiliaryEquip1Call, Modal_SelectItem.OrderType.LvQuality_Descending);
 	}
 
 	void SelectAuxiliaryItemSlot2Call(ItemSlot slot)
 	{
+		if(this.itemSlot.itemBase == null)
+		{
+			Prompt.Instance.ShowMessage("请先选择装备");
+			return;
+		}
 		List<Module_Lib.Define.Item> list = GetEquipList();
 		list = list.FindAll(x => { return x.Quality == this.itemSlot.itemBase.Quality && x.Lv == this.itemSlot.itemBase.Lv; } );
 		UIMgr.Instance.modal_SelectItem.Show(list, SelectAuxiliaryEquip2Call, Modal_SelectItem.OrderType.LvQuality_Descending);

@@ -158,8 +158,13 @@ namespace Tests {
             Assert.Equal(0, amulet.Strengthen);
             Assert.Equal(1, earring.Strengthen);
 
-            // Helpers need the main piece's quality and level and no strengthening.
+            // Helpers need the main piece first, its quality and level, and no strengthening.
             g.Do("click " + w + " OnUpQualityToggle true");
+            foreach (string helper in new[] { "/itemSlot1", "/itemSlot2" }) {
+                Host.Program.prompts.Clear();
+                g.Do("click " + q + helper + " OnSelect");
+                Prompt(g, "请先选择装备");
+            }
             PickItem(g, q + "/itemSlot", x => x.ItemId == 2044);
             g.Do("click " + q + " OnAutoPutButton");
             Prompt(g, "当前没有适合的装备");
