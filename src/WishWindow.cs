@@ -46,6 +46,9 @@ public class WishWindow : WindowBase
     private void OnEnable()
     {
         CmdEvent.Add(Command.C_Wish_Vow, CmdCall_Vow);
+        // Closing stops a running reveal, which would leave the buttons faded out and blocked.
+        buttonGroup.alpha = 1;
+        buttonGroup.blocksRaycasts = true;
         UpdateUI();
     }
 

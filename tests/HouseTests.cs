@@ -307,6 +307,13 @@ namespace Tests {
             g.Do("click " + w + " OnOrdinary10Button");
             Assert.True(g.Until(() => Slots<ItemSlot>(UIMgr.Instance.wishWindow.itemSlotContainer).Length == 10));
             Assert.Equal(items + 1 + 10, a.ItemList.Sum(i => i.Count));
+            // Closed during the reveal, the window opens again with its buttons back.
+            g.Do("click " + w + " OnCloseButton");
+            Wait(g);
+            g.Do("click Canvas/gameMainPanel/House_105 OnButton");
+            Wait(g);
+            CanvasGroup buttons = UIMgr.Instance.wishWindow.buttonGroup;
+            Assert.True(buttons.alpha == 1 && buttons.blocksRaycasts);
             g.Do("click " + w + " OnVowButton");
             Prompt(g, "许愿币数量不足");
         }
