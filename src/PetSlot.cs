@@ -94,7 +94,9 @@ public class PetSlot : MonoBehaviour
 	/// </summary>
 	private void UpdateUI(object obj = null)
 	{
-		// Throws if an event arrives after Clear() while still enabled, since pet is null.
+		// A slot cleared while still enabled has no pet to show until it is initialised again.
+		if (pet == null)
+			return;
 		text_lv.text = pet.Lv.ToString();
 
 		// Grade 0 to 5 shows that many bronze stars, 6 shows one A star, 7 one S star; larger
