@@ -297,8 +297,11 @@ public class ExploreWindow : WindowBase
         // 音效
         AudioMgr.Instance.PlaySE(SE.Button);
 
-        // ExploreInfo must already have been received, because it is dereferenced here without a
-        // null check.
+        // Nothing is known of the stages until the first GetData response arrives.
+        if (ExploreInfo == null)
+        {
+            return;
+        }
         Explore explore = LocalData_PVE.Instance.GetExplore(ExploreInfo.Checkpoint + 1);
         if (explore == null)
         {
@@ -341,6 +344,10 @@ public class ExploreWindow : WindowBase
         // 音效
         AudioMgr.Instance.PlaySE(SE.Button2);
 
+        if (ExploreInfo == null)
+        {
+            return;
+        }
         // Claiming is refused only when both amounts would truncate to zero in the display.
         if (ExploreInfo.WR_Exp < 1f && ExploreInfo.WR_Gold < 1)
         {

@@ -94,12 +94,9 @@ public class MagicArrayWindow : WindowBase
         CmdEvent.Add(Command.MagicHouse_InjectionMP, new System.Action<OperationResponse>(CmdCall_InjectionMP));
         CmdEvent.Add(Command.MagicHouse_CallPet, new System.Action<OperationResponse>(CmdCall_CallPet));
 
-        // UpdateUI runs before curMP is refreshed, so the mana text first shows the value left
-        // from the previous visit (zero on the first open) until the next line and the server
-        // reply correct it.
+        curMP = GameData_MagicHouse.Instance.MagicArray.MP;
         UpdateUI();
 
-        curMP = GameData_MagicHouse.Instance.MagicArray.MP;
         // Asks the server for the regenerated mana; CmdCall_RecoveryMP then overwrites curMP with
         // the stored value.
         Cmd_MagicHouse.RecoveryMP();

@@ -66,5 +66,9 @@ public class MapPetSlot : MonoBehaviour
 			pos.y -= petIcon.rectTransform.sizeDelta.y / 3;
 			GetComponent<RectTransform>().anchoredPosition = pos;
 		}
+		else
+		{
+			GetComponent<RectTransform>().anchoredPosition = oldPos;
+		}
 	}
 }

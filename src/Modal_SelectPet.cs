@@ -62,8 +62,8 @@ public class Modal_SelectPet : ModalPanelBase
         }
         petSlotList.Clear();
 
-        // Starts at 1 and counts each shown slot, so index - 1 is the number of slots built.
-        int index = 1;
+        // Counts each shown slot, so index is the number of slots built.
+        int index = 0;
         for (int i = 0; i < petList.Count; i++)
         {
             if (petList[i] == null
@@ -77,8 +77,8 @@ public class Modal_SelectPet : ModalPanelBase
             }
         }
 
-        // Six slots per row, 86 units per row plus 12 padding. Example: 7 slots give index 8, (7 /
-        // 6 + 1) = 2 rows, height 184.
+        // Six slots per row, 86 units per row plus 12 padding. Example: 7 slots give (6 / 6 + 1) =
+        // 2 rows, height 184; 6 slots give one row, height 98.
         petSlotContainer.sizeDelta = new Vector2(0, ((index - 1) / 6 + 1) * 86 + 12);
     }
 
