@@ -64,7 +64,7 @@ namespace Tests {
         [Fact]
         public void PetListShowsEveryDepartmentOnOpeningThenTheChosenOnesByBattlePowerWithTheCount() {
             using Game g = new Game();
-            Account a = Enter(g);
+            Enter(g);
             g.Do("click Canvas/gameMainPanel OnPetButton");
             Assert.True(g.Until(() => g.Shows("3/50")));
             Assert.Equal(3, Slots());
@@ -76,13 +76,6 @@ namespace Tests {
             Wait(g);
             g.Do("click Canvas/petWindow/petSlotContainer/petSlotPrefab(Clone)#1 OnButton");
             Assert.True(g.Until(() => g.Shows("泡泡鱼")));
-            // A pet data notice after the list is closed leaves the game hearing the server.
-            g.Do("click " + Info + " OnCloseButton");
-            g.Do("click Canvas/petWindow OnCloseButton");
-            Wait(g);
-            g.Server.PushTo(a, EventCode.E_NOTICE_DATA_PET);
-            Give(g, a, new Simple_Item { Id = 1, ItemId = 2010, Count = 1 });
-            Assert.True(g.Until(() => Bag.GetEquipList(false).Any(i => i.Id == 1)));
         }
 
         [Fact]

@@ -108,12 +108,19 @@ namespace UnityEngine {
             coroutines.RemoveAll(c => ReferenceEquals(c.owner, mb));
         }
 
-        /// <summary>The object's subtree became active (on) or inactive in the hierarchy.</summary>
+        /// <summary>The object's subtree became active (on) or inactive in the hierarchy: the subtree is taken before any
+        /// callback runs, so a child that a callback deactivates is still disabled with it.</summary>
         internal static void Activate(GameObject go, bool on) {
-            foreach (var c in go.components.ToArray())
-                if (c is MonoBehaviour mb && go.activeInHierarchy == on) { if (on) Wake(mb); else Sleep(mb); }
-            foreach (var t in go.transform.children.ToArray())
-                if (t.gameObject.m_Active) Activate(t.gameObject, on);
+            var tree = new List<GameObject>();
+            Subtree(go, tree);
+            foreach (var g in tree)
+                foreach (var c in g.components.ToArray())
+                    if (c is MonoBehaviour mb && g.activeInHierarchy == on) { if (on) Wake(mb); else Sleep(mb); }
+        }
+
+        static void Subtree(GameObject go, List<GameObject> tree) {
+            tree.Add(go);
+            foreach (var t in go.transform.children) if (t.gameObject.m_Active) Subtree(t.gameObject, tree);
         }
 
         internal static void DestroyNow(Object o) {
