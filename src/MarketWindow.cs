@@ -198,9 +198,11 @@ public class MarketWindow : WindowBase
             pageIconList[i].gameObject.SetActive(true);
             pageIconList[i].sprite = sprite_page_icon_1;
         }
-        // Marks the current page; pageIndex has to stay below pageIconList.Count for this index to
-        // be valid.
-        pageIconList[pageIndex].sprite = sprite_page_icon_2;
+        // Marks the current page, when it has an icon.
+        if (pageIndex < pageIconList.Count)
+        {
+            pageIconList[pageIndex].sprite = sprite_page_icon_2;
+        }
 
         leftPageButton.SetActive(pageIndex > 0);
         rightPageButton.SetActive(pageIndex < maxPage);

@@ -78,8 +78,7 @@ public class ShopItemSlot : MonoBehaviour
         this.itemSlot.Init(item, SelectItemSlotCall);
         itemSlot.cg.interactable = true;
 
-        // The masks stay set as they were from an earlier Init or Clear, so mask_slot is only ever
-        // switched on here, never off.
+        // Both masks are set for this item, whatever an earlier Init left.
         if (shopItem.limitCount == 0)//这个商品已经购买完了。
         {//遮挡住。
             mask_slot.SetActive(true);
@@ -89,6 +88,7 @@ public class ShopItemSlot : MonoBehaviour
         else
         {
             button_buy.interactable = true;
+            mask_slot.SetActive(false);
             mask_button.SetActive(false);
         }
 	}

@@ -194,6 +194,17 @@ namespace Tests {
             Assert.Equal(2, Held(a, 1401).Count);
         }
 
+        // Two page icons for the market's two pages, as a scene may have fewer icons than pages.
+        [Fact]
+        public void PagesPastThePageIcons() {
+            using Game g = new Game();
+            OpenMarket(g);
+            UIMgr.Instance.marketWindow.pageIconList.RemoveRange(1, UIMgr.Instance.marketWindow.pageIconList.Count - 1);
+            g.Do("click " + Market + " OnRightPageButton");
+            Assert.Equal(8, UIMgr.Instance.marketWindow.shopItemSlot[1].shopItem.shopId);
+            Assert.False(UIMgr.Instance.marketWindow.rightPageButton.activeSelf);
+        }
+
         [Theory]
         [InlineData(2, "你没有足够的金钱")]
         [InlineData(5, "你没有足够的钻石")]
