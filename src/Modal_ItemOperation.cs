@@ -204,14 +204,14 @@ public class Modal_ItemOperation : ModalPanelBase
 
 	public void OnInputChange(string info)
 	{
-		// Empty input, a lone minus sign or a value below 1 is reset to 1. Text that int.Parse
-		// cannot read, such as a number too large for int, still throws here.
-		if (info == string.Empty || info == "-" || int.Parse(info) < 1)
+		// Empty input, a lone minus sign or a value below 1 is reset to 1. A number too large for
+		// int is read as the largest int, so the limit below applies.
+		if (info == string.Empty || info == "-" || double.Parse(info) < 1)
 		{
 			this.input_count.text = "1";
 		}
 
-		this.curCount = int.Parse(this.input_count.text);
+		this.curCount = (int)System.Math.Min(double.Parse(this.input_count.text), int.MaxValue);
 
 		int limitMaxCount = LimitMaxCount ();
 		if (this.curCount > limitMaxCount)

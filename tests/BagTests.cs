@@ -110,16 +110,19 @@ namespace Tests {
             Assert.Equal((10000 + gold, 500 + gem), (a.Player.Gold, a.Player.Gem));
         }
 
-        [Fact]
-        public void SellsATypedCount() {
+        // A count past what an int holds is more than the 20 held, so it sells them all.
+        [Theory]
+        [InlineData("5", 5)]
+        [InlineData("99999999999", 20)]
+        public void SellsATypedCount(string typed, int count) {
             using Game g = new Game();
             Account a = Enter(g);
             Tips(g, 1001);
             g.Do("click Canvas/modal_ItemTips OnSellButton");
-            g.Do("type Canvas/modal_ItemOperation/input_count 5");
+            g.Do("type Canvas/modal_ItemOperation/input_count " + typed);
             g.Do("click Canvas/modal_ItemOperation OnConfirmButton");
-            Assert.True(g.Until(() => g.Prompted("出售了 <color=#0f0>5</color> 个")), g.Screen);
-            Assert.Equal(15, Held(a, 1001).Count);
+            Assert.True(g.Until(() => g.Prompted("出售了 <color=#0f0>" + count + "</color> 个")), g.Screen);
+            Assert.Equal(20 - count, Held(a, 1001)?.Count ?? 0);
         }
 
         [Fact]
