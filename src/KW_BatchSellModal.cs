@@ -213,8 +213,8 @@ public class KW_BatchSellModal : ModalPanelBase
             itemList.Add(new KeyValue(itemBase.Id, itemBase.Count));
         }
 
-        // Sell slots are cleared right after sending, before any reply, so a failed sale still
-        // empties the selection.
+        // Sell slots are cleared right after sending, before any reply; a failed sale shows the
+        // items in the grid again.
         Cmd_Knapsack.BatchSell(mainType, itemList);
 
         // 清空列表
@@ -249,8 +249,13 @@ public class KW_BatchSellModal : ModalPanelBase
         {
             // 返回失败
             default:
-                // Any code other than Succeed is shown through the generic return code prompt.
+                // Any code other than Succeed is shown through the generic return code prompt, and
+                // the unsold items show in the grid again.
                 Prompt.Instance.ShowReturnCode(returnCode);
+                for (int i = 0; i < itemSlotList.Count; i++)
+                {
+                    itemSlotList[i].gameObject.SetActive(itemSlotList[i].itemBase != null);
+                }
                 break;
 
             case ReturnCode.Succeed:

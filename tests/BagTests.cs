@@ -144,6 +144,21 @@ namespace Tests {
             Assert.Equal(10350, a.Player.Gold);
         }
 
+        // The server refuses a sale of an item sold meanwhile: the picked items show in the grid again.
+        [Fact]
+        public void BatchSellRefusedKeepsTheItems() {
+            using Game g = new Game();
+            Account a = Enter(g);
+            string modal = Bag + "/batchSellModal";
+            g.Do("click " + Bag + " OnBatchSellButton");
+            g.Do("click " + modal + "/itemSlotContainer/itemSlotPrefab(Clone)#0 OnSelect");
+            g.Do("click " + modal + " OnSellButton");
+            a.ItemList.Remove(Held(a, 1001));
+            g.Do("click " + modal + "/confirmSellModal OnConfirmButton");
+            Assert.True(g.Until(() => g.Prompted("错误码: UnsatisfiedCondition")), g.Screen);
+            Assert.True(Host.Program.Find(modal + "/itemSlotContainer/itemSlotPrefab(Clone)#0").activeSelf);
+        }
+
         [Theory]
         [InlineData("Equip", 500, 30, "扩充成功，装备背包栏数扩充至<color=#0f0>35</color>个")]
         [InlineData("Egg", 500, 30, "扩充成功，精灵蛋背包栏数扩充至<color=#0f0>35</color>个")]

@@ -55,7 +55,9 @@ namespace GameServerStandIn {
                 MainType type = s.Get<MainType>(ParameterCode.Type);
                 List<KeyValue> sold = new List<KeyValue>();
                 long gold = 0, gem = 0;
-                foreach (KeyValue kv in s.Get<List<KeyValue>>(ParameterCode.List, true)) {
+                List<KeyValue> list = s.Get<List<KeyValue>>(ParameterCode.List, true);
+                if (!list.TrueForAll(kv => s.Account.ItemList.Exists(i => i.Id == kv.key))) return ReturnCode.UnsatisfiedCondition;
+                foreach (KeyValue kv in list) {
                     Simple_Item item = s.Account.ItemList.Find(i => i.Id == kv.key);
                     if (item == null) continue;
                     int count = Math.Min(kv.value, item.Count);
