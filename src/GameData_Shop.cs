@@ -117,12 +117,14 @@ public class GameData_Shop : GameDataBase
                 operationResponse.Parameters,
                 ParameterCode.ItemCount,
                 false);
-            // The cast assumes the bought shop is a Market shop whose data is already cached. A
-            // Mysterious entry makes the cast throw, and an uncached type gives null.
-            ShopData_Market shopData = (ShopData_Market)GetShopData(shopType);
+            // Only the Market data counts purchases; a Mysterious or uncached shop gives null.
+            ShopData_Market shopData = GetShopData(shopType) as ShopData_Market;
             // The purchase count is updated on the client from the response, without fetching the
             // whole shop again.
-            shopData.AddBuyShopCount(uId, count);
+            if (shopData != null)
+            {
+                shopData.AddBuyShopCount(uId, count);
+            }
         }
     }
 

@@ -223,6 +223,21 @@ namespace Tests {
             Assert.False(UIMgr.Instance.marketWindow.rightPageButton.activeSelf);
         }
 
+        // No window sells the mysterious shop: its requests go as the client sends them, and the buy reaches the listeners
+        // that come after the shop data.
+        [Fact]
+        public void BuysInTheMysteriousShop() {
+            using Game g = new Game();
+            Account a = g.Server.Accounts[g.EnterGame()];
+            Cmd_Shop.GetData(ShopType.Mysterious);
+            Assert.True(g.Until(() => GameData_Shop.Instance.GetShopData(ShopType.Mysterious) != null));
+            bool heard = false;
+            CmdEvent.Add(Module_Lib.Command.Shop_Buy, r => heard = true);
+            Cmd_Shop.Buy(ShopType.Mysterious, 1, 2);
+            Assert.True(g.Until(() => heard), g.Screen);
+            Assert.Equal(22, Held(a, 1001).Count);
+        }
+
         [Theory]
         [InlineData(2, "你没有足够的金钱")]
         [InlineData(5, "你没有足够的钻石")]

@@ -87,13 +87,15 @@ namespace GameServerStandIn {
                 return ReturnCode.Succeed;
             });
             On(Command.Shop_GetData, s => {
-                s.Put(ParameterCode.Type, ShopType.Market);
-                s.Put(ParameterCode.DataObject, MarketOf(s.Account));
+                ShopType type = s.Get<ShopType>(ParameterCode.Type);
+                s.Put(ParameterCode.Type, type);
+                s.Put(ParameterCode.DataObject, type == ShopType.Market ? MarketOf(s.Account) : new ShopData_Mysterious());
                 return ReturnCode.Succeed;
             });
-            // Pays price x count, puts count x the entry's count of the item in the bag and counts it against the daily limit.
+            // Pays price x count, puts count x the entry's count of the item in the bag and counts it against the daily limit;
+            // the mysterious shop sells from the same table.
             On(Command.Shop_Buy, s => {
-                s.Put(ParameterCode.Type, ShopType.Market);
+                s.Put(ParameterCode.Type, s.Get<ShopType>(ParameterCode.Type));
                 shopTable ??= Table<ShopItem>("L_ShopItem").ToDictionary(i => i.shopId);
                 shopTable.TryGetValue(s.Get<int>(ParameterCode.ID), out ShopItem shop);
                 int count = s.Get<int>(ParameterCode.Count);
