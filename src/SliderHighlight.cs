@@ -7,6 +7,7 @@ public class SliderHighlight : MonoBehaviour
     public Image image;
     private bool isHighlight;
     private Color oldColor;
+    private Tweener tweener;
     public Color highlightColor = Color.white;
 
     private void Awake()
@@ -23,6 +24,7 @@ public class SliderHighlight : MonoBehaviour
         else
         {
             isHighlight = false;
+            tweener.Kill();
             image.color = oldColor;
         }
     }
@@ -32,15 +34,14 @@ public class SliderHighlight : MonoBehaviour
         if (isHighlight)
         {
             // The tweens only change direction when the colour exactly equals one of the two end
-            // colours. Resetting to oldColor while a tween is still running may not stop that
-            // tween.
+            // colours; a reset to oldColor kills the running tween first.
             if (image.color == oldColor)
             {
-                image.DOColor(highlightColor, 0.3f).SetEase(Ease.Linear);
+                tweener = image.DOColor(highlightColor, 0.3f).SetEase(Ease.Linear);
             }
             else if (image.color == highlightColor)
             {
-                image.DOColor(oldColor, 0.6f).SetEase(Ease.Linear);
+                tweener = image.DOColor(oldColor, 0.6f).SetEase(Ease.Linear);
             }
 
         }
