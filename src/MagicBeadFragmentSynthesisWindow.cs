@@ -86,15 +86,15 @@ public class MagicBeadFragmentSynthesisWindow : WindowBase
 
     public void OnInputChange(string text)
     {
-        // Empty or a lone minus sign reset to 0 before parsing, since int.Parse would throw on
-        // them.
-        if (text == string.Empty || text == "-" || int.Parse(text) < 0)
+        // Empty or a lone minus sign reset to 0 before parsing, since the parse would throw on
+        // them; a number too large for int is cut to the most below.
+        if (text == string.Empty || text == "-" || double.Parse(text) < 0)
         {
             input_count.text = "0";
         }
 
         int maxCount = GetMaxCount();
-        if (int.Parse(input_count.text) > maxCount)
+        if (double.Parse(input_count.text) > maxCount)
         {
             input_count.text = maxCount.ToString();
         }

@@ -277,6 +277,7 @@ namespace Tests {
             Prompt(g, "是否容纳得下合成的神器数量");
             equips.MaxCount = max;
             g.Do("click " + w + " OnAddButton");
+            g.Do("type " + w + "/input_count 99999999999"); // more than an int holds: the most that can be made
             Assert.True(g.Shows("25/20"));
             int beads = a.ItemList.Count(i => i.ItemId == 2050);
             g.Do("click " + w + " OnSynthesisButton");

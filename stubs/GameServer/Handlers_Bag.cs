@@ -59,7 +59,6 @@ namespace GameServerStandIn {
                 if (!list.TrueForAll(kv => s.Account.ItemList.Exists(i => i.Id == kv.key))) return ReturnCode.UnsatisfiedCondition;
                 foreach (KeyValue kv in list) {
                     Simple_Item item = s.Account.ItemList.Find(i => i.Id == kv.key);
-                    if (item == null) continue;
                     int count = Math.Min(kv.value, item.Count);
                     Item t = ItemOf(item.ItemId);
                     if (t.SellType == CurrencyType.Gold) gold += t.SellPrice * count;
