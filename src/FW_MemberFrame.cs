@@ -52,6 +52,7 @@ public class FW_MemberFrame : FrameBase
         ClearAllSlot();
         familyApplyFrame.Hide();
         latelyFrame.Hide();
+        recruitFrame.Hide();
     }
     
     void UpdateUI()
@@ -166,10 +167,12 @@ public class FW_MemberFrame : FrameBase
     void EventCall_UpPosition(EventData eventData)
     {
         UpdateUI();
+        UpdateRedPoint();
     }
     void EventCall_DownPosition(EventData eventData)
     {
         UpdateUI();
+        UpdateRedPoint();
     }
     void EventCall_UpdateFamilyMember(EventData eventData)
     {
