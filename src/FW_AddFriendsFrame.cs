@@ -133,9 +133,10 @@ public class FW_AddFriendsFrame : FrameBase
             return;
         }
 
-        long id = long.Parse(content);
-        // Any negative value empties the field, so only IDs of zero or more reach the query.
-        if(id < 0)
+        long id;
+        // Text that is no whole number (a non-digit, or too long for a long) or is negative empties
+        // the field, so only IDs of zero or more reach the query.
+        if(!long.TryParse(content, out id) || id < 0)
         {
             input_id.text = string.Empty;;
         }
