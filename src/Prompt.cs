@@ -63,6 +63,11 @@ public class Prompt : MonoBehaviour
 	/// </summary>
 	private List<PromptBase> promptList = new List<PromptBase>();
 
+	/// <summary>
+	/// Slide-up tweens of the messages, started by the last ShowMessage
+	/// </summary>
+	private List<Tweener> slideList = new List<Tweener>();
+
 	public static Prompt Instance
 	{
 		get
@@ -82,11 +87,15 @@ public class Prompt : MonoBehaviour
 	/// <param name="info">文字讯息</param>
 	public void ShowMessage(string info)
 	{
-		// Existing messages slide up 50 so the new one appears beneath them.
+		// Existing messages slide up 50 so the new one appears beneath them. Slides still running
+		// finish first, so each one starts from where the last one ends.
+		for (int i = 0; i < slideList.Count; i++)
+			slideList[i].Kill(true);
+		slideList.Clear();
 		for (int i = 0; i < messageList.Count; i++)
 		{
 			RectTransform rect = messageList[i].GetComponent<RectTransform>();
-			rect.DOAnchorPosY(rect.anchoredPosition.y + 50, 0.2f, false);
+			slideList.Add(rect.DOAnchorPosY(rect.anchoredPosition.y + 50, 0.2f, false));
 		}
 
 		GameObject go = Instantiate(messageInfoPrefab, transform);
