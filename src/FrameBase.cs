@@ -8,12 +8,16 @@ using UnityEngine;
 public abstract class FrameBase : MonoBehaviour 
 {
     public CanvasGroup cg;
+    private Tweener tweener;
 
     //淡入淡出时间
     float fadeTime = 0.18f;
 
     public virtual void Show(bool isFade = false)
     {
+        // Finishing any running fade first lets a pending fade-out deactivate the frame now, so a
+        // Show right after a Hide opens it again instead of being undone by the late callback.
+        tweener.Kill(true);
         //如果已经显示则直接返回
         if (gameObject.activeSelf)
             return;
@@ -27,7 +31,7 @@ public abstract class FrameBase : MonoBehaviour
             // The frame is not interactable during the fade-in, so clicks are ignored until the
             // 0.18 s tween completes.
             cg.interactable = false;
-            cg.DOFade(1f, fadeTime).OnComplete(() =>
+            tweener = cg.DOFade(1f, fadeTime).OnComplete(() =>
             {
                 cg.interactable = true;
             });
@@ -46,7 +50,7 @@ public abstract class FrameBase : MonoBehaviour
         if (isFade)
         {
             cg.interactable = false;
-            cg.DOFade(0f, fadeTime).OnComplete(() =>
+            tweener = cg.DOFade(0f, fadeTime).OnComplete(() =>
             {
                 // Deactivation waits for the fade-out to finish. Interactable is then restored so
                 // the next Show starts usable.

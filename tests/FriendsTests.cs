@@ -156,7 +156,8 @@ namespace Tests {
                 g.Do("click " + Window + " OnAddButton");
                 g.Do("type " + Add + "/input_id " + o.Id);
                 g.Do("click " + Add + " OnQueryButton");
-                Assert.True(g.Until(() => g.Shows(o.Name)), g.Screen);
+                // The info panel holding the button opens on the reply; the name text may be the last look-up's.
+                Assert.True(g.Until(() => g.Shows(o.Name) && UIMgr.Instance.friendsWindow.addFriendsFrame.infoFrame.activeSelf), g.Screen);
                 g.Do("click " + Add + " OnAddBlacklistButton");
                 Assert.True(g.Until(() => g.Prompted(i == 0 ? "添加成功" : "已经在你的黑名单中了")), Prompts);
             }
