@@ -132,8 +132,8 @@ public class Modal_ItemOperation : ModalPanelBase
     {
         AudioMgr.Instance.PlaySE (SE.Button2);
 
-		// Starts from the amount owned and then clamps it, so a Buy limit lower than the amount
-		// owned still wins.
+		// Starts from the item's count (the amount owned, or the 9999 that a shop slot gives a buy)
+		// and then clamps it, so a Buy limit lower than that still wins.
 		this.curCount = this.itemSlot.itemBase.Count;
 		int limitMaxCount = LimitMaxCount ();
 		if (this.curCount > limitMaxCount)
