@@ -268,11 +268,11 @@ public class GameData_Family : GameDataBase
             // A full family still counts as applied, so the player cannot apply to it again.
             case (byte)ReturnCode.Family_Full:
                 
-                long focusId = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.Id);
+                long familyId = CmdTools.GetParameters<long>(operationResponse.Parameters, ParameterCode.Id);
                 // The set already ignores duplicates, so this check does not change the result.
-                if (!this.applyFamilyIdList.Contains(focusId))
+                if (!this.applyFamilyIdList.Contains(familyId))
                 {
-                    this.applyFamilyIdList.Add(focusId);
+                    this.applyFamilyIdList.Add(familyId);
                 }
 
                 break;

@@ -385,13 +385,13 @@ public class GameData_Friends : GameDataBase
 	/// <param name="eventData"></param>
 	private void EventCall_GetFriendsDialogue(EventData eventData)
 	{
-		long homeId = CmdTools.GetParameters<long>(eventData.Parameters, ParameterCode.TargetId);
+		long targetId = CmdTools.GetParameters<long>(eventData.Parameters, ParameterCode.TargetId);
 		FriendsDialogue friendsDialogue = CmdTools.GetParameters<FriendsDialogue>(eventData.Parameters, ParameterCode.Data, true);
 		// The first dialogue received for a key wins; later ones with the same key are discarded
 		// rather than merged.
-		if (!friendsChatDict.ContainsKey(homeId))
+		if (!friendsChatDict.ContainsKey(targetId))
 		{
-			friendsChatDict.Add(homeId, friendsDialogue);
+			friendsChatDict.Add(targetId, friendsDialogue);
 		}
 	}
 	/// <summary>
