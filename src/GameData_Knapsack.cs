@@ -224,25 +224,25 @@ public class GameData_Knapsack : GameDataBase
 	public List<Item> GetItemListByType(MainType type, int subType)
 	{
 		List<Item> list = new List<Item>();
-		List<Item> itemList = null;
+		List<Item> knapsackList = null;
 		if (type == MainType.道具)
 		{
-			itemList = GetItemList();
+			knapsackList = GetItemList();
 		}
 		else if (type == MainType.装备)
 		{
-			itemList = GetEquipList();
+			knapsackList = GetEquipList();
 		}
 		else if (type == MainType.精灵蛋)
 		{
-			itemList = GetEggList();
+			knapsackList = GetEggList();
 		}
-		// If type is none of the three handled values, itemList stays null and this line throws.
-		for (int i = 0; i < itemList.Count; i++)
+		// If type is none of the three handled values, knapsackList stays null and this line throws.
+		for (int i = 0; i < knapsackList.Count; i++)
 		{
-			if (itemList[i].SubType == subType)
+			if (knapsackList[i].SubType == subType)
 			{
-				list.Add(itemList[i]);
+				list.Add(knapsackList[i]);
 			}
 		}
 		return list;
