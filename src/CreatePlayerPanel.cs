@@ -109,15 +109,15 @@ public class CreatePlayerPanel : PanelBase
     // 清除所有tweener
     private void ClearAllTweener()
     {
-        DG.Tweening.TweenExtensions.Kill(tw_MaxHeadHide, true);
-        DG.Tweening.TweenExtensions.Kill(tw_HideNameFrame, true);
-        DG.Tweening.TweenExtensions.Kill(tw_HideSexFrame, true);
-        DG.Tweening.TweenExtensions.Kill(tw_NewHeadShow, true);
-        DG.Tweening.TweenExtensions.Kill(tw_NewHeadMove, true);
-        DG.Tweening.TweenExtensions.Kill(tw_ShowNameFrame, true);
-        DG.Tweening.TweenExtensions.Kill(tw_ShowSexFrame, true);
-        DG.Tweening.TweenExtensions.Kill(tw_DoText, true);
-        DG.Tweening.TweenExtensions.Kill(tw_HideText, true);
+        tw_MaxHeadHide.Kill(true);
+        tw_HideNameFrame.Kill(true);
+        tw_HideSexFrame.Kill(true);
+        tw_NewHeadShow.Kill(true);
+        tw_NewHeadMove.Kill(true);
+        tw_ShowNameFrame.Kill(true);
+        tw_ShowSexFrame.Kill(true);
+        tw_DoText.Kill(true);
+        tw_HideText.Kill(true);
     }
 
     // 隐藏角色
@@ -126,7 +126,7 @@ public class CreatePlayerPanel : PanelBase
         if (curPlayerIndex != -1)
         {
             var curRect = maxHeadList[curPlayerIndex];
-            tw_MaxHeadHide = ShortcutExtensions46.DOFade(curRect.GetComponent<CanvasGroup>(), 0, 0.3f).OnComplete(() =>
+            tw_MaxHeadHide = curRect.GetComponent<CanvasGroup>().DOFade(0, 0.3f).OnComplete(() =>
             {
                 curRect.gameObject.SetActive(false);
             });
@@ -208,7 +208,7 @@ public class CreatePlayerPanel : PanelBase
 
     private void CmdCall_User_CreatePlayer(OperationResponse operationResponse)
     {
-        switch ((ReturnCode)(short)operationResponse.ReturnCode)
+        switch ((ReturnCode)operationResponse.ReturnCode)
         {
             case ReturnCode.Correct:
                 AudioMgr.Instance.PlaySE(SE.Success);
