@@ -208,8 +208,8 @@ public class GameMainPanel : PanelBase
         {
             Item itemBase = new Item
             {
-                ItemId = (int)keyValue.key,
-                Count = (int)keyValue.value
+                ItemId = keyValue.key,
+                Count = keyValue.value
             };
 
             Item item = Logic_Item.Instance.CreateItem(itemBase);

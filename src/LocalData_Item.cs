@@ -260,13 +260,13 @@ public class LocalData_Item
     public string GetPackageContentDesc(ItemBase itemBase)
     {
         string r = string.Empty;
-        // Each key/value pair is an item id and a count. The values are cast to int, and an empty
+        // Each key/value pair is an item id and a count, and an empty
         // list returns an empty string.
         List<KeyValue> packageContentList = KeyValue.ToList(itemBase.StaticPar_1);
         for (int i = 0; i < packageContentList.Count; i++)
         {
-            int key = (int)packageContentList[i].key;
-            int value = (int)packageContentList[i].value;
+            int key = packageContentList[i].key;
+            int value = packageContentList[i].value;
 
             Item item = GetItem(key);
 

@@ -38,9 +38,9 @@ public class LocalData_PVE
         List<Explore> explores = Tools.ToObject<List<Explore>>(Resources.Load<TextAsset>("Json/L_Explore").text);
         for (int i = 0; i < explores.Count; i++)
         {
-            // Stages are keyed by checkpoint, cast to int, so each checkpoint may appear only once
+            // Stages are keyed by checkpoint, so each checkpoint may appear only once
             // in the JSON.
-            exploreDict.Add((int)explores[i].Checkpoint, explores[i]);
+            exploreDict.Add(explores[i].Checkpoint, explores[i]);
         }
         List<PubHouseProperty> pubHouseProperties = Tools.ToObject<List<PubHouseProperty>>(Resources.Load<TextAsset>("Json/L_PubHouseProperty").text);
         for (int i = 0; i < pubHouseProperties.Count; i++)

@@ -46,7 +46,7 @@ public class LocalData_PetSkill
         {
             // Table values are narrowed to short keys and int gold, so larger numbers in the file
             // would wrap.
-            petSkillUpLvGoldDict.Add((short)list3[k].key, (int)list3[k].value);
+            petSkillUpLvGoldDict.Add((short)list3[k].key, list3[k].value);
         }
     }
 

@@ -33,7 +33,7 @@ public class LocalData_Player
         List<KeyValue> list = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PlayerUpLvExp").text);
         for (int i = 0; i < list.Count; i++)
         {
-            playerUpLvExpDict.Add((short)list[i].key, (int)list[i].value);
+            playerUpLvExpDict.Add((short)list[i].key, list[i].value);
         }
         namingList = Tools.ToObject<List<Naming>>(Resources.Load<TextAsset>("Json/L_Naming").text);
     }

@@ -142,7 +142,7 @@ public class Logic_Knapsack : LogicBase
         MainType parameters2 = (MainType)CmdTools.GetParameters<int>(eventData.Parameters, ParameterCode.TYPE, false);
         for (int i = 0; i < parameters.Count; i++)
         {
-            DiscardItem(parameters2, parameters[i].key, (int)parameters[i].value);
+            DiscardItem(parameters2, parameters[i].key, parameters[i].value);
         }
     }
 }

@@ -127,7 +127,7 @@ public class Logic_Pet : LogicBase {
             switch (item.Key)
             {
                 case Define.Buff.气血上限百分比:
-                    ret.At_MaxHP = (long)((int)(ret.At_MaxHP * value));
+                    ret.At_MaxHP = (int)(ret.At_MaxHP * value);
                     break;
                 case Define.Buff.移动速度百分比:
                     ret.At_Speed = (int)(ret.At_Speed * value);

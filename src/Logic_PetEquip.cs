@@ -25,7 +25,7 @@ public class Logic_PetEquip : LogicBase {
             return null;
         int itemId = dynamicData.ItemId;
         Define.Item newItem = LocalData_Item.Instance.GetItem(itemId).Clone();
-        ((Define.ItemBase)newItem).FullData(dynamicData);
+        newItem.FullData(dynamicData);
         Define.PetEquip newPetEquip = newItem.ConvertPetEquip();
         return newPetEquip;
     }

@@ -127,7 +127,7 @@ public class TP_OperationFrame : FrameBase
 
         if (isSuccess)
         {
-            UserDataMgr.data.server = (int)curSelectServerSlot.serverInfo.Id;
+            UserDataMgr.data.server = curSelectServerSlot.serverInfo.Id;
             UserDataMgr.Save();//连接成功，缓存当前连接的服务器信息
 
             Cmd_Whole.GetVersion();// 玩家在切换账号时可能会遇到版本更新
