@@ -169,9 +169,9 @@ public class LocalData_Item
                         str += "<color=#FFE180>数量：" + itemBase.Count + "</color>\n\n";
                         // Skin is the only Prop sub-type that lists stat bonuses. Gold and Diamond
                         // entries are left out of that list by GetItemPropertyDesc.
-                        string s4 = GetItemPropertyDesc(itemBase);
-                        if (s4 != string.Empty)
-                            str += "<color=#ff0>" + s4 + "</color>\n";
+                        string skinPropertyDesc = GetItemPropertyDesc(itemBase);
+                        if (skinPropertyDesc != string.Empty)
+                            str += "<color=#ff0>" + skinPropertyDesc + "</color>\n";
                         break;
                     case ItemType.PetSkin:
                         str += "<color=#FFE180>品质：" + GetItemQuality(itemBase.Quality) + "</color>\n";
@@ -195,9 +195,9 @@ public class LocalData_Item
                         str += "<color=#FFE180>数量：" + itemBase.Count + "</color>\n\n";
                         // For this sub-type, StaticPar_1 is read as a package contents list, and
                         // each listed item id must exist in the item table.
-                        string s7 = GetPackageContentDesc(itemBase);
-                        if (s7 != string.Empty)
-                            str += s7 + "\n\n";
+                        string packageContentDesc = GetPackageContentDesc(itemBase);
+                        if (packageContentDesc != string.Empty)
+                            str += packageContentDesc + "\n\n";
                         break;
                     case ItemType.Item6:
                         str += "<color=#FFE180>数量：" + itemBase.Count + "</color>\n\n";
@@ -215,9 +215,9 @@ public class LocalData_Item
             case MainType.Equip:
                 str += "<color=#FFE180>等级：" + itemBase.Lv + "</color>\n";
                 str += "<color=#FFE180>品质：" + GetItemQuality(itemBase.Quality) + "</color>\n";
-                string s = GetItemPropertyDesc(itemBase);
-                if (s != string.Empty)
-                    str += s;
+                string equipPropertyDesc = GetItemPropertyDesc(itemBase);
+                if (equipPropertyDesc != string.Empty)
+                    str += equipPropertyDesc;
                 break;
             case MainType.Pet:
                 // For pets, ItemId is also the key into the pet tables. GenderRange 1 and 2 are

@@ -36,10 +36,10 @@ public class LocalData_Pet
     {
         // Each creature is indexed twice, by Race and by Department, so both maps share the same
         // PetProperty objects.
-        List<PetProperty> list = Tools.ToObject<List<PetProperty>>(Resources.Load<TextAsset>("Json/L_PetProperty").text);
-        for (int i = 0; i < list.Count; i++)
+        List<PetProperty> petPropertyList = Tools.ToObject<List<PetProperty>>(Resources.Load<TextAsset>("Json/L_PetProperty").text);
+        for (int i = 0; i < petPropertyList.Count; i++)
         {
-            PetProperty item = list[i];
+            PetProperty item = petPropertyList[i];
             petPropertyDict.Add(item.Race, item);
             if (!petPropertyDict_Department.ContainsKey(item.Department))
             {
@@ -47,20 +47,20 @@ public class LocalData_Pet
             }
             petPropertyDict_Department[item.Department].Add(item);
         }
-        List<KeyValue> list2 = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetUpLv").text);
-        for (int j = 0; j < list2.Count; j++)
+        List<KeyValue> upLvList = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetUpLv").text);
+        for (int j = 0; j < upLvList.Count; j++)
         {
             // The level table has no key column: row order defines the level, so the first row is
             // level 1, the second level 2, and so on.
-            petUpLvDict.Add((short)(j + 1), list2[j]);
+            petUpLvDict.Add((short)(j + 1), upLvList[j]);
         }
-        List<KeyValue> list3 = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetDecomposeCompensate").text);
-        for (int k = 0; k < list3.Count; k++)
+        List<KeyValue> decomposeCompensateList = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetDecomposeCompensate").text);
+        for (int k = 0; k < decomposeCompensateList.Count; k++)
         {
             // The key is narrowed to short, so a table key above 32767 would wrap and could
             // collide with another level.
-            short key = (short)list3[k].key;
-            long value = list3[k].value;
+            short key = (short)decomposeCompensateList[k].key;
+            long value = decomposeCompensateList[k].value;
             petDecomposeCompensateDict.Add(key, value);
         }
     }

@@ -31,22 +31,22 @@ public class LocalData_PetSkill
 
     public void Init()
     {
-        List<PetActiveSkill> list = Tools.ToObject<List<PetActiveSkill>>(Resources.Load<TextAsset>("Json/L_PetActiveSkill").text);
-        for (int i = 0; i < list.Count; i++)
+        List<PetActiveSkill> activeSkillList = Tools.ToObject<List<PetActiveSkill>>(Resources.Load<TextAsset>("Json/L_PetActiveSkill").text);
+        for (int i = 0; i < activeSkillList.Count; i++)
         {
-            activeSkillDict.Add(list[i].SkillId, list[i]);
+            activeSkillDict.Add(activeSkillList[i].SkillId, activeSkillList[i]);
         }
-        List<PetPassiveSkill> list2 = Tools.ToObject<List<PetPassiveSkill>>(Resources.Load<TextAsset>("Json/L_PetPassiveSkill").text);
-        for (int j = 0; j < list2.Count; j++)
+        List<PetPassiveSkill> passiveSkillList = Tools.ToObject<List<PetPassiveSkill>>(Resources.Load<TextAsset>("Json/L_PetPassiveSkill").text);
+        for (int j = 0; j < passiveSkillList.Count; j++)
         {
-            passiveSkillDict.Add(list2[j].SkillId, list2[j]);
+            passiveSkillDict.Add(passiveSkillList[j].SkillId, passiveSkillList[j]);
         }
-        List<KeyValue> list3 = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetSkillUpLvGold").text);
-        for (int k = 0; k < list3.Count; k++)
+        List<KeyValue> upLvGoldList = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetSkillUpLvGold").text);
+        for (int k = 0; k < upLvGoldList.Count; k++)
         {
             // Table values are narrowed to short keys and int gold, so larger numbers in the file
             // would wrap.
-            petSkillUpLvGoldDict.Add((short)list3[k].key, list3[k].value);
+            petSkillUpLvGoldDict.Add((short)upLvGoldList[k].key, upLvGoldList[k].value);
         }
     }
 

@@ -31,21 +31,21 @@ public class LocalData_Shop
     /// </summary>
     public void Init()
     {
-        List<ShopItem> list = Tools.ToObject<List<ShopItem>>(Resources.Load<TextAsset>("Json/L_ShopItem").text);
-        for (int i = 0; i < list.Count; i++)
+        List<ShopItem> shopItemList = Tools.ToObject<List<ShopItem>>(Resources.Load<TextAsset>("Json/L_ShopItem").text);
+        for (int i = 0; i < shopItemList.Count; i++)
         {
-            shopItemDict.Add(list[i].shopId, list[i]);
+            shopItemDict.Add(shopItemList[i].shopId, shopItemList[i]);
         }
-        List<Shop> list2 = Tools.ToObject<List<Shop>>(Resources.Load<TextAsset>("Json/L_Shop").text);
-        for (int j = 0; j < list2.Count; j++)
+        List<Shop> shopList = Tools.ToObject<List<Shop>>(Resources.Load<TextAsset>("Json/L_Shop").text);
+        for (int j = 0; j < shopList.Count; j++)
         {
             // shopArr holds a JSON array of item ids that is parsed again here.
-            List<int> list3 = Tools.ToObject<List<int>>(list2[j].shopArr);
-            for (int k = 0; k < list3.Count; k++)
+            List<int> shopItemIdList = Tools.ToObject<List<int>>(shopList[j].shopArr);
+            for (int k = 0; k < shopItemIdList.Count; k++)
             {
-                list2[j].AddShopItem(shopItemDict[list3[k]]);
+                shopList[j].AddShopItem(shopItemDict[shopItemIdList[k]]);
             }
-            shopDict.Add(list2[j].type, list2[j]);
+            shopDict.Add(shopList[j].type, shopList[j]);
         }
     }
 

@@ -41,9 +41,9 @@ public class LocalData_Task
             }
             else
             {
-                Dictionary<int, Task> dictionary = new Dictionary<int, Task>();
-                dictionary.Add(item.TaskId, item);
-                allTaskDict.Add(item.Type, dictionary);
+                Dictionary<int, Task> typeTaskDict = new Dictionary<int, Task>();
+                typeTaskDict.Add(item.TaskId, item);
+                allTaskDict.Add(item.Type, typeTaskDict);
             }
             taskDict.Add(item.TaskId, item);
         }
