@@ -47,14 +47,14 @@ public class Logic_Item : LogicBase
     /// </summary>
     public List<int> ConverGoldList(long n)
     {
-        long num = n / 1000000;
-        n -= num * 1000000;
-        long num2 = n / 1000;
-        long value = n - num2 * 1000;
+        long millions = n / 1000000;
+        n -= millions * 1000000;
+        long thousands = n / 1000;
+        long units = n - thousands * 1000;
         List<int> list = new List<int>();
-        list.Add((int)num);
-        list.Add((int)num2);
-        list.Add((int)value);
+        list.Add((int)millions);
+        list.Add((int)thousands);
+        list.Add((int)units);
         return list;
     }
 

@@ -118,9 +118,9 @@ public class Logic_Knapsack : LogicBase
     {
         // Each server record becomes a full item from its template before being added; the effect
         // flag only controls the popup.
-        List<Simple_Item> parameters = CmdTools.GetParameters<List<Simple_Item>>(eventData.Parameters, ParameterCode.ITEM_LIST, true);
-        bool parameters2 = CmdTools.GetParameters<bool>(eventData.Parameters, ParameterCode.SHOW_EFFECT, false);
-        List<Item> itemList = Simple_Item.ToItemList(parameters);
+        List<Simple_Item> simpleItemList = CmdTools.GetParameters<List<Simple_Item>>(eventData.Parameters, ParameterCode.ITEM_LIST, true);
+        bool isShowEffect = CmdTools.GetParameters<bool>(eventData.Parameters, ParameterCode.SHOW_EFFECT, false);
+        List<Item> itemList = Simple_Item.ToItemList(simpleItemList);
         List<Item> list = new List<Item>();
         for (int i = 0; i < itemList.Count; i++)
         {
@@ -128,7 +128,7 @@ public class Logic_Knapsack : LogicBase
             list.Add(item);
         }
         AddItemList(list);
-        if (parameters2 && list.Count > 0)
+        if (isShowEffect && list.Count > 0)
         {
             Prompt.Instance.ShowGetItemMessage(list);
         }
@@ -138,11 +138,11 @@ public class Logic_Knapsack : LogicBase
     {
         // Each pair carries an instance id in key and a count in value, and all entries share one
         // type.
-        List<KeyValue> parameters = CmdTools.GetParameters<List<KeyValue>>(eventData.Parameters, ParameterCode.ITEM_LIST, false);
-        MainType parameters2 = (MainType)CmdTools.GetParameters<int>(eventData.Parameters, ParameterCode.TYPE, false);
-        for (int i = 0; i < parameters.Count; i++)
+        List<KeyValue> discardList = CmdTools.GetParameters<List<KeyValue>>(eventData.Parameters, ParameterCode.ITEM_LIST, false);
+        MainType type = (MainType)CmdTools.GetParameters<int>(eventData.Parameters, ParameterCode.TYPE, false);
+        for (int i = 0; i < discardList.Count; i++)
         {
-            DiscardItem(parameters2, parameters[i].key, parameters[i].value);
+            DiscardItem(type, discardList[i].key, discardList[i].value);
         }
     }
 }

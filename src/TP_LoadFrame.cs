@@ -25,10 +25,10 @@ public class TP_LoadFrame : FrameBase
 
     void OnEnable()
     {
-        StartCoroutine(IE());
+        StartCoroutine(IELoad());
     }
 
-    IEnumerator IE()
+    IEnumerator IELoad()
     {
         Show();// 显示本面板，防止其他面板被意外显示到打断加载进度
 
