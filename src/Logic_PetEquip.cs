@@ -23,11 +23,9 @@ public class Logic_PetEquip : LogicBase {
     {
         if (dynamicData == null)
             return null;
-        int itemId = dynamicData.ItemId;
-        Define.Item newItem = LocalData_Item.Instance.GetItem(itemId).Clone();
+        Define.Item newItem = LocalData_Item.Instance.GetItem(dynamicData.ItemId).Clone();
         newItem.FullData(dynamicData);
-        Define.PetEquip newPetEquip = newItem.ConvertPetEquip();
-        return newPetEquip;
+        return newItem.ConvertPetEquip();
     }
 
     /// <summary>

@@ -23,8 +23,7 @@ public class Logic_PetSkill : LogicBase {
     {
         if (dynamicData == null)
             return null;
-        int skillId = dynamicData.SkillId;
-        PetActiveSkill newSkill = LocalData_PetSkill.Instance.GetActiveSkill(skillId).Clone();
+        PetActiveSkill newSkill = LocalData_PetSkill.Instance.GetActiveSkill(dynamicData.SkillId).Clone();
         newSkill.FullData(dynamicData);
         return newSkill;
     }
@@ -36,8 +35,7 @@ public class Logic_PetSkill : LogicBase {
     {
         if (dynamicData == null)
             return null;
-        int skillId = dynamicData.SkillId;
-        PetPassiveSkill newSkill = LocalData_PetSkill.Instance.GetPassiveSkill(skillId).Clone();
+        PetPassiveSkill newSkill = LocalData_PetSkill.Instance.GetPassiveSkill(dynamicData.SkillId).Clone();
         newSkill.FullData(dynamicData);
         return newSkill;
     }
