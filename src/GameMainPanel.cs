@@ -461,7 +461,7 @@ public class GameMainPanel : PanelBase
 
     private void CmdCall_Mail_Remove(OperationResponse operationResponse)
     {
-        if (operationResponse.ReturnCode == 1)
+        if (operationResponse.ReturnCode == (short)ReturnCode.Success)
         {
             UpdateRedPoint_Mail();
         }
@@ -469,7 +469,7 @@ public class GameMainPanel : PanelBase
 
     private void CmdCall_Mail_Read(OperationResponse operationResponse)
     {
-        if (operationResponse.ReturnCode == 1)
+        if (operationResponse.ReturnCode == (short)ReturnCode.Success)
         {
             UpdateRedPoint_Mail();
         }

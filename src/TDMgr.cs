@@ -114,7 +114,7 @@ public class TDMgr : MonoBehaviour {
     //游戏登录反馈
     void CmdCall_User_JoinGame(OperationResponse operationResponse) {
         // A return code of 1 is treated as success.
-        if (operationResponse.ReturnCode == 1) {
+        if (operationResponse.ReturnCode == (short)ReturnCode.Success) {
             Define.Player p = GameData_Player.Instance.Player;
 
             SetAccount(p.Id);
@@ -126,7 +126,7 @@ public class TDMgr : MonoBehaviour {
 
     //野外探险战斗胜利反馈
     void CmdCall_PVE_Explore_Battle(OperationResponse operationResponse) {
-        if (operationResponse.ReturnCode == 1) {
+        if (operationResponse.ReturnCode == (short)ReturnCode.Success) {
             OnEvent("野外探险战斗");
         }
     }
