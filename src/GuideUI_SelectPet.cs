@@ -29,20 +29,14 @@ public class GuideUI_SelectPet : GuideUIBase
 			mapPetSlotList[i].Init(pet, true);
 			// Cleared first because each aptitude line below appends to the text.
 			apTextList[i].text = string.Empty;
-			Text text = apTextList[i];
 			// Each of the six lines shows the raw aptitude value followed by a description tinted
 			// with that value's colour from LocalData_Pet.
-			text.text = text.text + "生命资质 " + pet.Ap_HP + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_HP) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_HP) + "</color>\n";
-			Text text2 = apTextList[i];
-			text2.text = text2.text + "速度资质 " + pet.Ap_Speed + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_Speed) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_Speed) + "</color>\n";
-			Text text3 = apTextList[i];
-			text3.text = text3.text + "物攻资质 " + pet.Ap_Atk + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_Atk) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_Atk) + "</color>\n";
-			Text text4 = apTextList[i];
-			text4.text = text4.text + "魔攻资质 " + pet.Ap_BAtk + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_BAtk) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_BAtk) + "</color>\n";
-			Text text5 = apTextList[i];
-			text5.text = text5.text + "物防资质 " + pet.Ap_Def + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_Def) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_Def) + "</color>\n";
-			Text text6 = apTextList[i];
-			text6.text = text6.text + "魔防资质 " + pet.Ap_BDef + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_BDef) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_BDef) + "</color>\n";
+			apTextList[i].text += "生命资质 " + pet.Ap_HP + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_HP) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_HP) + "</color>\n";
+			apTextList[i].text += "速度资质 " + pet.Ap_Speed + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_Speed) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_Speed) + "</color>\n";
+			apTextList[i].text += "物攻资质 " + pet.Ap_Atk + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_Atk) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_Atk) + "</color>\n";
+			apTextList[i].text += "魔攻资质 " + pet.Ap_BAtk + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_BAtk) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_BAtk) + "</color>\n";
+			apTextList[i].text += "物防资质 " + pet.Ap_Def + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_Def) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_Def) + "</color>\n";
+			apTextList[i].text += "魔防资质 " + pet.Ap_BDef + " <color=" + LocalData_Pet.Instance.GetPetAptitudeColorH(pet.Ap_BDef) + ">" + LocalData_Pet.Instance.GetPetAptitudeDesc(pet.Ap_BDef) + "</color>\n";
 			text_Name[i].text = LocalData_Pet.Instance.GetPetName(pet.Race, 1);
 		}
 	}
