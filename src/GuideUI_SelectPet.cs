@@ -65,12 +65,12 @@ public class GuideUI_SelectPet : GuideUIBase
 	}
 
 	/// <summary>
-	/// Only a return code of 1 moves on; any other code leaves the faded overlay in place with no
+	/// Only a Success return code moves on; any other code leaves the faded overlay in place with no
 	/// way forward.
 	/// </summary>
 	private void CmdCall_Guide_Complete(OperationResponse operationResponse)
 	{
-		if (operationResponse.ReturnCode == 1)
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			// The 2.5 s delay gives time before the overlay hides and the online reward guide
 			// opens.

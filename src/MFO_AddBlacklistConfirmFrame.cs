@@ -62,21 +62,21 @@ public class MFO_AddBlacklistConfirmFrame : FrameBase
 	private void CmdCall_AddBlacklist(OperationResponse operationResponse)
 	{
 		Hide(false);
-		switch (operationResponse.ReturnCode)
+		switch ((ReturnCode)operationResponse.ReturnCode)
 		{
-		case 1:
+		case ReturnCode.Success:
 			Prompt.Instance.ShowMessage("添加成功");
 			break;
-		case -15:
+		case ReturnCode.NotAllowShieldFriends:
 			Prompt.Instance.ShowMessage("不能把自己添加进黑名单");
 			break;
-		case -6:
+		case ReturnCode.FriendsMaxLimit:
 			Prompt.Instance.ShowMessage("黑名单数量达到上限");
 			break;
-		case -13:
+		case ReturnCode.NoExistPlayer:
 			Prompt.Instance.ShowMessage("目标不存在");
 			break;
-		case -3:
+		case ReturnCode.FriendsApplyRepeat:
 			Prompt.Instance.ShowMessage("对方已经在你的黑名单中了");
 			break;
 		}

@@ -49,8 +49,8 @@ public class MFO_RemoveConfirmFrame : FrameBase
 
 	private void CmdCall_RemoveFriends(OperationResponse operationResponse)
 	{
-		// The frame closes on any reply, but only code 1 shows the removed message.
-		if (operationResponse.ReturnCode == 1)
+		// The frame closes on any reply, but only Success shows the removed message.
+		if (operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			Prompt.Instance.ShowMessage("删除好友 <color=#ff0>" + friends.Name + "</color>");
 		}

@@ -116,8 +116,8 @@ public class PubHouseWindow : WindowBase
 
     void CmdCall_PubHouse_GetData(OperationResponse operationResponse)
     {
-        // On any code other than 1 the old UI stays as it is, and no prompt is shown.
-        if (operationResponse.ReturnCode == 1)
+        // On any code other than Success the old UI stays as it is, and no prompt is shown.
+        if (operationResponse.ReturnCode == (short)ReturnCode.Success)
         {
             UpdateUI();
         }
