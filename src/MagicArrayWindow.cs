@@ -169,34 +169,34 @@ public class MagicArrayWindow : WindowBase
         switch (selectDepartment)
         {
             case PetDepartment.OCEAN:
-                float val00 = magicArray.OceanMP / 10000f;
-                text_Percentage.text = Tools.FloatPercentage(val00) + "%";
-                bottleFull.rectTransform.localScale = new Vector2(1, val00);
+                float oceanFill = magicArray.OceanMP / 10000f;
+                text_Percentage.text = Tools.FloatPercentage(oceanFill) + "%";
+                bottleFull.rectTransform.localScale = new Vector2(1, oceanFill);
                 // Bar and department label share one tint per department.
                 bottleFull.color = text_Department.color = new Color(0, 0.75f, 1);
                 break;
             case PetDepartment.LAND:
-                float val01 = magicArray.LandMP / 10000f;
-                text_Percentage.text = Tools.FloatPercentage(val01) + "%";
-                bottleFull.rectTransform.localScale = new Vector2(1, val01);
+                float landFill = magicArray.LandMP / 10000f;
+                text_Percentage.text = Tools.FloatPercentage(landFill) + "%";
+                bottleFull.rectTransform.localScale = new Vector2(1, landFill);
                 bottleFull.color = text_Department.color = new Color(1, 0.5f, 0);
                 break;
             case PetDepartment.FOREST:
-                float val02 = magicArray.ForestMP / 10000f;
-                text_Percentage.text = Tools.FloatPercentage(val02) + "%";
-                bottleFull.rectTransform.localScale = new Vector2(1, val02);
+                float forestFill = magicArray.ForestMP / 10000f;
+                text_Percentage.text = Tools.FloatPercentage(forestFill) + "%";
+                bottleFull.rectTransform.localScale = new Vector2(1, forestFill);
                 bottleFull.color = text_Department.color = new Color(0, 1, 0);
                 break;
             case PetDepartment.LIGHT:
-                float val03 = magicArray.LightMP / 20000f;
-                text_Percentage.text = Tools.FloatPercentage(val03) + "%";
-                bottleFull.rectTransform.localScale = new Vector2(1, val03);
+                float lightFill = magicArray.LightMP / 20000f;
+                text_Percentage.text = Tools.FloatPercentage(lightFill) + "%";
+                bottleFull.rectTransform.localScale = new Vector2(1, lightFill);
                 bottleFull.color = text_Department.color = new Color(1, 1, 0);
                 break;
             case PetDepartment.DARK:
-                float val04 = magicArray.DarkMP / 20000f;
-                text_Percentage.text = Tools.FloatPercentage(val04) + "%";
-                bottleFull.rectTransform.localScale = new Vector2(1, val04);
+                float darkFill = magicArray.DarkMP / 20000f;
+                text_Percentage.text = Tools.FloatPercentage(darkFill) + "%";
+                bottleFull.rectTransform.localScale = new Vector2(1, darkFill);
                 bottleFull.color = text_Department.color = new Color(0.5f, 0, 1);
                 break;
         }
