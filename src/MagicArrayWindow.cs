@@ -90,9 +90,9 @@ public class MagicArrayWindow : WindowBase
     {
         // Handlers are added on enable and removed on disable, so server replies only reach this
         // screen while it is active.
-        CmdEvent.Add(Command.MagicHouse_RecoveryMP, new System.Action<OperationResponse>(CmdCall_RecoveryMP));
-        CmdEvent.Add(Command.MagicHouse_InjectionMP, new System.Action<OperationResponse>(CmdCall_InjectionMP));
-        CmdEvent.Add(Command.MagicHouse_CallPet, new System.Action<OperationResponse>(CmdCall_CallPet));
+        CmdEvent.Add(Command.MagicHouse_RecoveryMP, CmdCall_RecoveryMP);
+        CmdEvent.Add(Command.MagicHouse_InjectionMP, CmdCall_InjectionMP);
+        CmdEvent.Add(Command.MagicHouse_CallPet, CmdCall_CallPet);
 
         curMP = GameData_MagicHouse.Instance.MagicArray.MP;
         UpdateUI();
@@ -109,9 +109,9 @@ public class MagicArrayWindow : WindowBase
 
     private void OnDisable()
     {
-        CmdEvent.Remove(Command.MagicHouse_RecoveryMP, new System.Action<OperationResponse>(CmdCall_RecoveryMP));
-        CmdEvent.Remove(Command.MagicHouse_InjectionMP, new System.Action<OperationResponse>(CmdCall_InjectionMP));
-        CmdEvent.Remove(Command.MagicHouse_CallPet, new System.Action<OperationResponse>(CmdCall_CallPet));
+        CmdEvent.Remove(Command.MagicHouse_RecoveryMP, CmdCall_RecoveryMP);
+        CmdEvent.Remove(Command.MagicHouse_InjectionMP, CmdCall_InjectionMP);
+        CmdEvent.Remove(Command.MagicHouse_CallPet, CmdCall_CallPet);
 
         // Kill(true) completes each tween before killing it, leaving its target in the end state.
         foreach (Tweener i in twList)
