@@ -21,7 +21,7 @@ public class PHW_EggRefreshApFrame : FrameBase
     /// </summary>
     private void Awake()
     {
-        iconItemTips.Init((int)Whole_Item.EggRefreshApItem.key, (int)Whole_Item.EggRefreshApItem.value);
+        iconItemTips.Init(Whole_Item.EggRefreshApItem.key, Whole_Item.EggRefreshApItem.value);
     }
 
     private void OnEnable()
@@ -73,7 +73,7 @@ public class PHW_EggRefreshApFrame : FrameBase
         }
 
         KeyValue keyValue = Whole_Item.EggRefreshApItem;
-        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, (int)keyValue.key);
+        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, keyValue.key);
         // Owned count turns red when it is below the required amount, green otherwise.
         text_Consume.text = "所需消耗：<color=#0f0>" + keyValue.value + "</color>\n";
         if (item == null)
@@ -138,7 +138,7 @@ public class PHW_EggRefreshApFrame : FrameBase
         }
 
         KeyValue keyValue = Whole_Item.EggRefreshApItem;
-        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, (int)keyValue.key);
+        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, keyValue.key);
         if (item == null || item.Count < keyValue.value)
         {
             Prompt.Instance.ShowMessage("精灵蛋刷新资质所需的道具不足");

@@ -19,7 +19,7 @@ public class PHW_EggRefreshRaceFrame : FrameBase
     private void Awake()
     {
         // The tip icon shows the item spent on a species reroll and how many are needed.
-        iconItemTips.Init((int)Whole_Item.EggRefreshRaceItem.key, (int)Whole_Item.EggRefreshRaceItem.value);
+        iconItemTips.Init(Whole_Item.EggRefreshRaceItem.key, Whole_Item.EggRefreshRaceItem.value);
     }
 
     private void OnEnable()
@@ -69,7 +69,7 @@ public class PHW_EggRefreshRaceFrame : FrameBase
         }
 
         KeyValue keyValue = Whole_Item.EggRefreshRaceItem;
-        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, (int)keyValue.key);
+        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, keyValue.key);
         // Owned count turns red when it is below the required amount, green otherwise.
         text_Consume.text = "所需消耗：<color=#0f0>" + keyValue.value + "</color>\n";
         if (item == null)
@@ -133,7 +133,7 @@ public class PHW_EggRefreshRaceFrame : FrameBase
         }
 
         KeyValue keyValue = Whole_Item.EggRefreshRaceItem;
-        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, (int)keyValue.key);
+        Item item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Knapsack, keyValue.key);
         if (item == null || item.Count < keyValue.value)
         {
             Prompt.Instance.ShowMessage("精灵蛋刷新种族所需的道具不足");

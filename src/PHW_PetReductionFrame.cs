@@ -27,7 +27,7 @@ public class PHW_PetReductionFrame : FrameBase
         var item = Whole_Pet.PetReductionItem;
         // The cost icon is set once in Awake, because the reduction item comes from a fixed table
         // and does not change while the frame lives.
-        iconItemTips.Init((int)item.key, (int)item.value);
+        iconItemTips.Init(item.key, item.value);
     }
     private void OnEnable()
     {
@@ -48,7 +48,7 @@ public class PHW_PetReductionFrame : FrameBase
     private void UpdateUI()
     {
         var item = Whole_Pet.PetReductionItem;
-        var cp_item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Did, (int)item.key);
+        var cp_item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Did, item.key);
         text_Consume.text = "所需消耗：<color=#0f0>" + item.value + "</color>\n";
         // A missing stack counts as owning 0, and the owned count is red whenever it is below the
         // required value.
@@ -120,7 +120,7 @@ public class PHW_PetReductionFrame : FrameBase
         }
 
         var reduction_item = Whole_Pet.PetReductionItem;
-        var cp_item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Did, (int)reduction_item.key);
+        var cp_item = GameData_Knapsack.Instance.GetItemByItemId(MainType.Did, reduction_item.key);
         if (cp_item == null || cp_item.Count < reduction_item.value)
         {
             Prompt.Instance.ShowMessage("精灵还原所需的道具不足");
