@@ -28,14 +28,14 @@ public class MW_MailInfoFrame : FrameBase
 
     private void OnEnable()
     {
-        CmdEvent.Add(Command.Mail_ReceiveItem, new System.Action<OperationResponse>(CmdCall_ReceiveItem));
-        CmdEvent.Add(Command.Mail_Remove, new System.Action<OperationResponse>(CmdCall_Remove));
+        CmdEvent.Add(Command.Mail_ReceiveItem, CmdCall_ReceiveItem);
+        CmdEvent.Add(Command.Mail_Remove, CmdCall_Remove);
     }
 
     private void OnDisable()
     {
-        CmdEvent.Remove(Command.Mail_ReceiveItem, new System.Action<OperationResponse>(CmdCall_ReceiveItem));
-        CmdEvent.Remove(Command.Mail_Remove, new System.Action<OperationResponse>(CmdCall_Remove));
+        CmdEvent.Remove(Command.Mail_ReceiveItem, CmdCall_ReceiveItem);
+        CmdEvent.Remove(Command.Mail_Remove, CmdCall_Remove);
         // Clears the mail and destroys attachment slots so the next Show starts empty.
         mail = null;
         for (int i = 0; i < itemSlotList.Count; i++)

@@ -28,15 +28,15 @@ public class MailWindow : WindowBase
 
     private void OnEnable()
     {
-        CmdEvent.Add(Command.Mail_ReceiveItem, new System.Action<OperationResponse>(CmdCall_ReceiveItem));
-        CmdEvent.Add(Command.Mail_Remove, new System.Action<OperationResponse>(CmdCall_Remove));
+        CmdEvent.Add(Command.Mail_ReceiveItem, CmdCall_ReceiveItem);
+        CmdEvent.Add(Command.Mail_Remove, CmdCall_Remove);
         UpdateUI();
     }
 
     private void OnDisable()
     {
-        CmdEvent.Remove(Command.Mail_ReceiveItem, new System.Action<OperationResponse>(CmdCall_ReceiveItem));
-        CmdEvent.Remove(Command.Mail_Remove, new System.Action<OperationResponse>(CmdCall_Remove));
+        CmdEvent.Remove(Command.Mail_ReceiveItem, CmdCall_ReceiveItem);
+        CmdEvent.Remove(Command.Mail_Remove, CmdCall_Remove);
         ClearAllSlot();
     }
 
