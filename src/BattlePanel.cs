@@ -196,7 +196,7 @@ public class BattlePanel : PanelBase
             // 主动技能
             case BattleOperateType.UseActive:
                 int skillId = operate.key;
-                CreateHutText(slot.transform.position, ((PetSkill)LocalData_PetSkill.Instance.GetActiveSkill(skillId)).Name, HutType.UseActiveSkill);
+                CreateHutText(slot.transform.position, LocalData_PetSkill.Instance.GetActiveSkill(skillId).Name, HutType.UseActiveSkill);
                 AudioMgr.Instance.PlaySE(SE.Battle_Action);
                 // 播放精灵移动
                 yield return StartCoroutine(slot.PlayAnimation_ActiveSkill());

@@ -45,8 +45,8 @@ public class EW_ReceiveFrame : FrameBase
 		{
 			// The table item is cloned before Count is set, so the shared table entry is left
 			// unchanged.
-			Module_Lib.Define.Item item = LocalData_Item.Instance.GetItem((int)kvList[i].key).Clone();
-			item.Count = (int)kvList[i].value;
+			Module_Lib.Define.Item item = LocalData_Item.Instance.GetItem(kvList[i].key).Clone();
+			item.Count = kvList[i].value;
 			this.itemList.Add(item);
 
 			ItemSlot slot = Instantiate(this.itemSlotPrefab, this.container).GetComponent<ItemSlot>();

@@ -124,7 +124,7 @@ public class PIW_BaseFrame : MonoBehaviour
                 text_soul.color = Color.white;
             }
             if (isRoll)
-                UIMgr.NumRoll(text_soul, int.Parse(text_soul.text), (int)item.value, 0.3f);
+                UIMgr.NumRoll(text_soul, int.Parse(text_soul.text), item.value, 0.3f);
             else
                 text_soul.text = item.value.ToString();
             image_soul.sprite = Resources.Load<Sprite>("Item/Item_" + soulID);

@@ -196,12 +196,12 @@ public class PIW_PetEvolutionFrame : FrameBase
 		// Level needed for the next stage: 30 to go from stage 1 to 2, and 70 to go from 2 to 3.
 		if (pet.Phases == 1 && pet.Lv < 30)
 		{
-			Prompt.Instance.ShowMessage("下一阶段需要精灵等级达到 <color=#0f0>" + (short)30 + "</color> 级");
+			Prompt.Instance.ShowMessage("下一阶段需要精灵等级达到 <color=#0f0>" + 30 + "</color> 级");
 			return;
 		}
 		if (pet.Phases == 2 && pet.Lv < 70)
 		{
-			Prompt.Instance.ShowMessage("下一阶段需要精灵等级达到 <color=#0f0>" + (short)70 + "</color> 级");
+			Prompt.Instance.ShowMessage("下一阶段需要精灵等级达到 <color=#0f0>" + 70 + "</color> 级");
 			return;
 		}
 

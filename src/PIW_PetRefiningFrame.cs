@@ -75,12 +75,12 @@ public class PIW_PetRefiningFrame : FrameBase
 		this.text_petName.text = petProperty.RaceName1;
 		// Each bar shows aptitude / race cap. For example, Ap_HP 60 with UpAp_HP 120 fills half
 		// the bar.
-		this.leftFrameSliderList[0].DOValue((float)pet.Ap_HP / (float)petProperty.UpAp_HP, .5f);
-		this.leftFrameSliderList[1].DOValue((float)pet.Ap_Speed / (float)petProperty.UpAp_Speed, .5f);
-		this.leftFrameSliderList[2].DOValue((float)pet.Ap_Atk / (float)petProperty.UpAp_Atk, .5f);
-		this.leftFrameSliderList[3].DOValue((float)pet.Ap_BAtk / (float)petProperty.UpAp_BAtk, .5f);
-		this.leftFrameSliderList[4].DOValue((float)pet.Ap_Def / (float)petProperty.UpAp_Def, .5f);
-		this.leftFrameSliderList[5].DOValue((float)pet.Ap_BDef / (float)petProperty.UpAp_BDef, .5f);
+		this.leftFrameSliderList[0].DOValue((float)pet.Ap_HP / petProperty.UpAp_HP, .5f);
+		this.leftFrameSliderList[1].DOValue((float)pet.Ap_Speed / petProperty.UpAp_Speed, .5f);
+		this.leftFrameSliderList[2].DOValue((float)pet.Ap_Atk / petProperty.UpAp_Atk, .5f);
+		this.leftFrameSliderList[3].DOValue((float)pet.Ap_BAtk / petProperty.UpAp_BAtk, .5f);
+		this.leftFrameSliderList[4].DOValue((float)pet.Ap_Def / petProperty.UpAp_Def, .5f);
+		this.leftFrameSliderList[5].DOValue((float)pet.Ap_BDef / petProperty.UpAp_BDef, .5f);
 
 		this.leftFrameImageList[0].DOColor(LocalData_Pet.Instance.GetPetAptitudeColor(pet.Ap_HP), .5f);
 		this.leftFrameImageList[1].DOColor(LocalData_Pet.Instance.GetPetAptitudeColor(pet.Ap_Speed), .5f);
@@ -126,12 +126,12 @@ public class PIW_PetRefiningFrame : FrameBase
 
 		//== Right
 		this.text_auxiliaryPetName.text = petProperty.RaceName1;
-		this.rightFrameSliderList[0].DOValue((float)apList[0] / (float)petProperty.UpAp_HP, .5f);
-		this.rightFrameSliderList[1].DOValue((float)apList[1] / (float)petProperty.UpAp_Speed, .5f);
-		this.rightFrameSliderList[2].DOValue((float)apList[2] / (float)petProperty.UpAp_Atk, .5f);
-		this.rightFrameSliderList[3].DOValue((float)apList[3] / (float)petProperty.UpAp_BAtk, .5f);
-		this.rightFrameSliderList[4].DOValue((float)apList[4] / (float)petProperty.UpAp_Def, .5f);
-		this.rightFrameSliderList[5].DOValue((float)apList[5] / (float)petProperty.UpAp_BDef, .5f);
+		this.rightFrameSliderList[0].DOValue((float)apList[0] / petProperty.UpAp_HP, .5f);
+		this.rightFrameSliderList[1].DOValue((float)apList[1] / petProperty.UpAp_Speed, .5f);
+		this.rightFrameSliderList[2].DOValue((float)apList[2] / petProperty.UpAp_Atk, .5f);
+		this.rightFrameSliderList[3].DOValue((float)apList[3] / petProperty.UpAp_BAtk, .5f);
+		this.rightFrameSliderList[4].DOValue((float)apList[4] / petProperty.UpAp_Def, .5f);
+		this.rightFrameSliderList[5].DOValue((float)apList[5] / petProperty.UpAp_BDef, .5f);
 		for (int i = 0; i < apList.Count; i++)
 		{
 			UIMgr.NumRoll(this.rightFrameTextList[i], 0, apList[i], .5f);

@@ -67,7 +67,7 @@ public class PetInfoWindow : WindowBase
 
         // A fresh model slot is made on each enable and destroyed in OnDisable, so only one exists
         // at a time.
-        mapPetSlotGo = Instantiate(mapPetPrefab, mapPetContainer) as GameObject;
+        mapPetSlotGo = Instantiate(mapPetPrefab, mapPetContainer);
         mapPetSlotGo.transform.position = mapPetContainer.position;
     }
 

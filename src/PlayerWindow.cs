@@ -112,7 +112,7 @@ public class PW_PlayerFrame : MonoBehaviour
 
         // The exp bar is against the exp needed for the current level, so it can pass 1 when exp
         // exceeds that amount.
-        tw_exp = slider_exp.DOValue((float)((float)player.Exp / maxLvExp), 0.5f);
+        tw_exp = slider_exp.DOValue((float)player.Exp / maxLvExp, 0.5f);
         text_exp.text = player.Exp + "/" + maxLvExp;
     }
 

@@ -24,7 +24,7 @@ public class SignSlot : MonoBehaviour
     {
         var list = KeyValue.ToList(daySignProperty.itemArr);
 
-        item = Logic_Item.Instance.CreateItem(new Item() { ItemId = (int)list[0].key, Count = (int)list[0].value });
+        item = Logic_Item.Instance.CreateItem(new Item() { ItemId = list[0].key, Count = list[0].value });
 
         image_frame.sprite = Resources.Load<Sprite>("UI/ItemSlotFrame/ItemSlotFrame_" + item.Quality);
         if (item.Type == MainType.Pet)

@@ -153,8 +153,8 @@ public class TaskWindow : WindowBase
         {
             // The reward is cloned so that setting its count does not change the shared item
             // definition.
-            Item item = LocalData_Item.Instance.GetItem((int)list[i].key).Clone();
-            item.Count = (int)list[i].value;
+            Item item = LocalData_Item.Instance.GetItem(list[i].key).Clone();
+            item.Count = list[i].value;
 
             ItemSlot itemSlot = Instantiate(itemSlotPrefab, rewardContainer).GetComponent<ItemSlot>();
             itemSlot.Init(item, SelectItemSlotCall);
