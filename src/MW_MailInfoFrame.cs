@@ -79,9 +79,7 @@ public class MW_MailInfoFrame : FrameBase
             btn_ReceiveItem.gameObject.SetActive(true);
             for (int i = 0; i < list.Count; i++)
             {
-                Item item;
-                item = new Item { ItemId = list[i].key, Count = list[i].value };
-                Item itemSlotData = Logic_Item.Instance.CreateItem(item);
+                Item itemSlotData = Logic_Item.Instance.CreateItem(new Item { ItemId = list[i].key, Count = list[i].value });
                 ItemSlot itemSlot = Instantiate(itemSlotPrefab, rect_itemContent).GetComponent<ItemSlot>();
                 itemSlot.Init(itemSlotData, SelectItemCall);
                 itemSlotList.Add(itemSlot);

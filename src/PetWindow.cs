@@ -69,8 +69,7 @@ public class PetWindow : WindowBase
             PetSlot petSlot = null;
             if (i >= petSlotList.Count)
             {
-                var petSlotGo = Instantiate(petSlotPrefab, petSlotContainer) as GameObject;
-                petSlot = petSlotGo.GetComponent<PetSlot>();
+                petSlot = Instantiate(petSlotPrefab, petSlotContainer).GetComponent<PetSlot>();
                 petSlotList.Add(petSlot);
             }
             else
