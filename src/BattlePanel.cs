@@ -203,11 +203,11 @@ public class BattlePanel : PanelBase
                 break;
             // 伤害
             case BattleOperateType.Damage:
-                int skillId2 = operate.key;
+                int damageSkillId = operate.key;
                 int damage = operate.value;
                 // Any nonzero value2 counts as a crit.
                 bool isCrit = operate.value2 == 0 ? false : true;
-                PetActiveSkill skill = LocalData_PetSkill.Instance.GetActiveSkill(skillId2);
+                PetActiveSkill skill = LocalData_PetSkill.Instance.GetActiveSkill(damageSkillId);
 
                 if (isCrit)
                     CreateHutText(slot.transform.position, "暴击 " + damage + " 点伤害！", HutType.DamageCtit);

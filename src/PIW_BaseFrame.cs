@@ -110,12 +110,12 @@ public class PIW_BaseFrame : MonoBehaviour
         {
             go_Consume.SetActive(true);
             go_LvUpLimit.SetActive(false);
-            var item = LocalData_Pet.Instance.GetPetUpLvInfo(pet.Lv);
+            var upLvCost = LocalData_Pet.Instance.GetPetUpLvInfo(pet.Lv);
             int soulID = Whole_Pet.GetPetUpLvSoulItemID(pet.Lv);
-            goldFrame.SetValue(item.key, isRoll);
-            var soulCount = GameData_Knapsack.Instance.GetItemByItemId(MainType.Did, soulID);
+            goldFrame.SetValue(upLvCost.key, isRoll);
+            var soulItem = GameData_Knapsack.Instance.GetItemByItemId(MainType.Did, soulID);
             // A missing stack of soul items counts as too few.
-            if (soulCount == null || soulCount.Count < item.value)
+            if (soulItem == null || soulItem.Count < upLvCost.value)
             {
                 text_soul.color = Color.red;
             }
@@ -124,12 +124,12 @@ public class PIW_BaseFrame : MonoBehaviour
                 text_soul.color = Color.white;
             }
             if (isRoll)
-                UIMgr.NumRoll(text_soul, int.Parse(text_soul.text), item.value, 0.3f);
+                UIMgr.NumRoll(text_soul, int.Parse(text_soul.text), upLvCost.value, 0.3f);
             else
-                text_soul.text = item.value.ToString();
+                text_soul.text = upLvCost.value.ToString();
             image_soul.sprite = Resources.Load<Sprite>("Item/Item_" + soulID);
             var player = GameData_Player.Instance.Player;
-            if (player.Gold < item.key)
+            if (player.Gold < upLvCost.key)
                 goldFrame.SetColor(Color.red);
             else
                 goldFrame.SetColor(Color.white);

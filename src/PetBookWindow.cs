@@ -73,20 +73,20 @@ public class PetBookWindow : WindowBase
         slotList.Clear();
 
         List<PetProperty> list = LocalData_Pet.Instance.GetPetProperty(curPetDepartment);
-        List<PetProperty> removeList = new List<PetProperty>();
+        List<PetProperty> showList = new List<PetProperty>();
         for (int i = 0; i < list.Count; i++)
         {
             // Only races below 200000 are listed; the rest of the department's races are left out
             // of the book.
             if (list[i].Race < 200000)
             {
-                removeList.Add(list[i]);
+                showList.Add(list[i]);
             }
         }
-        for (int i = 0; i < removeList.Count; i++)
+        for (int i = 0; i < showList.Count; i++)
         {
             PetBookSlot slot = Instantiate(slotPrefab, slotContainer).GetComponent<PetBookSlot>();
-            slot.Init(removeList[i], SelectCall);
+            slot.Init(showList[i], SelectCall);
             slotList.Add(slot);
             slot.GetComponent<Toggle>().group = toggleGroup;
         }
@@ -95,7 +95,7 @@ public class PetBookWindow : WindowBase
         // panel; an empty list would fail on this index.
         slotList[0].GetComponent<Toggle>().isOn = true;
         // Six slots per row, 76 units per row plus 12 padding: 7 entries give 2 rows, height 164.
-        slotContainer.sizeDelta = new Vector2(0, ((removeList.Count - 1) / 6 + 1) * 76 + 12);
+        slotContainer.sizeDelta = new Vector2(0, ((showList.Count - 1) / 6 + 1) * 76 + 12);
         // The count is of collected races against all pets, not just the current department.
         text_title.text = "精灵图鉴 <color=#0f0>(" + GameData_Pet.Instance.PetBook.Count + "/" + LocalData_Pet.Instance.GetAllPetCount() + ")</color>";
     }

@@ -134,7 +134,7 @@ public class PetInfoWindow : WindowBase
     {
         // The complete property holds the combined stats shown below; the battle evaluate is
         // refreshed before BattlePower and Evaluate are read further down.
-        var pet1 = Logic_Pet.Instance.GetPetCompleteProperty(pet);
+        var completePet = Logic_Pet.Instance.GetPetCompleteProperty(pet);
         Logic_Pet.Instance.UpdatePetBattleEvaluate(pet);
         // mapPetSlotGo is created in OnEnable, so UpdateUI must run only while the window is
         // enabled.
@@ -194,60 +194,60 @@ public class PetInfoWindow : WindowBase
         {
             // HP is parsed as long, so its label may hold values past the int range; the other
             // stats are parsed as int or float and must fit those types.
-            UIMgr.NumRoll(text_HP, long.Parse(text_HP.text), pet1.At_MaxHP, rollTime);
-            UIMgr.NumRoll(text_Speed, int.Parse(text_Speed.text), pet1.At_Speed, rollTime);
-            UIMgr.NumRoll(text_Atk, int.Parse(text_Atk.text), pet1.At_Atk, rollTime);
-            UIMgr.NumRoll(text_BAtk, int.Parse( text_BAtk.text), pet1.At_BAtk, rollTime);
-            UIMgr.NumRoll(text_Def, int.Parse(text_Def.text), pet1.At_Def, rollTime);
-            UIMgr.NumRoll(text_BDef, int.Parse(text_BDef.text), pet1.At_BDef, rollTime);
+            UIMgr.NumRoll(text_HP, long.Parse(text_HP.text), completePet.At_MaxHP, rollTime);
+            UIMgr.NumRoll(text_Speed, int.Parse(text_Speed.text), completePet.At_Speed, rollTime);
+            UIMgr.NumRoll(text_Atk, int.Parse(text_Atk.text), completePet.At_Atk, rollTime);
+            UIMgr.NumRoll(text_BAtk, int.Parse( text_BAtk.text), completePet.At_BAtk, rollTime);
+            UIMgr.NumRoll(text_Def, int.Parse(text_Def.text), completePet.At_Def, rollTime);
+            UIMgr.NumRoll(text_BDef, int.Parse(text_BDef.text), completePet.At_BDef, rollTime);
             // Percent stats roll from the float in the label to Tools.FloatPercentage of the raw
             // stat, the same value the non-rolling branch writes, so both branches leave the label
             // parseable for the next roll.
-            UIMgr.NumRoll(text_Hit, float.Parse(text_Hit.text), Tools.FloatPercentage( pet1.At_Hit), rollTime);
-            UIMgr.NumRoll(text_BHit, float.Parse(text_BHit.text), Tools.FloatPercentage( pet1.At_BHit), rollTime);
-            UIMgr.NumRoll(text_Dodge, float.Parse(text_Dodge.text), Tools.FloatPercentage( pet1.At_Dodge), rollTime);
-            UIMgr.NumRoll(text_Withstand, float.Parse(text_Withstand.text), Tools.FloatPercentage( pet1.At_Withstand), rollTime);
-            UIMgr.NumRoll(text_Crit, float.Parse(text_Crit.text), Tools.FloatPercentage( pet1.At_Crit), rollTime);
-            UIMgr.NumRoll(text_BCrit, float.Parse(text_BCrit.text), Tools.FloatPercentage( pet1.At_BCrit), rollTime);
-            UIMgr.NumRoll(text_CritPow, float.Parse(text_CritPow.text), Tools.FloatPercentage( pet1.At_CritPow), rollTime);
-            UIMgr.NumRoll(text_BCritPow, float.Parse(text_BCritPow.text), Tools.FloatPercentage( pet1.At_BCritPow), rollTime);
-            UIMgr.NumRoll(text_OceanHurt, float.Parse(text_OceanHurt.text), Tools.FloatPercentage( pet1.OceanHurt), rollTime);
-            UIMgr.NumRoll(text_OceanResist, float.Parse(text_OceanResist.text), Tools.FloatPercentage(pet1.OceanResist), rollTime);
-            UIMgr.NumRoll(text_LandHurt, float.Parse(text_LandHurt.text), Tools.FloatPercentage(pet1.LandHurt), rollTime);
-            UIMgr.NumRoll(text_LandResist, float.Parse(text_LandResist.text), Tools.FloatPercentage(pet1.LandResist), rollTime);
-            UIMgr.NumRoll(text_ForestHurt, float.Parse(text_ForestHurt.text), Tools.FloatPercentage(pet1.ForestHurt), rollTime);
-            UIMgr.NumRoll(text_ForestResist, float.Parse(text_ForestResist.text), Tools.FloatPercentage(pet1.ForestResist), rollTime);
-            UIMgr.NumRoll(text_LightHurt, float.Parse(text_LightHurt.text), Tools.FloatPercentage(pet1.LightHurt), rollTime);
-            UIMgr.NumRoll(text_LightResist, float.Parse( text_LightResist.text), Tools.FloatPercentage( pet1.LightResist), rollTime);
-            UIMgr.NumRoll(text_DarkHurt, float.Parse(text_DarkHurt.text), Tools.FloatPercentage( pet1.DarkHurt), rollTime);
-            UIMgr.NumRoll(text_DarkResist, float.Parse(text_DarkResist.text), Tools.FloatPercentage( pet1.DarkResist), rollTime);
+            UIMgr.NumRoll(text_Hit, float.Parse(text_Hit.text), Tools.FloatPercentage( completePet.At_Hit), rollTime);
+            UIMgr.NumRoll(text_BHit, float.Parse(text_BHit.text), Tools.FloatPercentage( completePet.At_BHit), rollTime);
+            UIMgr.NumRoll(text_Dodge, float.Parse(text_Dodge.text), Tools.FloatPercentage( completePet.At_Dodge), rollTime);
+            UIMgr.NumRoll(text_Withstand, float.Parse(text_Withstand.text), Tools.FloatPercentage( completePet.At_Withstand), rollTime);
+            UIMgr.NumRoll(text_Crit, float.Parse(text_Crit.text), Tools.FloatPercentage( completePet.At_Crit), rollTime);
+            UIMgr.NumRoll(text_BCrit, float.Parse(text_BCrit.text), Tools.FloatPercentage( completePet.At_BCrit), rollTime);
+            UIMgr.NumRoll(text_CritPow, float.Parse(text_CritPow.text), Tools.FloatPercentage( completePet.At_CritPow), rollTime);
+            UIMgr.NumRoll(text_BCritPow, float.Parse(text_BCritPow.text), Tools.FloatPercentage( completePet.At_BCritPow), rollTime);
+            UIMgr.NumRoll(text_OceanHurt, float.Parse(text_OceanHurt.text), Tools.FloatPercentage( completePet.OceanHurt), rollTime);
+            UIMgr.NumRoll(text_OceanResist, float.Parse(text_OceanResist.text), Tools.FloatPercentage(completePet.OceanResist), rollTime);
+            UIMgr.NumRoll(text_LandHurt, float.Parse(text_LandHurt.text), Tools.FloatPercentage(completePet.LandHurt), rollTime);
+            UIMgr.NumRoll(text_LandResist, float.Parse(text_LandResist.text), Tools.FloatPercentage(completePet.LandResist), rollTime);
+            UIMgr.NumRoll(text_ForestHurt, float.Parse(text_ForestHurt.text), Tools.FloatPercentage(completePet.ForestHurt), rollTime);
+            UIMgr.NumRoll(text_ForestResist, float.Parse(text_ForestResist.text), Tools.FloatPercentage(completePet.ForestResist), rollTime);
+            UIMgr.NumRoll(text_LightHurt, float.Parse(text_LightHurt.text), Tools.FloatPercentage(completePet.LightHurt), rollTime);
+            UIMgr.NumRoll(text_LightResist, float.Parse( text_LightResist.text), Tools.FloatPercentage( completePet.LightResist), rollTime);
+            UIMgr.NumRoll(text_DarkHurt, float.Parse(text_DarkHurt.text), Tools.FloatPercentage( completePet.DarkHurt), rollTime);
+            UIMgr.NumRoll(text_DarkResist, float.Parse(text_DarkResist.text), Tools.FloatPercentage( completePet.DarkResist), rollTime);
         }
         else
         {
-            text_HP.text = pet1.At_MaxHP.ToString();
-            text_Speed.text = pet1.At_Speed.ToString();
-            text_Atk.text = pet1.At_Atk.ToString();
-            text_BAtk.text = pet1.At_BAtk.ToString();
-            text_Def.text = pet1.At_Def.ToString();
-            text_BDef.text = pet1.At_BDef.ToString();
-            text_Hit.text = Tools.FloatPercentage( pet1.At_Hit).ToString();
-            text_BHit.text = Tools.FloatPercentage( pet1.At_BHit).ToString();
-            text_Dodge.text = Tools.FloatPercentage( pet1.At_Dodge).ToString();
-            text_Withstand.text = Tools.FloatPercentage( pet1.At_Withstand).ToString();
-            text_Crit.text = Tools.FloatPercentage( pet1.At_Crit).ToString();
-            text_BCrit.text = Tools.FloatPercentage( pet1.At_BCrit).ToString();
-            text_CritPow.text = Tools.FloatPercentage( pet1.At_CritPow).ToString();
-            text_BCritPow.text = Tools.FloatPercentage( pet1.At_BCritPow).ToString();
-            text_OceanHurt.text = Tools.FloatPercentage( pet1.OceanHurt).ToString();
-            text_OceanResist.text = Tools.FloatPercentage( pet1.OceanResist).ToString();
-            text_LandHurt.text = Tools.FloatPercentage( pet1.LandHurt).ToString();
-            text_LandResist.text = Tools.FloatPercentage( pet1.LandResist).ToString();
-            text_ForestHurt.text = Tools.FloatPercentage( pet1.ForestHurt).ToString();
-            text_ForestResist.text = Tools.FloatPercentage( pet1.ForestResist).ToString();
-            text_LightHurt.text = Tools.FloatPercentage( pet1.LightHurt).ToString();
-            text_LightResist.text = Tools.FloatPercentage( pet1.LightResist).ToString();
-            text_DarkHurt.text = Tools.FloatPercentage( pet1.DarkHurt).ToString();
-            text_DarkResist.text = Tools.FloatPercentage( pet1.DarkResist).ToString();
+            text_HP.text = completePet.At_MaxHP.ToString();
+            text_Speed.text = completePet.At_Speed.ToString();
+            text_Atk.text = completePet.At_Atk.ToString();
+            text_BAtk.text = completePet.At_BAtk.ToString();
+            text_Def.text = completePet.At_Def.ToString();
+            text_BDef.text = completePet.At_BDef.ToString();
+            text_Hit.text = Tools.FloatPercentage( completePet.At_Hit).ToString();
+            text_BHit.text = Tools.FloatPercentage( completePet.At_BHit).ToString();
+            text_Dodge.text = Tools.FloatPercentage( completePet.At_Dodge).ToString();
+            text_Withstand.text = Tools.FloatPercentage( completePet.At_Withstand).ToString();
+            text_Crit.text = Tools.FloatPercentage( completePet.At_Crit).ToString();
+            text_BCrit.text = Tools.FloatPercentage( completePet.At_BCrit).ToString();
+            text_CritPow.text = Tools.FloatPercentage( completePet.At_CritPow).ToString();
+            text_BCritPow.text = Tools.FloatPercentage( completePet.At_BCritPow).ToString();
+            text_OceanHurt.text = Tools.FloatPercentage( completePet.OceanHurt).ToString();
+            text_OceanResist.text = Tools.FloatPercentage( completePet.OceanResist).ToString();
+            text_LandHurt.text = Tools.FloatPercentage( completePet.LandHurt).ToString();
+            text_LandResist.text = Tools.FloatPercentage( completePet.LandResist).ToString();
+            text_ForestHurt.text = Tools.FloatPercentage( completePet.ForestHurt).ToString();
+            text_ForestResist.text = Tools.FloatPercentage( completePet.ForestResist).ToString();
+            text_LightHurt.text = Tools.FloatPercentage( completePet.LightHurt).ToString();
+            text_LightResist.text = Tools.FloatPercentage( completePet.LightResist).ToString();
+            text_DarkHurt.text = Tools.FloatPercentage( completePet.DarkHurt).ToString();
+            text_DarkResist.text = Tools.FloatPercentage( completePet.DarkResist).ToString();
         }
     }
 
