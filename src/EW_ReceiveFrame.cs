@@ -102,7 +102,7 @@ public class EW_ReceiveFrame : FrameBase
 	{
 		// Only return code 1 updates the explore info and closes the frame. Any other code leaves
 		// it open.
-		if(operationResponse.ReturnCode == 1)
+		if(operationResponse.ReturnCode == (short)ReturnCode.Success)
 		{
 			Module_Lib.Define.ExploreInfo exploreInfo = Module_Lib.CmdTools.GetParameters<Module_Lib.Define.ExploreInfo>(operationResponse.Parameters, ParameterCode.Explore, false);
 	

@@ -188,7 +188,7 @@ public class PetInfoWindow : WindowBase
         }
 
         text_Phases.text = "第" + pet.Phases + "阶";
-        text_Gender.text = pet.Gender ==1 ?"男" : "女";
+        text_Gender.text = pet.Gender == (byte)Gender.MALE ? "男" : "女";
 
         if (isRool)
         {
