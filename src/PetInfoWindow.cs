@@ -76,8 +76,8 @@ public class PetInfoWindow : WindowBase
         Event.Remove(EventCode.Pet_UpLv, EventCall_Pet_UpLv);
 
         // The roll in UpdateUI parses these texts as its start values, so each must stay a plain
-        // number; "0%" only parses if the percent labels drop the sign when displayed, which the
-        // shown code leaves to the text component.
+        // number; "0%" only parses if the percent labels drop the sign when displayed, which this
+        // class leaves to the text component.
         text_BattlePower.text = "0";
         text_HP.text = "0";
         text_Speed.text = "0";

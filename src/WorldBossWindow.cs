@@ -28,7 +28,7 @@ public class WorldBossWindow : WindowBase
     public WBW_RewardModal rewardModal;
 
     /// <summary>
-    /// Not used by the members shown in this file.
+    /// Not used by any member of this class.
     /// </summary>
     private static Action fb;
     private WorldBossType worldBossType = WorldBossType.Simple;
