@@ -42,7 +42,7 @@ public class EW_CheckpointInfoModal : FrameBase
 		{
 			this.text_checkpoint.text = "当前已通过关卡 <color=#0f0>0</color>";
 			this.text_exp.text = "每小时经验收益  <color=#0f0>0</color>";
-			this.goldFrame.SetValue((long)0, false, 0.3f);
+			this.goldFrame.SetValue(0, false, 0.3f);
 		}
 		else
 		{
@@ -59,7 +59,7 @@ public class EW_CheckpointInfoModal : FrameBase
 			// Guaranteed items come first, then chance-based items. Each shows as a single item.
 			for (int i = 0; i < idleItemList.Count; i++)
 			{
-				Module_Lib.Define.Item item = new Module_Lib.Define.Item() { ItemId = (int)idleItemList[i].key, Count = 1 };
+				Module_Lib.Define.Item item = new Module_Lib.Define.Item() { ItemId = idleItemList[i].key, Count = 1 };
 				ItemSlot itemSlot = Instantiate(this.itemSlotPrefab, this.itemSlotContainer).GetComponent<ItemSlot>();
 
 				itemSlot.Init(Logic_Item.Instance.CreateItem(item), SelectItemSlotCall);
@@ -67,7 +67,7 @@ public class EW_CheckpointInfoModal : FrameBase
 			}
 			for (int i = 0; i < idleRateItemList.Count; i++)
 			{
-				Module_Lib.Define.Item item = new Module_Lib.Define.Item() { ItemId = (int)idleRateItemList[i].key, Count = 1 };
+				Module_Lib.Define.Item item = new Module_Lib.Define.Item() { ItemId = idleRateItemList[i].key, Count = 1 };
 				ItemSlot itemSlot = Instantiate(this.itemSlotPrefab, this.itemSlotContainer).GetComponent<ItemSlot>();
 
 				itemSlot.Init(Logic_Item.Instance.CreateItem(item), SelectItemSlotCall);

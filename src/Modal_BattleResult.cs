@@ -136,8 +136,8 @@ public class Modal_BattleResult : ModalPanelBase
 				yield return new WaitForSeconds(0.1f);
 				Item data = new Item
 				{
-					ItemId = (int)kvList[i].key,
-					Count = (int)kvList[i].value
+					ItemId = kvList[i].key,
+					Count = kvList[i].value
 				};
 				Item item = Logic_Item.Instance.CreateItem(data);
 				ItemSlot itemSlot = Object.Instantiate(itemSlotPrefab, itemSlotContainer).GetComponent<ItemSlot>();

@@ -38,8 +38,8 @@ public class Prompt_Item : PromptBase
 		{
 			ItemSlot slot = Instantiate(itemSlotPrefab, itemSlotContainer).GetComponent<ItemSlot>();
 			// The template is cloned before its count is set, leaving the shared entry unchanged.
-			Item item = LocalData_Item.Instance.GetItem((int)kvList[i].key).Clone();
-			item.Count = (int)kvList[i].value;
+			Item item = LocalData_Item.Instance.GetItem(kvList[i].key).Clone();
+			item.Count = kvList[i].value;
 			slot.Init(item);
 			slot.cg.alpha = 0;
 			itemSlotList.Add(slot);

@@ -83,8 +83,8 @@ public class WBW_RewardModal : ModalPanelBase {
         for (int n = 0; n < kvList.Count; n++)
         {
             // Clone before setting Count so the shared item definition is not changed.
-            Item item = LocalData_Item.Instance.GetItem((int)kvList[n].key).Clone();
-            item.Count = (int)kvList[n].value;
+            Item item = LocalData_Item.Instance.GetItem(kvList[n].key).Clone();
+            item.Count = kvList[n].value;
 
             ItemSlot slot = Instantiate(itemSlotPrefab, container).GetComponent<ItemSlot>();
             slot.Init(item, SelectSlotCall);
