@@ -43,8 +43,7 @@ public class Prompt_Exp : PromptBase
 
 		DOTween.To(x =>
 		{
-			long num = (long)x;
-			text_slider.text = num + "/" + upExp;
+			text_slider.text = (long)x + "/" + upExp;
 		},
 		player.Exp - addExp, player.Exp, 0.8f).SetEase(Ease.Linear).OnComplete(() => { text_slider.text = player.Exp + "/" + upExp; });
 		slider.DOValue(value, 0.8f).SetEase(Ease.Linear);

@@ -53,8 +53,7 @@ public class Prompt_GoldExp : PromptBase
 		slider.value = (float)(player.Exp - addExp) / upExp;
 		DOTween.To(x =>
 		{
-			long num = (long)x;
-			text_slider.text = num + "/" + upExp;
+			text_slider.text = (long)x + "/" + upExp;
 		},
 		player.Exp - addExp, player.Exp, 0.8f);
 		slider.DOValue(value, 0.8f);
