@@ -70,10 +70,10 @@ public class Modal_GotoWar : ModalPanelBase
 			}
 		}
 
-		UIMgr.Instance.modal_SelectPet.Show (pets, (MinPetSlot slot2) => 
+		UIMgr.Instance.modal_SelectPet.Show (pets, (MinPetSlot selectedSlot) => 
 		{
 			UIMgr.Instance.modal_SelectPet.OnCloseButton ();
-			slot.Init (slot2.Pet);
+			slot.Init (selectedSlot.Pet);
 		});
 	}
 

@@ -62,14 +62,14 @@ public class Modal_SelectPet : ModalPanelBase
         }
         petSlotList.Clear();
 
-        // Counts each shown slot, so index is the number of slots built.
-        int index = 0;
+        // Counts each shown slot, so shownCount is the number of slots built.
+        int shownCount = 0;
         for (int i = 0; i < petList.Count; i++)
         {
             if (petList[i] == null
                 || selectDepList.Contains(petList[i].Department))
             {
-                index++;
+                shownCount++;
 
                 MinPetSlot slot = Instantiate(minPetSlotPrefab, petSlotContainer).GetComponent<MinPetSlot>();
                 slot.Init(petList[i], this.e);
@@ -79,7 +79,7 @@ public class Modal_SelectPet : ModalPanelBase
 
         // Six slots per row, 86 units per row plus 12 padding. Example: 7 slots give (6 / 6 + 1) =
         // 2 rows, height 184; 6 slots give one row, height 98.
-        petSlotContainer.sizeDelta = new Vector2(0, ((index - 1) / 6 + 1) * 86 + 12);
+        petSlotContainer.sizeDelta = new Vector2(0, ((shownCount - 1) / 6 + 1) * 86 + 12);
     }
 
     public void OnCloseButton()
