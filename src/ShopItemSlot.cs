@@ -159,16 +159,16 @@ public class ShopItemSlot : MonoBehaviour
     private void BuyOperateCall(int count)
     {
         //自己身上的货币是否足够。
-        Player simple_Player = GameData_Player.Instance.Player;
+        Player player = GameData_Player.Instance.Player;
         // The check multiplies price by count in int. A very large count could overflow before the
         // comparison. This only checks on the client before the request; the purchase itself is
         // sent through Cmd_Shop.
-        if (shopItem.currencyType == CurrencyType.Gold && simple_Player.Gold < shopItem.price * count)
+        if (shopItem.currencyType == CurrencyType.Gold && player.Gold < shopItem.price * count)
         {
             Prompt.Instance.ShowMessage("你没有足够的金钱");
             return;
         }
-        if (shopItem.currencyType == CurrencyType.Gem && simple_Player.Gem < shopItem.price * count)
+        if (shopItem.currencyType == CurrencyType.Gem && player.Gem < shopItem.price * count)
         {
             Prompt.Instance.ShowMessage("你没有足够的钻石");
             return;
