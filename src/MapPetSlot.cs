@@ -46,7 +46,7 @@ public class MapPetSlot : MonoBehaviour
 		Pet = pet;
 
 		// 初始化显示
-		petIcon.sprite = Resources.Load<Sprite>("Pet/" + pet.Race + "/" + ((int)pet.Phases * 100 + (int)pet.Evaluate));
+		petIcon.sprite = Resources.Load<Sprite>("Pet/" + pet.Race + "/" + (pet.Phases * 100 + (int)pet.Evaluate));
 		petIcon.SetNativeSize();
 		// Shadow width follows the native icon width plus 20, so it is set after SetNativeSize.
 		shadow.sizeDelta = new Vector2(petIcon.rectTransform.sizeDelta.x + 20, shadow.sizeDelta.y);
