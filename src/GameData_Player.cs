@@ -120,8 +120,8 @@ public class GameData_Player : GameDataBase {
         Player.Inte += inte;
     }
     private void EventCall_AddMachop(EventData eventData) {
-        short machopg = eventData.Parameters.GetParameters<short>(ParameterCode.Slot);
-        Player.Machop += machopg;
+        short machop = eventData.Parameters.GetParameters<short>(ParameterCode.Slot);
+        Player.Machop += machop;
     }
     private void EventCall_AddCharm(EventData eventData) {
         short charm = eventData.Parameters.GetParameters<short>(ParameterCode.Slot);
