@@ -29,7 +29,7 @@ namespace Tests {
         }
 
         static int Handlers(EventCode code) {
-            var bus = (Dictionary<EventCode, Action<EventData>>)typeof(Event).GetField("cmdEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var bus = (Dictionary<EventCode, Action<EventData>>)typeof(Event).GetField("serverEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             return bus.TryGetValue(code, out var a) && a != null ? a.GetInvocationList().Length : 0;
         }
 
