@@ -84,7 +84,7 @@ public class GameMgr : MonoBehaviour {
     public void RequestBaseDataEnd(PanelBase startPanel) {
         // Online logic runs before the fade, so panels shown in the fade callback see the prepared
         // state.
-        InitInitLogic();
+        InitLogic();
 
         UIMgr.Instance.Fade(null,() => {
             // Switches without animation, because the fade mask already hides the change.
@@ -138,7 +138,7 @@ public class GameMgr : MonoBehaviour {
     }
 
     //需要在游戏数据缓存好之后需要加载的方法。
-    void InitInitLogic() {
+    void InitLogic() {
         Logic_Whole.Instance.PlayerOnline();
         Logic_Item.Instance.PlayerOnline();
         Logic_Knapsack.Instance.PlayerOnline();
