@@ -38,7 +38,7 @@ public class GuideHandCtl : MonoBehaviour
 	private void Update()
 	{
 		timeCount += Time.deltaTime;
-		if (!(timeCount >= timeInterval))
+		if (timeCount < timeInterval)
 		{
 			return;
 		}

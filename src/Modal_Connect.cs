@@ -27,7 +27,7 @@ public class Modal_Connect : ModalPanelBase
 		timeCount += Time.deltaTime;
 		// Turns the spinner 1.5 degrees per frame, so its speed follows the frame rate.
 		turnAroundRect.Rotate(-Vector3.forward * 1.5f);
-		if (!(timeCount >= 0.2f))
+		if (timeCount < 0.2f)
 		{
 			return;
 		}
