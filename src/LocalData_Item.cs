@@ -433,7 +433,7 @@ public class LocalData_Item
                         float upValue = value * up;
 
                         string plus = value >= 0 ? " +" : " ";
-                        string plus2 = upValue >= 0 ? "+" : " ";
+                        string upPlus = upValue >= 0 ? "+" : " ";
 
                         // The stat bands below depend on the declaration order of Buff. Reordering
                         // that enum moves stats into the wrong format.
@@ -441,21 +441,21 @@ public class LocalData_Item
                         {
                             // Flat stats round the bonus up. For example, base 10 with up 0.12
                             // gives 1.2, which rounds to 2, and the line reads "+12 (+2)".
-                            string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + plus2 + Mathf.Ceil(upValue) + ")</color>" : string.Empty;
+                            string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + upPlus + Mathf.Ceil(upValue) + ")</color>" : string.Empty;
                             str += "\n<color=#0f0>" + GetBuffDesc(property) + plus + (value + Mathf.Ceil(upValue)) + "</color>" + upDesc;
                         }
                         else if (property >= Buff.HpRate2 && property <= Buff.MagicDefenseRate)
                         {
                             // Rate stats show base plus bonus as a percentage followed by "%". The
                             // bonus is not rounded here.
-                            string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + plus2 + Tools.FloatPercentage(upValue) + "%)</color>" : string.Empty;
+                            string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + upPlus + Tools.FloatPercentage(upValue) + "%)</color>" : string.Empty;
                             str += "\n<color=#0f0>" + GetBuffDesc(property) + plus + Tools.FloatPercentage(value + upValue) + "%</color>" + upDesc;
                         }
                         else if (property >= Buff.PhysicalHit && property <= Buff.HurtReduction)
                         {
                             // Hit-through-damage-reduction stats use a yellow colour and are shown
                             // as percentages without a "%" sign.
-                            string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + plus2 + Tools.FloatPercentage(upValue) + ")</color>" : string.Empty;
+                            string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + upPlus + Tools.FloatPercentage(upValue) + ")</color>" : string.Empty;
                             str += "\n<color=#FFDA00FF>" + GetBuffDesc(property) + plus + Tools.FloatPercentage(value + upValue) + "</color>" + upDesc;
                         }
                         else if (property >= Buff.Hurt_Ocean && property <= Buff.Hurt_Dark)
@@ -470,15 +470,15 @@ public class LocalData_Item
                                 if (!isShowAllHurtDesc)
                                 {
                                     isShowAllHurtDesc = true;
-                                    float upHpValue = hurtValue * up;
-                                    string plus3 = upHpValue >= 0 ? "+" : " ";
-                                    string upDesc = !Tools.FloatEqual(upHpValue, 0) ? " <color=#f00>(" + plus3 + Tools.FloatPercentage(upHpValue) + ")</color>" : string.Empty;
-                                    str += "\n<color=#ff6400ff>所有威力" + plus + Tools.FloatPercentage(hurtValue + upHpValue) + "</color>" + upDesc;
+                                    float allUpValue = hurtValue * up;
+                                    string allUpPlus = allUpValue >= 0 ? "+" : " ";
+                                    string upDesc = !Tools.FloatEqual(allUpValue, 0) ? " <color=#f00>(" + allUpPlus + Tools.FloatPercentage(allUpValue) + ")</color>" : string.Empty;
+                                    str += "\n<color=#ff6400ff>所有威力" + plus + Tools.FloatPercentage(hurtValue + allUpValue) + "</color>" + upDesc;
                                 }
                             }
                             else
                             {
-                                string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + plus2 + Tools.FloatPercentage(upValue) + ")</color>" : string.Empty;
+                                string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + upPlus + Tools.FloatPercentage(upValue) + ")</color>" : string.Empty;
                                 str += "\n<color=#ff6400ff>" + GetBuffDesc(property) + plus + Tools.FloatPercentage(value + upValue) + "</color>" + upDesc;
                             }
                         }
@@ -491,15 +491,15 @@ public class LocalData_Item
                                 if (!isShowRestistDesc)
                                 {
                                     isShowRestistDesc = true;
-                                    float upHpValue = resisitValue * up;
-                                    string plus3 = upHpValue >= 0 ? "+" : " ";
-                                    string upDesc = !Tools.FloatEqual(upHpValue, 0) ? " <color=#f00>(" + plus3 + Tools.FloatPercentage(upHpValue) + ")</color>" : string.Empty;
+                                    float allUpValue = resisitValue * up;
+                                    string allUpPlus = allUpValue >= 0 ? "+" : " ";
+                                    string upDesc = !Tools.FloatEqual(allUpValue, 0) ? " <color=#f00>(" + allUpPlus + Tools.FloatPercentage(allUpValue) + ")</color>" : string.Empty;
                                     str += "\n<color=#ff6400ff>所有抗性" + plus + Tools.FloatPercentage(resisitValue + upValue) + "</color>" + upDesc;
                                 }
                             }
                             else
                             {
-                                string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + plus2 + Tools.FloatPercentage(upValue) + ")</color>" : string.Empty;
+                                string upDesc = !Tools.FloatEqual(upValue, 0) ? " <color=#f00>(" + upPlus + Tools.FloatPercentage(upValue) + ")</color>" : string.Empty;
                                 str += "\n<color=#ff6400ff>" + GetBuffDesc(property) + plus + Tools.FloatPercentage(value + upValue) + "</color>" + upDesc;
                             }
                         }
