@@ -53,8 +53,8 @@ public class EffectCtl : MonoBehaviour
                 }
             }
             timeCount = 0;
-            // The first sprite in spriteList is never assigned here. The Image starts out showing
-            // whatever sprite it already has.
+            // The first sprite in spriteList is assigned here only when a loop wraps. The Image
+            // starts out showing whatever sprite it already has.
             image.sprite = spriteList[index];
         }
     }

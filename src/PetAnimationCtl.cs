@@ -21,7 +21,7 @@ public class PetAnimationCtl : MonoBehaviour
 	private List<Tweener> twList = new List<Tweener>();
 
 	/// <summary>
-	/// 是否執行過OnAwake
+	/// 是否執行過Awake
 	/// </summary>
 	private bool isAwake = false;
 

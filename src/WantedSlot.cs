@@ -103,7 +103,7 @@ public class WantedSlot : MonoBehaviour
             return;
         }
 
-        // If the knapsack check fails, the press just returns here with no message.
+        // If the knapsack check fails, the press just returns here; the check shows its own message.
         if (!GameData_Knapsack.Instance.CheckKnapsackSurplust())
         {
             return;
