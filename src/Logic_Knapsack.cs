@@ -54,23 +54,20 @@ public class Logic_Knapsack : LogicBase
                         else
                         {
                             GameData_Knapsack.Instance.GetItemList(false).Add(list[i]);
-                            Knapsack_Item itemKnapsack = GameData_Knapsack.Instance.GetItemKnapsack();
-                            itemKnapsack.Count = (short)(itemKnapsack.Count + 1);
+                            GameData_Knapsack.Instance.GetItemKnapsack().Count++;
                         }
                         break;
                     }
                 case MainType.EQUIP:
                     {
                         GameData_Knapsack.Instance.GetEquipList(false).Add(list[i]);
-                        Knapsack_Equip equipKnapsack = GameData_Knapsack.Instance.GetEquipKnapsack();
-                        equipKnapsack.Count = (short)(equipKnapsack.Count + 1);
+                        GameData_Knapsack.Instance.GetEquipKnapsack().Count++;
                         break;
                     }
                 case MainType.EGG:
                     {
                         GameData_Knapsack.Instance.GetEggList(false).Add(list[i]);
-                        Knapsack_Egg eggKnapsack = GameData_Knapsack.Instance.GetEggKnapsack();
-                        eggKnapsack.Count = (short)(eggKnapsack.Count + 1);
+                        GameData_Knapsack.Instance.GetEggKnapsack().Count++;
                         break;
                     }
             }
@@ -92,22 +89,19 @@ public class Logic_Knapsack : LogicBase
                 case MainType.ITEM:
                     {
                         GameData_Knapsack.Instance.GetItemList(false).Remove(itemById);
-                        Knapsack_Item itemKnapsack = GameData_Knapsack.Instance.GetItemKnapsack();
-                        itemKnapsack.Count = (short)(itemKnapsack.Count - 1);
+                        GameData_Knapsack.Instance.GetItemKnapsack().Count--;
                         break;
                     }
                 case MainType.EQUIP:
                     {
                         GameData_Knapsack.Instance.GetEquipList(false).Remove(itemById);
-                        Knapsack_Equip equipKnapsack = GameData_Knapsack.Instance.GetEquipKnapsack();
-                        equipKnapsack.Count = (short)(equipKnapsack.Count - 1);
+                        GameData_Knapsack.Instance.GetEquipKnapsack().Count--;
                         break;
                     }
                 case MainType.EGG:
                     {
                         GameData_Knapsack.Instance.GetEggList(false).Remove(itemById);
-                        Knapsack_Egg eggKnapsack = GameData_Knapsack.Instance.GetEggKnapsack();
-                        eggKnapsack.Count = (short)(eggKnapsack.Count - 1);
+                        GameData_Knapsack.Instance.GetEggKnapsack().Count--;
                         break;
                     }
             }
