@@ -44,7 +44,7 @@ public class LocalData_PetSkill
         List<KeyValue> upLvGoldList = Tools.ToObject<List<KeyValue>>(Resources.Load<TextAsset>("Json/L_PetSkillUpLvGold").text);
         for (int k = 0; k < upLvGoldList.Count; k++)
         {
-            // Table values are narrowed to short keys and int gold, so larger numbers in the file
+            // Table keys are narrowed to short, so a key above 32767 in the file
             // would wrap.
             petSkillUpLvGoldDict.Add((short)upLvGoldList[k].key, upLvGoldList[k].value);
         }
