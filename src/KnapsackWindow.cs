@@ -122,8 +122,8 @@ public class KnapsackWindow : WindowBase
         }
         else if (curToggle == toggle_equip)
         {
-            // The second OrderByDescending is a new primary sort, so equipment ends up ordered by
-            // level only and the quality order is not kept as a tie-break.
+            // The second OrderByDescending is a new primary sort; as the sort is stable, equipment
+            // of one level keeps the quality order as a tie-break.
             List<Item> itemList = GameData_Knapsack.Instance.GetEquipList().OrderByDescending(x => x.Quality).OrderByDescending(x => x.Lv).ToList();
             CreateItemList(itemList);
         }
@@ -157,8 +157,8 @@ public class KnapsackWindow : WindowBase
 
     public ItemSlot GetItemSlot(int index)
     {
-        // Returns null for any index past the pool, including slots that exist but are hidden from
-        // an earlier, longer list.
+        // Returns null for any index past the pool; a slot within it may be hidden, left from an
+        // earlier, longer list.
         if (index < itemSlotList.Count)
         {
             return itemSlotList[index];
