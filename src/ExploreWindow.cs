@@ -94,15 +94,15 @@ public class ExploreWindow : WindowBase
 
                 // Idle accrual is capped at eight hours' worth of the per-second rate, e.g. 0.5
                 // exp per second caps at 0.5 * 3600 * 8 = 14400.
-                float exp = idle_exp * 3600 * 8;
-                if (ExploreInfo.WR_Exp > exp)
+                float maxExp = idle_exp * 3600 * 8;
+                if (ExploreInfo.WR_Exp > maxExp)
                 {
-                    ExploreInfo.WR_Exp = exp;
+                    ExploreInfo.WR_Exp = maxExp;
                 }
-                float gold = idle_gold * 3600 * 8;
-                if (ExploreInfo.WR_Gold > gold)
+                float maxGold = idle_gold * 3600 * 8;
+                if (ExploreInfo.WR_Gold > maxGold)
                 {
-                    ExploreInfo.WR_Gold = gold;
+                    ExploreInfo.WR_Gold = maxGold;
                 }
 
                 // UI刷新
