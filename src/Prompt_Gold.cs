@@ -26,7 +26,7 @@ public class Prompt_Gold : PromptBase
 	public override IEnumerator Play()
 	{
 		RectTransform rect = GetComponent<RectTransform>();
-		// Drifts up 120 over 1.8 seconds, covering the whole 2 second lifetime.
+		// Drifts up 120 over 1.8 seconds, most of its 2 second lifetime.
 		rect.DOAnchorPosY(rect.anchoredPosition.y + 120, 1.8f).SetEase(Ease.Linear);
 		gameObject.SetActive(true);
 		cg_frame.DOFade(1, 0.4f);

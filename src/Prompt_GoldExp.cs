@@ -30,8 +30,8 @@ public class Prompt_GoldExp : PromptBase
 	}
 
 	/// <summary>
-	/// Combined gold and experience prompt; unlike Prompt_Exp it stays in place and uses default
-	/// easing.
+	/// Combined gold and experience prompt; unlike Prompt_Gold it stays in place, and unlike
+	/// Prompt_Exp it uses default easing.
 	/// </summary>
 	public override IEnumerator Play()
 	{
