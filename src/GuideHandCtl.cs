@@ -8,7 +8,7 @@ public class GuideHandCtl : MonoBehaviour
 
 	private Vector2 oldPos;
 
-	private Vector2 pos2;
+	private Vector2 bobPos;
 
 	private float timeCount;
 
@@ -24,11 +24,11 @@ public class GuideHandCtl : MonoBehaviour
 		// 10 units down.
 		if (Tools.FloatEqual(rectTransform.rotation.eulerAngles.y, 180f))
 		{
-			pos2 = new Vector2(oldPos.x - 10f, oldPos.y - 10f);
+			bobPos = new Vector2(oldPos.x - 10f, oldPos.y - 10f);
 		}
 		else
 		{
-			pos2 = new Vector2(oldPos.x + 10f, oldPos.y - 10f);
+			bobPos = new Vector2(oldPos.x + 10f, oldPos.y - 10f);
 		}
 		// Starting at the interval makes the first Update start a tween at once instead of waiting
 		// one period.
@@ -48,7 +48,7 @@ public class GuideHandCtl : MonoBehaviour
 		if (action == 0)
 		{
 			action = 1;
-			rectTransform.DOAnchorPos(pos2, timeInterval, false).SetEase(Ease.Linear);
+			rectTransform.DOAnchorPos(bobPos, timeInterval, false).SetEase(Ease.Linear);
 		}
 		else
 		{
