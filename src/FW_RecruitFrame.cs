@@ -46,10 +46,10 @@ public class FW_RecruitFrame : FrameBase
     void UpdateUI()
     {
         DateTime now = TimeMgr.Instance.ServerTime;
-        DateTime time = GameData_Family.Instance.GetFamily().RecruitTime;
+        DateTime recruitTime = GameData_Family.Instance.GetFamily().RecruitTime;
 
         // RecruitTime is the moment the cooldown ends. At or past that time, posting is allowed.
-        if (now >= time)
+        if (now >= recruitTime)
         {
             btn_confirm.interactable = true;
             this.time.Hide();
@@ -58,7 +58,7 @@ public class FW_RecruitFrame : FrameBase
         {
             btn_confirm.interactable = false;
             // When the countdown ends, UpdateUI runs again to unlock the button.
-            this.time.Show(time, () =>
+            this.time.Show(recruitTime, () =>
             {
                 UpdateUI();
             });
