@@ -84,7 +84,7 @@ public class FW_SetFrame : FrameBase
         }
 
         // 300 gems matches the cost shown in label1. The server still decides the outcome.
-        if (GameData_Player.Instance.Player.Gem < 300L)
+        if (GameData_Player.Instance.Player.Gem < 300)
         {
             Prompt.Instance.ShowMessage("你的钻石不足");
             return;
@@ -117,7 +117,7 @@ public class FW_SetFrame : FrameBase
             return;
         }
         
-        if (GameData_Player.Instance.Player.Gem < 300L)
+        if (GameData_Player.Instance.Player.Gem < 300)
         {
             Prompt.Instance.ShowMessage("你的钻石不足");
             return;
